@@ -1,0 +1,7 @@
+public enum CharacterClasses
+{
+    RedPanda,
+    Lemur,
+    SlowLoris,
+    Meerkat
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace FurFight.Framework.Economics
+{
+	/// <summary>
+	/// Game coins currency
+	/// </summary>
+	public sealed class Coins : Currency
+	{
+		/// <summary>
+		/// Game coin balance, stored under code CO.
+		/// </summary>
+		public Coins(int initValue, Sprite sprite) : base(initValue, sprite)
+		{
+			currencyCode = CurrencyCode.CO.ToString();
+		}
+	}
+}

@@ -1,0 +1,58 @@
+using FurFight.Framework.EventSystem;
+
+using UnityEngine;
+using PlayFab;
+using PlayFab.ClientModels;
+using FurFight.Framework.PushNotifications;
+using FurFight.Statistics;
+
+namespace FurFight.Framework.Server.Commands
+{
+    public sealed class LoginCommand : BaseServerCommand <LoginResult, PlayFabError>
+    {
+        public LoginCommand() {
+
+        }
+
+        public override void Execute() {
+            EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Connecting...");
+
+
+            // CreateAccount is true, so an unknown device id creates a new account instead of
+            // failing.
+            LoginWithAndroidDeviceIDRequest requestAndroid = new LoginWithAndroidDeviceIDRequest {
+                AndroidDeviceId = SystemInfo.deviceUniqueIdentifier,
+                OS = SystemInfo.operatingSystem,
+                AndroidDevice = SystemInfo.deviceModel,
+                CreateAccount = true
+            };
+
+            PlayFabClientAPI.LoginWithAndroidDeviceID(requestAndroid, OnLoginReply, OnLoginError);
+        }
+
+        private void OnLoginReply (LoginResult result) {
+            // The whole LoginResult is broadcast; OnComplete is not called here.
+            EventHolder.Dispatcher.Broadcast<LoginResult>(GlobalEvents.PlayfabLoggedIn, result);
+        }
+
+        private void OnLoginError(PlayFabError error) {
+			// Codes without a case broadcast nothing, leaving the earlier "Connecting..." status
+			// in place.
+			switch ((int)error.Error) {
+			case 1000:
+				EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Invalid parameters");
+				break;
+			case 1001:
+				EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Account not found");
+				break;
+			case 1002:
+				EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Account banned");
+				break;
+			case 1004:
+				EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Error");
+				break;
+			}
+
+        }
+    }
+}

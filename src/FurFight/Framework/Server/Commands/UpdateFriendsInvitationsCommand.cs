@@ -1,0 +1,42 @@
+using FurFight.Data;
+using FurFight.Framework.Constans;
+using FurFight.Framework.Server.Helpers;
+using FurFight.Framework.Data.PushNotificationsData;
+using PlayFab;
+using PlayFab.ClientModels;
+using System.Collections.Generic;
+using UnityEngine;
+using FurFight.Framework.Managers;
+using FurFight.Framework.Interfaces;
+
+namespace FurFight.Framework.Server.Commands
+{
+    public sealed class UpdateFriendsInvitationsCommand : BaseServerCommand<string, string>
+    {
+        public UpdateFriendsInvitationsCommand() : base() { }
+
+        public override void Execute()
+        {
+            var request = new UpdateUserDataRequest
+            {
+                Data = new Dictionary<string, string>
+                {
+                    {
+                        GameConstants.FRIENDS_INVITATIONS_KEY,
+                        JsonSerializer.Serialize(typeof(FriendsInvitaionsData), DataHelper.GlobalData.FriendsInvitaionData)
+                    }
+                }
+            };
+
+            PlayFabClientAPI.UpdateUserData(request,
+                result => {
+                    Debug.Log("Successfully updated user data");
+                },
+                error => {
+                    Debug.Log("Got error setting user data Ancestor to Arthur");
+                    Debug.Log(error.ErrorDetails);
+                }
+            );
+        }
+    }
+}

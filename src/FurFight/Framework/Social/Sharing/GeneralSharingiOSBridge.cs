@@ -1,0 +1,10 @@
+namespace FurFight.Framework.Social.Sharing
+{
+    public sealed class GeneralSharingiOSBridge
+    {
+        public GeneralSharingiOSBridge()
+        {
+            
+        }
+    }
+}

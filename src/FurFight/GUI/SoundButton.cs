@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+using FurFight.Framework.Sound;
+
+namespace FurFight.GUI
+{
+	/// <summary>
+	/// Attach only to objects with a Button; Unity adds one if absent.
+	/// </summary>
+	[RequireComponent(typeof(UnityEngine.UI.Button))]
+	public sealed class SoundButton : MonoBehaviour
+	{
+
+	}
+}
