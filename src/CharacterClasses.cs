@@ -3,5 +3,8 @@ public enum CharacterClasses
     RedPanda,
     Lemur,
     SlowLoris,
-    Meerkat
+    Meerkat,
+    PolarBear,
+    Llamas,
+    Echidnas
 }

@@ -636,7 +636,7 @@ public class PlayerInput : IPlayerInput
     }
 
     //false unblocked  true blocked
-    public void BlockControls(bool mov, bool basic, bool special, bool powerup)
+    public void BlockControls(bool mov, bool basic, bool special = true, bool powerup = false)
     {
         _blockedControls[0] = mov;
         _blockedControls[1] = basic;

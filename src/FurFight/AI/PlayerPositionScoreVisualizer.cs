@@ -29,13 +29,13 @@ namespace FurFight.AI
 				// Screen space has y up while GUI has y down, so y is flipped.
 				screenPos.y = Screen.height - screenPos.y;
 
-				if (score < 0) { GUI.color = Color.red; }
-				else if (score == 0) { GUI.color = Color.black; }
-				else { GUI.color = Color.green; }
+				if (score < 0) { UnityEngine.GUI.color = Color.red; }
+				else if (score == 0) { UnityEngine.GUI.color = Color.black; }
+				else { UnityEngine.GUI.color = Color.green; }
 
 				var label = new GUIContent(score.ToString("F0"));
-				var size = new GUIStyle(GUI.skin.label).CalcSize(label);
-				GUI.Label(new Rect(screenPos.x, screenPos.y, size.x, size.y), label);
+				var size = new GUIStyle(UnityEngine.GUI.skin.label).CalcSize(label);
+				UnityEngine.GUI.Label(new Rect(screenPos.x, screenPos.y, size.x, size.y), label);
 			}
 		}
 

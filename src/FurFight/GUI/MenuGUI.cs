@@ -6,7 +6,6 @@ using FurFight.Framework.EventSystem;
 using FurFight.Framework.Utils;
 
 using FurFight.GUI.States;
-using FurFight.GUI.Extensions;
 using FurFight.GUI.Windows;
 using FurFight.Framework.Constans;
 

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using FurFight.Framework.Data; //PlayerObject
 using FurFight.Framework.Constans; //GameConstants
 using FurFight.Framework.Server.Helpers; //DataHelper
-using FurFight.Framework.Characters;
 using FurFight.Framework.CharactersFactory;
 using FurFight.Framework.Helpers;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using FurFight.Framework.Sound;
 
 namespace FurFight.GUI
 {

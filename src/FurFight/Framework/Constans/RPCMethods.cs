@@ -48,5 +48,6 @@ namespace FurFight.Framework.Constans
 
         , RpcOnPhotonPlayerConnected //27
         , RpcOnPhotonPlayerDisconnected // 28
+        , RpcAddPoint                   // 29
     }
 }

@@ -5,7 +5,7 @@ namespace FurFight.Framework.Economics
 	/// </summary>
 	public class Chests : Currency
 	{
-		public Chests(int initValue, UnityEngine.Sprite sprite) : base(initValue, sprite)
+		public Chests(int initValue, UnityEngine.Sprite sprite = null) : base(initValue, sprite)
 		{
 			currencyCode = CurrencyCode.CH.ToString();
 		}

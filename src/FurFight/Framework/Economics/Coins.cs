@@ -10,7 +10,7 @@ namespace FurFight.Framework.Economics
 		/// <summary>
 		/// Game coin balance, stored under code CO.
 		/// </summary>
-		public Coins(int initValue, Sprite sprite) : base(initValue, sprite)
+		public Coins(int initValue, Sprite sprite = null) : base(initValue, sprite)
 		{
 			currencyCode = CurrencyCode.CO.ToString();
 		}

@@ -10,7 +10,7 @@ namespace FurFight.Framework.Economics
 		/// <summary>
 		/// Diamond balance, stored under code DI.
 		/// </summary>
-		public Diamonds(int initValue, Sprite sprite) : base(initValue, sprite)
+		public Diamonds(int initValue, Sprite sprite = null) : base(initValue, sprite)
 		{
 			currencyCode = CurrencyCode.DI.ToString();
 		}

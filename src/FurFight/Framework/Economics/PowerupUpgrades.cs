@@ -5,7 +5,7 @@ namespace FurFight.Framework.Economics
 	/// </summary>
 	public class PowerupUpgrades : Currency
 	{
-		public PowerupUpgrades(int initValue, UnityEngine.Sprite sprite) : base(initValue, sprite)
+		public PowerupUpgrades(int initValue, UnityEngine.Sprite sprite = null) : base(initValue, sprite)
 		{
 			currencyCode = CurrencyCode.PU.ToString();
 		}

@@ -1,6 +1,5 @@
 using FurFight.Framework.Constans;
 using FurFight.Framework.Data.CharactersData.EquipmentData;
-using FurFight.Framework.Other;
 using FurFight.Framework.Services;
 using FurFight.OtherScripts.GUIExtensions;
 using PlayFab.ClientModels;

@@ -20,7 +20,7 @@ namespace FurFight.Framework.Helpers
 			return result.ToList();
 		}
 
-		public static List<PhotonPlayer> SortPlayerList(List<PhotonPlayer> players)
+		public static List<PhotonPlayer> SortPlayerList(this List<PhotonPlayer> players)
 		{
 			// Players are sorted by highest ID first.
 			var result = from i in players orderby i.ID descending select i;

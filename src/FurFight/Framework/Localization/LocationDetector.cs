@@ -23,7 +23,7 @@ namespace FurFight.Framework.Localization
 	    {
 	    }
 
-		const string LOCATION_SERVICE_URL = "http://ipinfo.io/";
+		static readonly string LOCATION_SERVICE_URL = Environment.GetEnvironmentVariable("FURFIGHT_LOCATION_URL") ?? "http://ipinfo.io/";
 
 	    private static LocationData locationData = null;
 

@@ -25,6 +25,7 @@ namespace FurFight.Framework.Managers
             PhotonNetwork.automaticallySyncScene = true;
             // The lobby is joined explicitly by LobbyManager after the client connects to master.
             PhotonNetwork.autoJoinLobby = false;
+            SceneManager.sceneLoaded += OnSceneWasLoaded;
         }
 
         private void OnDestroy()
@@ -59,6 +60,11 @@ namespace FurFight.Framework.Managers
             {
                 SaverAndLoader.Save(GameConstants.REGION_KEY, (int)PhotonNetwork.networkingPeer.CloudRegion);
             }
+        }
+
+        public override void OnConnectedToMaster()
+        {
+            PhotonEventHolder.Dispatcher.Broadcast(PhotonEvents.OnConnectedToMaster);
         }
 
         public override void OnJoinedRoom()

@@ -11,7 +11,6 @@ using FurFight.Framework.EventSystem;
 using FurFight.Framework.Server.Helpers;
 using FurFight.Framework.Social;
 using FurFight.Framework.Services;
-using FurFight.Utils;
 
 namespace FurFight.Framework.Managers
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FurFight.Framework.Network;
 using FurFight.OtherScripts.GUIExtensions;
-using Photon;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,9 +1,6 @@
 using System.Collections;
-using CoreFramework.ObserverInterface;
-using FurFight.BattleModeScene;
 using FurFight.GUI;
 using FurFight.GUI.Viewers;
-using FurFight.Network.PlayMode;
 using UnityEngine;
 
 namespace FurFight.Framework.PushNotifications

@@ -1,4 +1,3 @@
-using FurFight.Framework.Data.CharactersData.AbilitiesData;
 using FurFight.Framework.Data.Records;
 using FurFight.Framework.Localization;
 using System.Linq;

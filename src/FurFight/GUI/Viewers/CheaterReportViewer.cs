@@ -1,5 +1,4 @@
 using FurFight.Framework.Data;
-using FurFight.Framework.Logs;
 using PlayFab;
 using Debug = UnityEngine.Debug;
 using PlayFab.ClientModels;

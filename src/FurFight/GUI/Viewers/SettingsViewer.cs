@@ -5,7 +5,6 @@ using FurFight.Framework.Server.Commands;
 using FurFight.Framework.Server.Helpers;
 using UnityEngine;
 using System.Collections;
-using FurFight.Network;
 using UnityEngine.UI;
 
 namespace FurFight.GUI.Viewers {

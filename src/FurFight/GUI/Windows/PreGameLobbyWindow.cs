@@ -7,7 +7,6 @@ using FurFight.Framework.Helpers;
 using FurFight.Framework.Managers;
 using FurFight.Framework.Server.Helpers;
 using FurFight.Framework.Services;
-using FurFight.GUI.Components;
 using FurFight.GUI.Viewers;
 using System.Collections;
 using System.Collections.Generic;

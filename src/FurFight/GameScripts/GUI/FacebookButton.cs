@@ -4,7 +4,6 @@ using FurFight.GUI.Viewers;
 using FurFight.Framework.EventSystem;
 using FurFight.Framework.Services;
 using FurFight.Framework.Social;
-using FurFight.Framework.StateManagement;
 using Facebook.Unity;
 using UnityEngine.UI;
 

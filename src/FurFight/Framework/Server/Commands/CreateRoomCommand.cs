@@ -1,7 +1,6 @@
 using FurFight.Framework.Constans;
 using FurFight.Framework.Data;
 using FurFight.Framework.EventSystem;
-using FurFight.Statistics;
 
 using ExitGames.Client.Photon;
 

@@ -1,6 +1,5 @@
 using FurFight.Framework.Constans;
 using FurFight.Framework.EventSystem;
-using FurFight.Statistics;
 
 namespace FurFight.Framework.Server.Commands
 {

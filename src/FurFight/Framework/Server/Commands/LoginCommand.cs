@@ -4,7 +4,6 @@ using UnityEngine;
 using PlayFab;
 using PlayFab.ClientModels;
 using FurFight.Framework.PushNotifications;
-using FurFight.Statistics;
 
 namespace FurFight.Framework.Server.Commands
 {

@@ -1,6 +1,7 @@
 using PlayFab;
 using PlayFab.ClientModels;
 using FurFight.Framework.EventSystem;
+using FurFight.Data;
 using FurFight.Framework.Data;
 using FurFight.Framework.Data.PushNotificationsData;
 using System.Linq;

@@ -6,7 +6,6 @@ using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
 using FurFight.Framework.Managers;
-using FurFight.Framework.Interfaces;
 
 namespace FurFight.Framework.Server.Commands
 {

@@ -6,7 +6,6 @@ using PlayFab.ClientModels;
 using UnityEngine;
 using FurFight.Framework.Managers;
 using System;
-using FurFight.Framework.Interfaces;
 
 namespace FurFight.Framework.Server.Commands
 {

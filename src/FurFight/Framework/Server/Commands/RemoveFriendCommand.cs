@@ -1,4 +1,3 @@
-using FurFight.Framework.Interfaces;
 using FurFight.Framework.Managers;
 using FurFight.Framework.Services;
 using PlayFab;

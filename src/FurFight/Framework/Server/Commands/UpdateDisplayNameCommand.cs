@@ -1,7 +1,6 @@
 using FurFight.Framework.Constans;
 using FurFight.Framework.EventSystem;
 using FurFight.Framework.Helpers;
-using FurFight.Framework.Interfaces;
 using FurFight.Framework.Managers;
 using FurFight.Framework.Services;
 using PlayFab;
@@ -24,7 +23,7 @@ namespace FurFight.Framework.Server.Commands
         {
             UpdateUserTitleDisplayNameRequest request = new UpdateUserTitleDisplayNameRequest()
             {
-                DisplayName = SaverAndLoader.Load<string>(GameConstants.PLAYER_NAME_KEY, string.Empty)
+                DisplayName = SaverAndLoader.Load(GameConstants.PLAYER_NAME_KEY, string.Empty)
             };
 
             PlayFabClientAPI.UpdateUserTitleDisplayName(request, OnUpdateDisplayNameReply, OnUpdateDisplayNameError);

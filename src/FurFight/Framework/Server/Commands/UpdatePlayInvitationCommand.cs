@@ -7,7 +7,6 @@ using PlayFab.ClientModels;
 using System.Collections.Generic;
 using UnityEngine;
 using FurFight.Framework.Managers;
-using FurFight.Framework.Interfaces;
 
 namespace FurFight.Framework.Server.Commands
 {

@@ -6,15 +6,12 @@ namespace FurFight.Framework.Store.StoreContent
 	using UnityEngine;
 	using PlayFab.ClientModels;
 	using ValviLix.UnityDatabase;
-	using FurFight.Framework.Admob;
 	using FurFight.Framework.Constans;
 	using FurFight.Framework.Data.Records;
 	using FurFight.Framework.EventSystem;
 	using FurFight.Framework.Helpers;
-	using FurFight.Framework.Loc;
 	using FurFight.Framework.Managers;
 	using FurFight.Framework.Services;
-	using FurFight.Framework.Twitter;
 	using GA = FurFight.Framework.Analytic;
 
 	/// <summary>
@@ -53,7 +50,7 @@ namespace FurFight.Framework.Store.StoreContent
 				var itemInfo = new StoreItemInfo(targetItem.ItemId, targetItem.DisplayName, targetItem.Description, targetItem.Tags[0], ContentType.Character);
 				var icon = UDB.RuntimeInstance.GetTable<CatalogIconRecord>().Records.FirstOrDefault(r => r.ItemId == targetItem.ItemId).Icon;
 
-				var item = new StoreItem(currency, itemInfo, icon, playfabManager.Inventory.Any(i => i.ItemId == character.ItemId));
+				var item = new Store.StoreItem(currency, itemInfo, icon, playfabManager.Inventory.Any(i => i.ItemId == character.ItemId));
 				storeItems.Add(item);
 			});
 			return storeItems;

@@ -9,6 +9,7 @@ namespace FurFight.Framework.Store.StoreContent
         Weapon,
         Helmet,
         Skin,
-        Powerup
+        Powerup,
+        PostProcess
     }
 }

@@ -7,15 +7,12 @@ namespace FurFight.Framework.Store.StoreContent
 	using PlayFab.ClientModels;
 	using OtherScripts.GUIExtensions;
 	using ValviLix.UnityDatabase;
-	using FurFight.Framework.Admob;
 	using FurFight.Framework.Constans;
 	using FurFight.Framework.Data.Records;
 	using FurFight.Framework.EventSystem;
 	using FurFight.Framework.Helpers;
-	using FurFight.Framework.Loc;
 	using FurFight.Framework.Managers;
 	using FurFight.Framework.Services;
-	using FurFight.Framework.Twitter;
 	using GA = FurFight.Framework.Analytic;
 
 	/// <summary>
@@ -59,7 +56,7 @@ namespace FurFight.Framework.Store.StoreContent
 				// the item id before looking one up, so "Helm1-Bob" uses the icon of "Helm1".
 				var icon = UDB.RuntimeInstance.GetTable<CatalogIconRecord>().Records.FirstOrDefault(r => r.ItemId == targetItem.ItemId.Replace("-" + characterName, string.Empty)).Icon;
 				
-				var item = new StoreItem(currency, itemInfo, icon, playfabManager.Inventory.Any(i => i.ItemId == helmet.ItemId));
+				var item = new Store.StoreItem(currency, itemInfo, icon, playfabManager.Inventory.Any(i => i.ItemId == helmet.ItemId));
 				storeItems.Add(item);
 			});
 			return storeItems;

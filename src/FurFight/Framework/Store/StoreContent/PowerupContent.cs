@@ -7,16 +7,13 @@ namespace FurFight.Framework.Store.StoreContent
 	using PlayFab.ClientModels;
 	using OtherScripts.GUIExtensions;
 	using ValviLix.UnityDatabase;
-	using FurFight.Framework.Admob;
 	using FurFight.Framework.Constans;
 	using FurFight.Framework.Data.CharactersData.PowerupsData;
 	using FurFight.Framework.Data.Records;
 	using FurFight.Framework.EventSystem;
 	using FurFight.Framework.Helpers;
-	using FurFight.Framework.Loc;
 	using FurFight.Framework.Managers;
 	using FurFight.Framework.Services;
-	using FurFight.Framework.Twitter;
 	using GA = FurFight.Framework.Analytic;
 
 	/// <summary>
@@ -72,7 +69,7 @@ namespace FurFight.Framework.Store.StoreContent
 				var itemInfo = new StoreItemInfo(targetItem.ItemId, targetItem.DisplayName, targetItem.Description, targetItem.Tags[0], ContentType.Powerup);
 				var icon = iconsRecords.FirstOrDefault(p => p.AbilityType.ToString() == targetItem.DisplayName.ReplaceWhiteSpace()).Icon;
 
-				var item = new StoreItem(currency, itemInfo, icon, isUnlocked, isLocked);
+				var item = new Store.StoreItem(currency, itemInfo, icon, isUnlocked, isLocked);
 				storeItems.Add(item);
 			});
 

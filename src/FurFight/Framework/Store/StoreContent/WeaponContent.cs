@@ -8,7 +8,6 @@ using FurFight.Framework.Services;
 using FurFight.OtherScripts.GUIExtensions;
 using PlayFab.ClientModels;
 using ValviLix.UnityDatabase;
-using ValviLix.UnityDatabase.Important;
 using FurFight.Framework.Data.Records;
 
 namespace FurFight.Framework.Store.StoreContent {

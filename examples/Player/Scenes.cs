@@ -1,0 +1,37 @@
+using FurFight.Framework.Chat;
+using FurFight.Framework.Managers;
+using FurFight.Framework.PushNotifications;
+using UnityEngine;
+
+namespace FurFight.Player
+{
+    /// <summary>
+    /// What each scene file would hold: its objects and components, with just the references
+    /// that the code looks up or binds.
+    /// </summary>
+    public static class Scenes
+    {
+        public static void Register()
+        {
+            Engine.RegisterScene("InitScene", InitScene);
+            Engine.RegisterScene("MainMenu", MainMenuScene.Build);
+        }
+
+        /// <summary>
+        /// Initializer signs in; the objects that live across scenes start here.
+        /// </summary>
+        private static void InitScene()
+        {
+            Tables.Object("Initializer", typeof(Initializer));
+            Tables.Object("NetworkManager", typeof(NetworkManager));
+            Tables.Object("PushNotificationsWorker", typeof(PushNotificationsWorker));
+            Tables.Object("ChatWorker", typeof(ChatWorker));
+            Tables.WireByName();
+        }
+
+        private static void MainMenu()
+        {
+            Tables.WireByName();
+        }
+    }
+}
