@@ -32,7 +32,8 @@ namespace FurFight.Player
             MenuPrefabs.FillFactory(Tables.Add<CharacterFactory>("CharacterFactory"));
             Tables.Object("Canvas", typeof(Canvas));
 
-            // The windows come before MenuGUI so that they wake (and hide) before it may show one.
+            // The windows wake (and hide) first; then MainMenuController, whose Init adds the services
+            // the main window reads before MenuGUI may show it.
             var login = Tables.Add<LoginWindow>("Canvas/LoginWindow");
             var connecting = Tables.Add<ConnectingWindow>("Canvas/ConnectingWindow");
             var main = Tables.Add<MainWindow>("Canvas/MainMenu");
@@ -47,6 +48,7 @@ namespace FurFight.Player
             var popups = Tables.Add<PopupsWindow>("Canvas/PopupsWindow");
             Tables.Object("Canvas/EconomicsView", typeof(EconomicsView));
             Tables.Object("Canvas/NotifcationReceiver", typeof(NotifcationReceiver));
+            Tables.Object("MainMenuController", typeof(MainMenuController));
             var gui = Tables.Add<MenuGUI>("Canvas/MenuGUI");
             Tables.Set(gui, "mainWindow", main);
 
@@ -67,7 +69,6 @@ namespace FurFight.Player
             }
 
             Notifications();
-            Tables.Object("MainMenuController", typeof(MainMenuController));
             Tables.WireByName();
         }
 
@@ -107,8 +108,7 @@ namespace FurFight.Player
             Tables.Object(m + "facebookButton", typeof(FacebookButton));
 
             var achievements = Tables.Add<AchievementsViewer>(m + "achievementViewer");
-            GameObject grid = Tables.Object(m + "achievementViewer/gridVertical");
-            Tables.Set(achievements, "gridVertical", grid.transform);
+            Tables.Set(achievements, "gridVertical", Tables.Object(m + "achievementViewer/gridVertical").transform);
             Tables.Set(achievements, "questsTitle", Tables.Object(m + "achievementViewer/gridVertical/questsTitle").transform);
             Tables.Set(achievements, "achievementTitle", Tables.Object(m + "achievementViewer/gridVertical/achievementTitle").transform);
             Tables.Set(achievements, "questsTemplate", Resources.Load<GameObject>(MenuPrefabs.Quest).transform);

@@ -74,6 +74,7 @@ namespace FurFight.Framework.Controllers
 
                 EconomicsHelper.Init(Container.Get<PlayFabManager>().VirtualCurrency);
                 PushNotificationsWorker.Instance.Init(DataHelper.GlobalData.PlayFabId, DataHelper.GlobalData.UserName, GameConstants.GOOGLE_PROJECT_ID);
+                Framework.Chat.ChatWorker.Instance.Init(DataHelper.GlobalData.UserName);
 
                 Container.AddOrReplace(new EquipmentHelper());
                 Container.AddOrReplace(new PowerupsHelper());

@@ -105,6 +105,7 @@ namespace FurFight.Framework.Managers
 			foreach (var photonPlayer in PhotonNetwork.playerList.ToList().SortPlayerList())
 			{
 				PlayerObject playerObject = PlayerObjectStore.CreatePlayer(photonPlayer);
+				RoundEventHolder.Dispatcher.Broadcast(RoundEvents.UpdatePlayerLobbyPicture, playerObject.team, photonPlayer.customProperties["c"] as string);
 				if (photonPlayer == PhotonNetwork.player)
 				{
 					PhotonNetwork.player.customProperties["t"] = playerObject.team;
@@ -352,6 +353,7 @@ namespace FurFight.Framework.Managers
 		{
 			string botName = AiHelper.GetAIName();
 			PlayerObject botPlayer = PlayerObjectStore.CreateAIPlayer(botName);
+			RoundEventHolder.Dispatcher.Broadcast(RoundEvents.UpdatePlayerLobbyPicture, botPlayer.team, botPlayer.characterName);
 			photonView.RPC("RpcAddBot", PhotonTargets.OthersBuffered, botName);
 			GameObject local = SpawnAIPlayer(botPlayer.team, botPlayer.characterName);
 			botPlayer.character = local;
@@ -468,7 +470,8 @@ namespace FurFight.Framework.Managers
 		[PunRPC]
 		public void RpcAddBot(string name)
 		{
-			PlayerObjectStore.CreateAIPlayer(name);
+			PlayerObject botPlayer = PlayerObjectStore.CreateAIPlayer(name);
+			RoundEventHolder.Dispatcher.Broadcast(RoundEvents.UpdatePlayerLobbyPicture, botPlayer.team, botPlayer.characterName);
 		}
 
 		[PunRPC]

@@ -25,7 +25,6 @@ namespace FurFight.Framework.Managers
             PhotonNetwork.automaticallySyncScene = true;
             // The lobby is joined explicitly by LobbyManager after the client connects to master.
             PhotonNetwork.autoJoinLobby = false;
-            SceneManager.sceneLoaded += OnSceneWasLoaded;
         }
 
         private void OnDestroy()
@@ -49,6 +48,9 @@ namespace FurFight.Framework.Managers
         public override void OnConnectedToPhoton()
         {
             PhotonEventHolder.Dispatcher.Broadcast(PhotonEvents.OnConnectedToPhoton);
+            // From the first connection on, every scene load reconnects when the connection is gone.
+            SceneManager.sceneLoaded -= OnSceneWasLoaded;
+            SceneManager.sceneLoaded += OnSceneWasLoaded;
             EventHolder.Dispatcher.Broadcast(GlobalEvents.ConnectionStatusChanged, "Connecting...");
             // The fallback name is the product name plus TickCount % 1000. A TickCount of
             // 123456789 appends 789. A negative TickCount yields a negative remainder, so the name

@@ -67,9 +67,8 @@ namespace FurFight.GUI.Viewers {
 
 
             questManager = Container.Get<QuestsManager>();
-            // Only quests are requested here; OnAchievementsReceived is never subscribed in this
-            // class.
             questManager.LoadQuests(OnQuestsReceived);
+            Container.Get<AchievementsManager>().LoadAchievements(OnAchievementsReceived);
 
             SoundHelper.PlayOneShot("event:/menu/popupopen");
         }

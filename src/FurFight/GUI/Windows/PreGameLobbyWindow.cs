@@ -231,10 +231,9 @@ namespace FurFight.GUI.Windows
         {
             if (PhotonNetwork.isMasterClient)
             {
-                // The upper bound of Random.Range(int, int) is exclusive, so the scene index is 2,
-                // 3 or 4.
-                int sceneRandomValue = Random.Range(2, 5);
-                ScenesLoader.LoadScene(sceneRandomValue, true);
+                // One of the two arenas, at random.
+                GameScenes arena = Random.Range(0, 2) == 0 ? GameScenes.Canyon : GameScenes.JungleRiver;
+                ScenesLoader.LoadScene(arena, true);
             }
         }
         #endregion
