@@ -15,6 +15,7 @@ namespace FurFight.Player
         {
             Engine.RegisterScene("InitScene", InitScene);
             Engine.RegisterScene("MainMenu", MainMenuScene.Build);
+            FinalScoreScene.Register();
         }
 
         /// <summary>
