@@ -77,8 +77,8 @@ public class FrostNova : PowerupBase<FrostNova.FrostNovaParameters>
         AdditionalParameters._soundEffects[0] = "event:/powerups/frostnova";       
 
         // The cleaned object name serves both as the bot check and as the key for the player's
-        // stored level.
-        var getClearedGameObject = gameObject.name.RemoveAll("(Clone)", "_");
+        // stored level; the tutorial's character keys as the character it plays.
+        var getClearedGameObject = gameObject.name.RemoveAll("(Clone)", "_", "Tutorial");
 
         var powerupLevel = 1;
         var powerups = UDB.RuntimeInstance.GetTable<PowerupRecord>().Records;

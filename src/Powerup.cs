@@ -26,6 +26,9 @@ public class Powerup : MonoBehaviour {
     private void OnTriggerEnter(Collider other) {
         // Every client raises the trigger; the manager ignores it except on the master client.
         bool didPickup = powerupManager.PickedupPowerup(powerupIndex, other);
+        if (didPickup && TutorialManager.instance != null) {
+            TutorialManager.instance.PickedUpPowerupBox();
+        }
     }
 
     public void Start() {

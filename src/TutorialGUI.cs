@@ -305,7 +305,7 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
         for (int i = 0; i < _GUIControls.Length; i++) {
             // A cooldown of 1 draws a full fill, and lower values draw the fill partly empty.
             // ResetDefaults and ResetDefault set it back to 1.
-            _GUIControls[i].GUIStick.GetComponentInChildren<Image>().fillAmount = _GUIControls[i].cooldown;
+            _GUIControls[i].GUIStick.GetComponentInChildren<Image>(true).fillAmount = _GUIControls[i].cooldown;
         }
     }
 
@@ -1088,10 +1088,9 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
 	}
 	
 	public float[] GetGUIInitializationValues(){
-		// The layout is fixed. 0 is the canvas scale, 1-3 are Ability01 x, y and stick width, 4-6
-		// are the same for Ability02, 7 is the movement stick width and 8 is the aiming stick
-		// width.
-		float[] values = new float[9];
+		// The layout is fixed. 0 is the canvas scale, then x, y and stick width for Ability01,
+		// Ability02, movement and aiming, as PlayerInput reads them.
+		float[] values = new float[13];
 		values [0] = getMainCanvasScale ();
 		values [1] = getGUIAbility01Data () [0];
 		values [2] = getGUIAbility01Data () [1];
@@ -1099,8 +1098,12 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
 		values [4] = getGUIAbility02Data () [0];
 		values [5] = getGUIAbility02Data () [1];
 		values [6] = getGUIAbility02Data () [2];
-		values [7] = getGUIMovementData () [2];
-		values [8] = getGUIAimingData () [2];
+		values [7] = getGUIMovementData () [0];
+		values [8] = getGUIMovementData () [1];
+		values [9] = getGUIMovementData () [2];
+		values [10] = getGUIAimingData () [0];
+		values [11] = getGUIAimingData () [1];
+		values [12] = getGUIAimingData () [2];
 		return values;
 	}
 	

@@ -18,6 +18,7 @@ namespace FurFight.Player
         internal const string Coin = "FinalScore/Coin";
         internal const string PlayerRow = "FinalScore/PhotonPlayerViewer";
         private static readonly string[] Places = { "1st", "2nd", "3rd", "4th" };
+        private static readonly float[] PodiumX = { 0f, -3f, 3f, 6f };
 
         internal static void Register()
         {
@@ -30,12 +31,15 @@ namespace FurFight.Player
         {
             Tables.Object("Main Camera", typeof(Camera)).tag = "MainCamera";
             Tables.Object("EventSystem", typeof(EventSystem));
-            MenuPrefabs.FillFactory(Tables.Add<CharacterFactory>("CharacterFactory"));
+            var factory = Tables.Add<CharacterFactory>("CharacterFactory");
+            MenuPrefabs.FillFactory(factory);
+            BotPrefabs.AddBotItems(factory);
             var podium = Tables.Add<Podium>("Podium");
             podium.positions = new GameObject[Places.Length];
             for (int i = 0; i < Places.Length; i++)
             {
                 podium.positions[i] = Tables.Object("Podium/position" + (i + 1));
+                podium.positions[i].transform.localPosition = new Vector3(PodiumX[i], 1f - 0.25f * i, 0f);
             }
 
             Tables.Object("Canvas", typeof(Canvas));
@@ -52,10 +56,6 @@ namespace FurFight.Player
             Tables.WireByName();
         }
 
-        /// <summary>
-        /// One row per place: the place label (the coins fly from the local player's), the name in
-        /// team colour and the score.
-        /// </summary>
         private static void Ranking(PodiumGUI gui)
         {
             var places = new Text[Places.Length];
@@ -80,10 +80,6 @@ namespace FurFight.Player
             gui._4th_name = gui.PlayerNames[3];
         }
 
-        /// <summary>
-        /// Coins fly from the prefab; the "+amount" label is an inactive template in the scene,
-        /// copied and shown once per emit.
-        /// </summary>
         private static void Coins(CoinsEmitter emitter)
         {
             emitter.Coin = Resources.Load<GameObject>(Coin);
@@ -95,10 +91,6 @@ namespace FurFight.Player
             emitter.CurrencyReward = reward;
         }
 
-        /// <summary>
-        /// The panel lists up to three other players of the round, one row each, over a loading
-        /// overlay.
-        /// </summary>
         private static void CheaterReport(CheaterReportViewer viewer)
         {
             const string p = "Canvas/cheaterReportViewer/panel";
@@ -118,10 +110,6 @@ namespace FurFight.Player
             Button(p + "/closeButton", viewer, "Hide");
         }
 
-        /// <summary>
-        /// A player row: the name and the report button, which greys out after one report. The
-        /// row hides itself until CheaterReportViewer shows it with a player.
-        /// </summary>
         private static void Row(GameObject root)
         {
             var viewer = root.AddComponent<PhotonPlayerViewer>();

@@ -48,7 +48,7 @@ namespace FurFight.Player
             var popups = Tables.Add<PopupsWindow>("Canvas/PopupsWindow");
             Tables.Object("Canvas/EconomicsView", typeof(EconomicsView));
             Tables.Object("Canvas/NotifcationReceiver", typeof(NotifcationReceiver));
-            Tables.Object("MainMenuController", typeof(MainMenuController));
+            Tables.Object("Canvas/MainMenuController", typeof(MainMenuController));
             var gui = Tables.Add<MenuGUI>("Canvas/MenuGUI");
             Tables.Set(gui, "mainWindow", main);
 
@@ -165,6 +165,8 @@ namespace FurFight.Player
             Tables.Set(settings, "_AISettingsDropdown", Dropdown(s + "AISettingsDropdown", Enum.GetNames(typeof(AISettignsType)), settings, "OnAISettingsChange"));
             Dropdown(s + "controlsDropdown", new[] { "AutoAim", "MovementAim", "MovementAim2" }, settings, "OnControlsSettingsChange");
             Tables.Object(s + "languageViewer", typeof(LanguageViewer));
+            Tables.Object(s + "flagViewer", typeof(SVGImporter.SVGImage), typeof(FlagViewer));
+            Tables.Set(Tables.Add<PingViewer>(s + "pingViewer"), "hideOnAwake", false);
             Back(s.TrimEnd('/'));
         }
 
@@ -331,9 +333,15 @@ namespace FurFight.Player
             Tables.Set(item, "_itemInfo", Tables.Object(i + "itemInfo"));
             foreach (string text in new[] { "itemName", "itemRarity", "itemType" })
             {
-                Tables.Set(item, "_" + text, Tables.Add<Text>(i + "itemInfo/" + text));
+                // Hidden until the reveal shows the item's lines one by one.
+                Text line = Tables.Add<Text>(i + "itemInfo/" + text);
+                line.gameObject.SetActive(false);
+                Tables.Set(item, "_" + text, line);
             }
 
+            // The duplicate's "+ N" shows and hides with its message.
+            Tables.Set(item, "_duplicateMessageAnimator", Tables.Add<Animator>(i + "duplicateMessage"));
+            Tables.Set(item, "_duplicateGemsText", Tables.Add<Text>(i + "duplicateMessage/duplicateGemsText"));
             Tables.Set(item, "_clickOnBlackBackgroundButton", Button(i + "clickOnBlackBackgroundButton", item, "OnBlackBackgroundClick").gameObject);
             Tables.Add<DiamondsEmitter>(i + "diamondsEmitter")._diamond = Resources.Load<GameObject>(MenuPrefabs.Diamond);
         }

@@ -156,8 +156,8 @@ namespace FurFight.Player
         }
 
         /// <summary>
-        /// The four characters with their preview models, and the helmets and weapons of the store,
-        /// each placed on its character's head or right hand.
+        /// The four characters with their preview models, and the helmets and weapons of the store:
+        /// a weapon in its character's right hand, a helmet on any character's head.
         /// </summary>
         internal static void FillFactory(CharacterFactory factory)
         {
@@ -176,20 +176,28 @@ namespace FurFight.Player
                 });
                 for (int n = 1; n <= 2; n++)
                 {
-                    string helmetId = "Helmet00" + n + "-" + name;
                     string weaponId = name + "-Weapon00" + n;
-                    helmets.Add(new CharacterFactory.HelmetStruct
-                    {
-                        assetID = places.Count, storeID = helmetId, helmetName = helmetId,
-                        helmeObject = Resources.Load<GameObject>(Models + "Helmet00" + n), selectedCharacter = owner
-                    });
-                    places.Add(new AssetData { assetID = places.Count, characterID = i, hatPath = name.ToLower() + "/" + HatBone, scaX = 1f, scaY = 1f, scaZ = 1f });
                     weapons.Add(new CharacterFactory.WeaponStruct
                     {
                         assetID = places.Count, storeID = weaponId, weaponName = weaponId,
                         weaponObject = Resources.Load<GameObject>(Models + weaponId), selectedCharacter = owner
                     });
                     places.Add(new AssetData { assetID = places.Count, characterID = i, weaponPath = name.ToLower() + "/" + WeaponBone, scaX = 1f, scaY = 1f, scaZ = 1f });
+                }
+            }
+
+            // A helmet fits every character (as bots' plain Helmet00N do): one place on each head.
+            for (int n = 1; n <= 2; n++)
+            {
+                int asset = places.Count;
+                helmets.Add(new CharacterFactory.HelmetStruct
+                {
+                    assetID = asset, storeID = "Helmet00" + n, helmetName = "Helmet00" + n,
+                    helmeObject = Resources.Load<GameObject>(Models + "Helmet00" + n), selectedCharacter = CharacterFactory.CharactersList.All
+                });
+                for (int i = 0; i < Characters.Length; i++)
+                {
+                    places.Add(new AssetData { assetID = asset, characterID = i, hatPath = Characters[i].ToLower() + "/" + HatBone, scaX = 1f, scaY = 1f, scaZ = 1f });
                 }
             }
 

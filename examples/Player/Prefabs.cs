@@ -10,6 +10,9 @@ namespace FurFight.Player
         public static void Register()
         {
             MenuPrefabs.Register();
+            CharacterPrefabs.Register();
+            BotPrefabs.Register();
+            TutorialPrefabs.Register();
         }
     }
 }

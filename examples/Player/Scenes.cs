@@ -15,6 +15,9 @@ namespace FurFight.Player
         {
             Engine.RegisterScene("InitScene", InitScene);
             Engine.RegisterScene("MainMenu", MainMenuScene.Build);
+            Engine.RegisterScene("Tutorial", TutorialScene.Build);
+            Engine.RegisterScene("Canyon", ArenaScenes.Canyon);
+            Engine.RegisterScene("JungleRiver", ArenaScenes.JungleRiver);
             FinalScoreScene.Register();
         }
 
@@ -26,7 +29,7 @@ namespace FurFight.Player
             Tables.Object("Initializer", typeof(Initializer));
             Tables.Object("NetworkManager", typeof(NetworkManager));
             Tables.Object("PushNotificationsWorker", typeof(PushNotificationsWorker));
-            Tables.Object("ChatWorker", typeof(ChatWorker));
+            ChatTable.Build(Tables.Add<ChatWorker>("ChatWorker"));
             Tables.WireByName();
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
@@ -16,6 +17,17 @@ namespace FurFight.Tests
         public string Output { get; private set; }
         public string Log { get; private set; }
 
+        /// <summary>
+        /// Further settings for the game's process, e.g. FURFIGHT_SERVER for a server shared with
+        /// another run (ServerState and WriteServerState then use that file).
+        /// </summary>
+        public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
+
+        private string ServerFile
+        {
+            get { return Settings.TryGetValue("FURFIGHT_SERVER", out string file) ? file : Path.Combine(DataPath, "PlayFabServer.json"); }
+        }
+
         public PlayerRun()
         {
             DataPath = Path.Combine(Path.GetTempPath(), "furfight-tests", Guid.NewGuid().ToString("N"));
@@ -27,12 +39,12 @@ namespace FurFight.Tests
         /// </summary>
         public void WriteServerState(string json)
         {
-            File.WriteAllText(Path.Combine(DataPath, "PlayFabServer.json"), json);
+            File.WriteAllText(ServerFile, json);
         }
 
         public string ServerState()
         {
-            return File.ReadAllText(Path.Combine(DataPath, "PlayFabServer.json"));
+            return File.ReadAllText(ServerFile);
         }
 
         public string PlayerPrefs()
@@ -51,6 +63,10 @@ namespace FurFight.Tests
             };
             start.Environment["FURFIGHT_DATA"] = DataPath;
             start.Environment["FURFIGHT_DEVICE_ID"] = DeviceId;
+            foreach (KeyValuePair<string, string> setting in Settings)
+            {
+                start.Environment[setting.Key] = setting.Value;
+            }
 
             using (Process process = Process.Start(start))
             {

@@ -1,4 +1,4 @@
-// Stand-in for the game's PlayFab backend: an in-process server keeping accounts, user data, inventory, currencies, statistics and friends in <persistentDataPath>/PlayFabServer.json, seeded from PlayFab/Seed.json.
+// Stand-in for the game's PlayFab backend: an in-process server keeping accounts, user data, inventory, currencies, statistics and friends in <persistentDataPath>/PlayFabServer.json (or the file FURFIGHT_SERVER names), seeded from PlayFab/Seed.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -88,7 +88,12 @@ namespace PlayFab.Internal
 
         internal static string StatePath
         {
-            get { return Path.Combine(Application.persistentDataPath, "PlayFabServer.json"); }
+            get
+            {
+                // FURFIGHT_SERVER lets two devices (two data folders) share one server.
+                string path = Environment.GetEnvironmentVariable("FURFIGHT_SERVER");
+                return string.IsNullOrEmpty(path) ? Path.Combine(Application.persistentDataPath, "PlayFabServer.json") : Path.GetFullPath(path);
+            }
         }
 
         internal static string SeedPath

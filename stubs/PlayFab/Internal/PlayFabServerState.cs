@@ -5,7 +5,7 @@ namespace PlayFab.Internal
 {
     public static class PlayFabServerState
     {
-        // <Application.persistentDataPath>/PlayFabServer.json
+        // <Application.persistentDataPath>/PlayFabServer.json, or the file FURFIGHT_SERVER names
         public static string FilePath
         {
             get { return PlayFabServer.StatePath; }

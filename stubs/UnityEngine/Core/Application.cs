@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Console.WriteLine("[OpenURL] " + url);
 
-        /// <summary>Sends OnApplicationQuit and sets Engine.QuitRequested; the host decides when to stop.</summary>
+        /// <summary>Engine.Quit: OnApplicationQuit, then the loaded objects are destroyed; the host decides when to stop.</summary>
         public static void Quit() => Engine.Quit();
     }
 }

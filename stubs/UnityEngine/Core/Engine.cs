@@ -98,13 +98,18 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Sends OnApplicationQuit to every live behaviour and sets QuitRequested.</summary>
+        /// <summary>Sends OnApplicationQuit to every live behaviour and sets QuitRequested; then, as the player
+        /// does on quitting, destroys the loaded objects (OnDisable, OnDestroy).</summary>
         public static void Quit()
         {
             QuitRequested = true;
             foreach (MonoBehaviour b in live.ToArray())
             {
                 Message(b, Msg.OnApplicationQuit);
+            }
+            foreach (GameObject root in Roots())
+            {
+                DestroyNow(root);
             }
         }
 

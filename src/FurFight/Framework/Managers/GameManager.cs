@@ -28,7 +28,6 @@ namespace FurFight.Framework.Managers
 		#region Privates
 		[SerializeField] private GameObject[] spawnPositions;
 
-		private readonly List<NameFlayFabIdPair> usersData = new List<NameFlayFabIdPair>();
 		private int localFrame;
 		private int gameStartedFrame;
 		private bool spawnedLocalPlayer;
@@ -285,7 +284,6 @@ namespace FurFight.Framework.Managers
 		private void EndGameSetup()
 		{
 			Container.Get<RoundProgressionManager>().OnEndGame();
-			Container.AddOrReplace(new RoundUsersDataHolder(usersData));
 			Container.Remove<GameManager>();
 			Container.Remove<PowerupManager>();
 			MatchesCounter.Increase();

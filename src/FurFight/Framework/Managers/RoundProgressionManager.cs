@@ -68,6 +68,9 @@ namespace FurFight.Framework.Managers
 
             // Reported for every finished round, whatever the rank.
             Container.Get<QuestsManager>().ReportProgress("Quest0001");
+
+            // The round's other players are handed on to the podium's cheater report.
+            Container.AddOrReplace(new RoundUsersDataHolder(usersData));
         }
 
         public void OnPlayerConnected(PhotonPlayer[] newPlayers)

@@ -194,7 +194,7 @@ namespace FurFight.GUI.Viewers
                 // 1 jumps straight to the target.
                 GUIControls[i].GUIContainer.localPosition = Vector2.Lerp(GUIControls[i].GUIContainer.localPosition, GUIControls[i].targetPos, folowSpeed);
                 // The stick's first child Image shows the cooldown; 1 means a full image.
-                GUIControls[i].GUIStick.GetComponentInChildren<Image>().fillAmount = GUIControls[i].cooldown; 
+                GUIControls[i].GUIStick.GetComponentInChildren<Image>(true).fillAmount = GUIControls[i].cooldown; 
             }
         }
 

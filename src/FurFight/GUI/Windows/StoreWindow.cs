@@ -78,12 +78,12 @@ namespace FurFight.GUI.Windows
         #region On Click Callbacks
         private void OnPowerupClicked(string powerupName)
         {
-            Container.Get<PowerupsHelper>().SelectedEquippedPowerup = powerupName;
-
             if (currentContentType != StoreContentType.Powerup)
             {
                 UpdateContent(StoreContentType.Powerup);
             }
+
+            Container.Get<PowerupsHelper>().SelectedEquippedPowerup = powerupName;
         }
 
         /// <summary>
