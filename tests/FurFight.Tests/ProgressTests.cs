@@ -53,19 +53,23 @@ namespace FurFight.Tests
         }
 
         /// <summary>
-        /// The same panel lists the Play Games achievements with the player's progress (J29).
+        /// The same panel lists the Play Games achievements with the player's progress; a finished
+        /// one's reward is collected (J29).
         /// </summary>
         [Fact]
-        public void TheAchievementsAreListedWithTheirProgress()
+        public void TheAchievementsAreListedAndAFinishedOneIsCollected()
         {
             var run = new PlayerRun();
-            File.WriteAllText(Path.Combine(run.DataPath, "PlayGames.json"), "{\"g00236883702292022029\":{\"ACHIEVEMENT_ID_GAMER\":50}}");
-            string output = run.Run(Steps.SignUp("Ivan", Quests, "wait 1", "print"));
+            File.WriteAllText(Path.Combine(run.DataPath, "PlayGames.json"),
+                "{\"g00236883702292022029\":{\"ACHIEVEMENT_ID_GAMER\":50,\"ACHIEVEMENT_ID_FUR_FIGHTER\":100}}");
+            string[] screens = Steps.Screens(run.Run(Steps.SignUp("Ivan", Quests, "wait 1", "print",
+                "click " + Rows + "AchievementViewer(Clone)#1/collectButton/button", "wait 1", "print")));
 
-            Assert.Contains(Rows + "AchievementViewer(Clone)/achievementDescription: Fur Fighter", output);
-            Assert.Contains(Rows + "AchievementViewer(Clone)/achievementDescription: Gamer", output);
-            Assert.Contains(Rows + "AchievementViewer(Clone)/progressText: 50 %", output);
-            Assert.Contains(Rows + "AchievementViewer(Clone)/collectButton/collectText: 10", output);
+            Assert.Contains(Rows + "AchievementViewer(Clone)/achievementDescription: Fur Fighter", screens[1]);
+            Assert.Contains(Rows + "AchievementViewer(Clone)/achievementDescription: Gamer", screens[1]);
+            Assert.Contains(Rows + "AchievementViewer(Clone)/progressText: 50 %", screens[1]);
+            Assert.Contains(Rows + "AchievementViewer(Clone)/collectButton/collectText: 10", screens[1]);
+            Assert.Contains("diamondsViewer/costText: 110", screens[2]);
         }
 
         /// <summary>

@@ -124,4 +124,87 @@ namespace FurFight.Tests
             Assert.Equal((string)round.Alice["PlayFabId"], (string)report["ReporterId"]);
         }
     }
+
+    /// <summary>
+    /// A round fought with the basic ability, then a powerup box walked into and used: J20-J22.
+    /// </summary>
+    public sealed class FoughtRound
+    {
+        public readonly string[] Screens;
+
+        public FoughtRound()
+        {
+            var commands = new System.Collections.Generic.List<string>
+            {
+                "click Canvas/MainMenu/playButton", "wait 1", "click Canvas/PlayWindow/quickPlayButton", "wait 1",
+                "click Canvas/CharacterSelectWindow/confirmButton", "until Canyon|JungleRiver 60", "wait 2.5", "print", "wait 3"
+            };
+            for (int i = 0; i < 30; i++)
+            {
+                commands.AddRange(new[] { "touch 2 900 100", "touch 2 up", "wait 0.6" });
+            }
+
+            commands.AddRange(new[] { "print", "print", "touch 1 190 35", "wait 0.6", "touch 1 up", "print", "wait 4.5", "print",
+                "touch 4 1147 493", "touch 4 up", "wait 0.5", "print" });
+            Screens = Steps.Screens(new PlayerRun().Run(Steps.SignUp("Alice", commands.ToArray())));
+        }
+    }
+
+    public sealed class CombatTests : IClassFixture<FoughtRound>
+    {
+        private readonly FoughtRound round;
+
+        public CombatTests(FoughtRound round)
+        {
+            this.round = round;
+        }
+
+        [Fact]
+        public void TheBasicAbilityHitsAndKills()
+        {
+            Assert.Contains("line1/shown/firstPlayerNameText: Alice", round.Screens[2]);
+        }
+
+        /// <summary>
+        /// A kill scores for the killer's team and is logged; the dead character comes back (J22).
+        /// </summary>
+        [Fact]
+        public void AKillScoresAndTheDeadRespawn()
+        {
+            string victim = Regex.Match(round.Screens[2], "line1/shown/secondPlayerNameText: (\\w+)").Groups[1].Value;
+            Assert.Contains("blueTeamScore: 1", round.Screens[2]);
+            Assert.Matches("character _" + victim + @"Bot\(Clone\) team \d at \([^)]*\) health 0", round.Screens[2]);
+            Assert.Matches("character _" + victim + @"Bot\(Clone\) team \d at \([^)]*\) health 100", round.Screens[5]);
+        }
+
+        [Fact]
+        public void APickedUpPowerupIsUsed()
+        {
+            Assert.Matches(@"_RedPanda\(Clone\) [^\n]* powerup \w+", round.Screens[5]);
+            Assert.Matches(@"_RedPanda\(Clone\) [^\n]* health \d+ (damage-buff|shield)", round.Screens[6]);
+        }
+    }
+
+    public sealed class QuitTests
+    {
+        /// <summary>
+        /// Quit asks first; No keeps the round, Yes leaves it for the menu with no reward (J27).
+        /// </summary>
+        [Fact]
+        public void QuittingARoundReturnsToTheMenu()
+        {
+            var run = new PlayerRun();
+            string[] screens = Steps.Screens(run.Run(Steps.SignUp("Quinn",
+                "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton",
+                "wait 8", "tap PregameLobbyWindow.OnPlayButtonClicked", "until Canyon|JungleRiver 5", "wait 6",
+                "click Canvas/GameGUI/quitButton", "print", "click Canvas/GameGUI/QuitRoundViewer/Panel/denyButton", "wait 1", "print",
+                "click Canvas/GameGUI/quitButton", "click Canvas/GameGUI/QuitRoundViewer/Panel/acceptButton", "until MainMenu 5", "wait 2", "print")));
+
+            Assert.Contains("QuitRoundViewer", screens[1]);
+            Assert.Matches("== scene (Canyon|JungleRiver)", "== scene" + screens[2]);
+            Assert.DoesNotContain("QuitRoundViewer", screens[2]);
+            Assert.Contains("windows: MainWindow", screens[3]);
+            Assert.Contains("coinsViewer/costText: 500", screens[3]);
+        }
+    }
 }

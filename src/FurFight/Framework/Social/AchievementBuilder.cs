@@ -18,7 +18,7 @@ namespace FurFight.Framework.Social
             AchievementRecord record = UDB.RuntimeInstance.GetTable<AchievementRecord>().Records.FirstOrDefault(a => a.AchievementId == achievement.id);
             Sprite sprite = record != null ? record.AchievementSprite : null;
             AchivementsNames achivementsNames = record != null ? record.AchievementsName : AchivementsNames.None;
-            return new GameAchievement(achievement.id, achivementsNames, description.achievedDescription, achievement.percentCompleted, rewardCollected, achievement.completed, sprite, reward);
+            return new GameAchievement(achievement.id, achivementsNames, description.achievedDescription, achievement.percentCompleted, achievement.completed, rewardCollected, sprite, reward);
         }
     }
 }
