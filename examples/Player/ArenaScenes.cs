@@ -44,12 +44,7 @@ namespace FurFight.Player
 
         private static void Build(Vector3[] spawns, Vector3[] boxes, Vector3[] pillars, Vector3[] lowWalls, bool river)
         {
-            if (!hooked)
-            {
-                hooked = true;
-                Animator.TriggerSet += OnAnimatorTrigger;
-            }
-
+            AnimateBoxes();
             GameObject view = Tables.Object("Main Camera", typeof(Camera), typeof(CameraController));
             view.tag = "MainCamera";
             view.transform.position = new Vector3(0f, 12f, -11f);
@@ -258,6 +253,19 @@ namespace FurFight.Player
         private static void Button(string path, Component target, string method)
         {
             Tables.Add<Button>(path).onClick.AddPersistentListener(target, method);
+        }
+
+        /// <summary>
+        /// The box's spawn clip ends with the calls its animation events make; the Animator stand-in
+        /// plays no clips, so they are made when the clip would end.
+        /// </summary>
+        internal static void AnimateBoxes()
+        {
+            if (!hooked)
+            {
+                hooked = true;
+                Animator.TriggerSet += OnAnimatorTrigger;
+            }
         }
 
         private static void OnAnimatorTrigger(Animator animator, string trigger)

@@ -21,9 +21,7 @@ namespace FurFight.Player
     internal static class TutorialScene
     {
         private const int IgnoreRaycast = 2;
-        private const float SpawnClip = 1f;
         private const string Gui = "TutorialGUI/Canvas/";
-        private static bool hooked;
 
         internal static void Build()
         {
@@ -78,12 +76,7 @@ namespace FurFight.Player
 
         private static GameObject PowerupBox()
         {
-            if (!hooked)
-            {
-                hooked = true;
-                Animator.TriggerSet += OnAnimatorTrigger;
-            }
-
+            ArenaScenes.AnimateBoxes();
             var powerups = Tables.Add<PowerupManager>("PowerupManager");
             GameObject box = Tables.Object("PowerupManager/PowerupBox", typeof(Powerup), typeof(Animator));
             box.layer = IgnoreRaycast;
@@ -94,24 +87,6 @@ namespace FurFight.Player
             powerup.shadow = Tables.Object("PowerupManager/PowerupBox/Shadow", typeof(SpriteRenderer)).transform;
             powerups._powerupGameObjects = new[] { box };
             return box;
-        }
-
-        private static void OnAnimatorTrigger(Animator animator, string trigger)
-        {
-            Powerup box = trigger == "spawn" ? animator.GetComponent<Powerup>() : null;
-            if (box == null || SceneManager.GetActiveScene().name != "Tutorial")
-            {
-                return;
-            }
-
-            Engine.Post(() =>
-            {
-                if (box != null && box.gameObject.activeInHierarchy)
-                {
-                    box.EnableCollider();
-                    box.SetIdle();
-                }
-            }, SpawnClip);
         }
 
         private static void Aimers()
