@@ -32,10 +32,5 @@ namespace FurFight.Player
             ChatTable.Build(Tables.Add<ChatWorker>("ChatWorker"));
             Tables.WireByName();
         }
-
-        private static void MainMenu()
-        {
-            Tables.WireByName();
-        }
     }
 }

@@ -112,11 +112,7 @@ namespace FurFight.Framework.EventSystem
             Delegate current;
             eventTable.TryGetValue(eventType, out current);
 
-            if (current != null && current.GetType() != handler.GetType())
-            {
-                throw new ListenerException(string.Format("Listener for {0} has signature {1}, the event has {2}",
-                    eventType, handler.GetType().Name, current.GetType().Name));
-            }
+            CheckSignature(eventType, current, handler);
 
             eventTable[eventType] = Delegate.Combine(current, handler);
         }
@@ -129,11 +125,7 @@ namespace FurFight.Framework.EventSystem
                 return;
             }
 
-            if (current != null && current.GetType() != handler.GetType())
-            {
-                throw new ListenerException(string.Format("Listener for {0} has signature {1}, the event has {2}",
-                    eventType, handler.GetType().Name, current.GetType().Name));
-            }
+            CheckSignature(eventType, current, handler);
 
             current = Delegate.Remove(current, handler);
             if (current == null)
@@ -143,6 +135,15 @@ namespace FurFight.Framework.EventSystem
             else
             {
                 eventTable[eventType] = current;
+            }
+        }
+
+        private static void CheckSignature(TEventType eventType, Delegate current, Delegate handler)
+        {
+            if (current != null && current.GetType() != handler.GetType())
+            {
+                throw new ListenerException(string.Format("Listener for {0} has signature {1}, the event has {2}",
+                    eventType, handler.GetType().Name, current.GetType().Name));
             }
         }
 
