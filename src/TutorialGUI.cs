@@ -244,6 +244,7 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
         {
             // Esc leaves the room and returns to the main menu from any tutorial step. It works
             // the same way as QuitGame.
+            DataHelper.GlobalData.IsTutorial = false;
             PhotonNetwork.Disconnect();
             ScenesLoader.LoadScene(GameScenes.MainMenu, false);
         }
@@ -378,6 +379,7 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
 
     //QUIT GAME
     public void QuitGame(){
+        DataHelper.GlobalData.IsTutorial = false;
         PhotonNetwork.Disconnect();
         ScenesLoader.LoadScene(GameScenes.MainMenu, false);
     }

@@ -7,12 +7,14 @@ using Xunit;
 namespace FurFight.Tests
 {
     /// <summary>
-    /// A quick-play round that another account's client joins in the lobby and leaves during the
-    /// round, played to the podium and a cheater report: J12, J18, J19, J23-J26.
+    /// A quick-play round that two other accounts' clients join in the lobby, one leaving during
+    /// the countdown and one during the round, played to the podium and a cheater report: J12,
+    /// J18, J19, J23-J26.
     /// </summary>
     public sealed class QuickPlayRound
     {
         public readonly string[] Screens;
+        public readonly string Log;
         public readonly JObject Server;
         public readonly JObject Alice;
 
@@ -25,10 +27,11 @@ namespace FurFight.Tests
 
             var alice = new PlayerRun { DeviceId = "device-a" };
             alice.Settings["FURFIGHT_SERVER"] = server;
+            alice.Settings["FURFIGHT_LOG"] = "1";
             string output = alice.Run(Steps.SignUp("Alice",
                 "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton",
-                "wait 8", "join Bob F00D000000000001 Lemur", "wait 0.5", "print",
-                "tap PregameLobbyWindow.OnPlayButtonClicked", "until Canyon|JungleRiver 5", "wait 2.5", "print",
+                "wait 8", "join Bob F00D000000000001 Lemur", "join Carol F00D000000000002 Meerkat", "wait 0.5", "print",
+                "tap PregameLobbyWindow.OnPlayButtonClicked", "until Canyon|JungleRiver 5", "wait 2.5", "leave Carol", "print",
                 "wait 3", "leave Bob", "wait 0.5", "print",
                 "touch 1 273 133", "wait 0.5", "touch 1 up", "print",
                 "until FinalScore 200", "wait 1", "print",
@@ -36,6 +39,7 @@ namespace FurFight.Tests
                 "click Canvas/cheaterReportViewer/panel/players/player1/reportButton", "wait 1", "print"));
 
             Screens = Steps.Screens(output);
+            Log = alice.Log;
             Server = JObject.Parse(alice.ServerState());
             Alice = Steps.Account(Server, "Alice");
         }
@@ -71,7 +75,7 @@ namespace FurFight.Tests
         {
             Assert.Contains("countdownText: 3", round.Screens[2]);
             Assert.Contains("timeText: 1:59", round.Screens[3]);
-            Assert.Contains("character _RedPanda(Clone) team 1", round.Screens[3]);
+            Assert.Matches(@"character _RedPanda\(Clone\) team \d", round.Screens[3]);
         }
 
         [Fact]
@@ -81,12 +85,16 @@ namespace FurFight.Tests
         }
 
         /// <summary>
-        /// Bots fill the places of the missing players, also the one a leaving player frees (J23).
+        /// Bots fill the places of the missing players, also those that players leaving during the
+        /// countdown and the round free, and no more (J23).
         /// </summary>
         [Fact]
         public void BotsFillTheRoomAndMove()
         {
+            Assert.Equal(4, Regex.Matches(round.Screens[3], @"character _\w+\(Clone\)").Count);
             Assert.Equal(3, Regex.Matches(round.Screens[3], @"character _\w+Bot\(Clone\)").Count);
+            Assert.DoesNotContain("ScoreboardViewer", round.Log);
+            Assert.DoesNotContain("CombatLogsViewer", round.Log);
             Assert.NotEqual(QuickPlayRound.X(round.Screens[3], "_LemurBot(Clone)"), QuickPlayRound.X(round.Screens[4], "_LemurBot(Clone)"));
         }
 
@@ -189,6 +197,7 @@ namespace FurFight.Tests
     {
         /// <summary>
         /// Quit asks first; No keeps the round, Yes leaves it for the menu with no reward (J27).
+        /// The room left behind with another player in it does not stop the next quick play (J12).
         /// </summary>
         [Fact]
         public void QuittingARoundReturnsToTheMenu()
@@ -196,15 +205,18 @@ namespace FurFight.Tests
             var run = new PlayerRun();
             string[] screens = Steps.Screens(run.Run(Steps.SignUp("Quinn",
                 "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton",
-                "wait 8", "tap PregameLobbyWindow.OnPlayButtonClicked", "until Canyon|JungleRiver 5", "wait 6",
+                "wait 6", "join Bob F00D000000000001 Lemur", "until Canyon|JungleRiver 30", "wait 6",
                 "click Canvas/GameGUI/quitButton", "print", "click Canvas/GameGUI/QuitRoundViewer/Panel/denyButton", "wait 1", "print",
-                "click Canvas/GameGUI/quitButton", "click Canvas/GameGUI/QuitRoundViewer/Panel/acceptButton", "until MainMenu 5", "wait 2", "print")));
+                "click Canvas/GameGUI/quitButton", "click Canvas/GameGUI/QuitRoundViewer/Panel/acceptButton", "until MainMenu 5", "wait 2", "print",
+                "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton",
+                "until Canyon|JungleRiver 30", "print")));
 
             Assert.Contains("QuitRoundViewer", screens[1]);
             Assert.Matches("== scene (Canyon|JungleRiver)", "== scene" + screens[2]);
             Assert.DoesNotContain("QuitRoundViewer", screens[2]);
             Assert.Contains("windows: MainWindow", screens[3]);
             Assert.Contains("coinsViewer/costText: 500", screens[3]);
+            Assert.Matches("== scene (Canyon|JungleRiver)", "== scene" + screens[4]);
         }
     }
 }

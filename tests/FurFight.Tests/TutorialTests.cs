@@ -63,15 +63,21 @@ namespace FurFight.Tests
             Assert.Contains("DontTapBasic/TextBox/Text: Don't just tap: drag to aim your attack.", screens[3]);
         }
 
+        /// <summary>
+        /// Leaving midway ends the practice: the next quick play goes to the lobby and an arena.
+        /// </summary>
         [Fact]
         public void LeavingTheTutorialReturnsToTheMenu()
         {
             string output = new PlayerRun().Run(Steps.SignUp("Tutee", "tap MenuGUI.ToPlayWindow", "click Canvas/PlayWindow/practiceButton",
                 "until Tutorial 10", "wait 2", "tap TutorialGUI.ShowQuitGamePanel", "click TutorialGUI/Canvas/Quit/QuitPanel/YesButton",
-                "until MainMenu 5", "wait 1", "print"));
+                "until MainMenu 5", "wait 1", "print",
+                "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton",
+                "wait 4", "print", "until Canyon|JungleRiver 30"));
 
             Assert.DoesNotContain("still in", output);
             Assert.Contains("windows: MainWindow", output);
+            Assert.Contains("windows: PregameLobbyWindow", output);
         }
     }
 }

@@ -340,7 +340,7 @@ namespace FurFight.Framework.Managers
 
 		private void SpawnMissingAIPlayers()
 		{
-			int missingPlayerCount = 4 - PlayerObjectStore.realPlayerCount;
+			int missingPlayerCount = 4 - PlayerObjectStore.playerCount;
 			for (int i = 0; i < missingPlayerCount; i++)
 			{
 				AddBot();
