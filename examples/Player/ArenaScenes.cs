@@ -14,8 +14,8 @@ namespace FurFight.Player
     /// The two arenas, Canyon and JungleRiver: camera, GameGUI with its viewers (each shows and hides a
     /// "Panel" child; the pre-round window starts shown), aimers, CharacterFactory (the menu's items,
     /// weapons with a mesh, and the plain Helmet001-008 and Weapon003-004 bots are given), GameManager
-    /// with its scene PhotonView and spawn points, PowerupManager with its boxes (Ignore Raycast layer, so
-    /// shots pass them), walls (layer 0, HighWall or LowWall) and JungleRiver's river. The canvas maps the
+    /// with its scene PhotonView, spawn points and the room's other clients (RemoteClients), PowerupManager
+    /// with its boxes (Ignore Raycast layer, so shots pass them), walls (layer 0, HighWall or LowWall) and JungleRiver's river. The canvas maps the
     /// game's 1920x1080 layout onto the 1280x720 screen, so the sticks' world positions are the screen
     /// pixels PlayerInput expects; the GUI comes before GameManager so that GameGUI listens for
     /// RoundStarted before GameManager.Start raises it. A box's spawn clip is played by a timer that
@@ -63,7 +63,9 @@ namespace FurFight.Player
                 spawnPoints.Add(point);
             }
 
-            Tables.Set(Tables.Object("GameManager", typeof(PhotonView), typeof(GameManager)).GetComponent<GameManager>(), "spawnPositions", spawnPoints.ToArray());
+            GameObject game = Tables.Object("GameManager", typeof(PhotonView), typeof(GameManager), typeof(RemoteClients));
+            Tables.Set(game.GetComponent<GameManager>(), "spawnPositions", spawnPoints.ToArray());
+            game.GetComponent<RemoteClients>().spawnPositions = spawnPoints.ToArray();
             var manager = Tables.Object("PowerupManager", typeof(PhotonView), typeof(PowerupManager)).GetComponent<PowerupManager>();
             var shown = new List<GameObject>();
             for (int i = 0; i < boxes.Length; i++)

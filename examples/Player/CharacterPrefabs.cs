@@ -137,7 +137,7 @@ namespace FurFight.Player
                         "teleportRange", 6f, "minDamage", 15f, "maxDamage", 20f, "aoe", 2.5f, "aoeDuration", 0.5f);
                     break;
                 case "RedPanda":
-                    abilities._basicAbility = AddAbility<Dagger>(root, 20, "RedPandaBasic", 0.6f, true, "weaponTrailPrefab", Load(Trail), "dashRange", 2.5f, "dashVelocity", 15f,
+                    abilities._basicAbility = AddAbility<Dagger>(root, 20, "RedPandaBasic", 0.9f, true, "weaponTrailPrefab", Load(Trail), "dashRange", 2.5f, "dashVelocity", 15f,
                         "minDamage", 12f, "maxDamage", 16f, "abilityRange", 2f, "numberOfRaycasts", 3, "angle", 30f);
                     abilities._specialAbility = AddAbility<FanOfKnives>(root, 21, "RedPandaSpecial", 6f, true, "_projectilePrefab", Load(Knife), "minDamage", 10f, "maxDamage", 14f,
                         "projectileVelocity", 20f, "projectileRange", 7f, "numberOfProjectiles", 5, "angle", 60f, "projectileWidth", 0.3f);

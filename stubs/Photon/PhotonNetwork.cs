@@ -526,7 +526,13 @@ public static class PhotonNetwork
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
     {
-        return Spawn(prefabName, position, rotation, group, data, false);
+        return Spawn(prefabName, position, rotation, group, data, player);
+    }
+
+    /// <summary>Test hook: a remote player of the room instantiates a prefab, as its own client would; it owns the object and sends OnPhotonInstantiate.</summary>
+    public static GameObject SimulateRemoteInstantiate(PhotonPlayer other, string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
+    {
+        return Spawn(prefabName, position, rotation, group, data, other);
     }
 
     public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
@@ -536,10 +542,11 @@ public static class PhotonNetwork
             Debug.LogError("Failed to InstantiateSceneObject prefab: " + prefabName + ". Client is not the MasterClient in this room.");
             return null;
         }
-        return Spawn(prefabName, position, rotation, group, data, true);
+        return Spawn(prefabName, position, rotation, group, data, null);
     }
 
-    private static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data, bool sceneObject)
+    // A null owner makes a scene object of the master client's.
+    private static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data, PhotonPlayer owner)
     {
         if (room == null)
         {
@@ -557,7 +564,7 @@ public static class PhotonNetwork
             Debug.LogError("Failed to Instantiate prefab:" + prefabName + ". Prefab must have a PhotonView component.");
             return null;
         }
-        var context = new InstantiationContext { owner = sceneObject ? null : player, creator = player, data = data, group = group };
+        var context = new InstantiationContext { owner = owner, creator = owner ?? player, data = data, group = group };
         GameObject clone;
         pending = context;
         try
@@ -571,7 +578,7 @@ public static class PhotonNetwork
             pending = null;
         }
         instantiated.Add(clone);
-        var info = new PhotonMessageInfo(player, time, clone.GetComponent<PhotonView>());
+        var info = new PhotonMessageInfo(owner ?? player, time, clone.GetComponent<PhotonView>());
         foreach (var behaviour in clone.GetComponents<MonoBehaviour>())
         {
             PunReflection.Call(behaviour, "OnPhotonInstantiate", info);
@@ -608,7 +615,8 @@ public static class PhotonNetwork
 
     internal static void EnsureHooked() { Hook(); }
 
-    // Every 1/sendRateOnSerialize seconds the owner writes its views; with one client nobody reads them.
+    // Every 1/sendRateOnSerialize seconds the owner writes its views; a simulated remote player's views are
+    // written for it and read back here, as its stream would arrive.
     private static void SerializeViews()
     {
         if (room == null || sendRateOnSerialize <= 0) return;
@@ -619,6 +627,11 @@ public static class PhotonNetwork
         {
             if (view == null || !view.gameObject.activeInHierarchy || view.synchronization == ViewSynchronization.Off) continue;
             if (view.isMine) view.WriteSerialized(new PhotonMessageInfo(player, now, view));
+            else if (view.owner != null && !view.owner.isLocal)
+            {
+                view.WriteSerialized(new PhotonMessageInfo(view.owner, now, view));
+                view.SimulateSerializeReceive(view.LastSerializedData, view.owner, now);
+            }
         }
     }
 

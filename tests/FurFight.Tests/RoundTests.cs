@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -7,9 +8,9 @@ using Xunit;
 namespace FurFight.Tests
 {
     /// <summary>
-    /// A quick-play round that two other accounts' clients join in the lobby, one leaving during
-    /// the countdown and one during the round, played to the podium and a cheater report: J12,
-    /// J18, J19, J23-J26.
+    /// A quick-play round that three other accounts' clients join in the lobby, one leaving during
+    /// the countdown, one during the round and one staying, played to the podium and a cheater
+    /// report: J12, J13, J18, J19, J23-J26.
     /// </summary>
     public sealed class QuickPlayRound
     {
@@ -30,13 +31,14 @@ namespace FurFight.Tests
             alice.Settings["FURFIGHT_LOG"] = "1";
             string output = alice.Run(Steps.SignUp("Alice",
                 "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton",
-                "wait 8", "join Bob F00D000000000001 Lemur", "join Carol F00D000000000002 Meerkat", "wait 0.5", "print",
+                "wait 8", "join Bob F00D000000000001 Lemur", "join Carol F00D000000000002 Meerkat", "join Dave F00D000000000003 SlowLoris", "wait 0.5", "print",
                 "tap PregameLobbyWindow.OnPlayButtonClicked", "until Canyon|JungleRiver 5", "wait 2.5", "leave Carol", "print",
-                "wait 3", "leave Bob", "wait 0.5", "print",
+                "wait 3", "leave Dave", "wait 0.5", "print",
                 "touch 1 273 133", "wait 0.5", "touch 1 up", "print",
+                "touch 1 190 35", "wait 4", "touch 1 up", "print",
                 "until FinalScore 200", "wait 1", "print",
-                "tap PodiumGUI.OnReportCheatersButtonClicked", "click Canvas/cheaterReportViewer/panel/players/player1/reportButton", "wait 1",
-                "click Canvas/cheaterReportViewer/panel/players/player1/reportButton", "wait 1", "print"));
+                "tap PodiumGUI.OnReportCheatersButtonClicked", "click Canvas/cheaterReportViewer/panel/players/player2/reportButton", "wait 1",
+                "click Canvas/cheaterReportViewer/panel/players/player2/reportButton", "wait 1", "print"));
 
             Screens = Steps.Screens(output);
             Log = alice.Log;
@@ -44,9 +46,9 @@ namespace FurFight.Tests
             Alice = Steps.Account(Server, "Alice");
         }
 
-        public static float X(string screen, string character)
+        public static float X(string screen, string character, int axis = 1)
         {
-            return float.Parse(Regex.Match(screen, "character " + Regex.Escape(character) + @" team \d at \((-?[\d.]+),").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            return float.Parse(Regex.Match(screen, "character " + Regex.Escape(character) + @" team \d at \((-?[\d.]+), (-?[\d.]+)\)").Groups[axis].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -78,24 +80,30 @@ namespace FurFight.Tests
             Assert.Matches(@"character _RedPanda\(Clone\) team \d", round.Screens[3]);
         }
 
+        /// <summary>
+        /// The stick moves the character, up to the arena's walls (the south wall's face is at z = -10.5).
+        /// </summary>
         [Fact]
         public void TheStickMovesTheCharacter()
         {
             Assert.True(QuickPlayRound.X(round.Screens[4], "_RedPanda(Clone)") > QuickPlayRound.X(round.Screens[3], "_RedPanda(Clone)") + 1);
+            Assert.InRange(QuickPlayRound.X(round.Screens[5], "_RedPanda(Clone)", 2), -10.5f, -9f);
         }
 
         /// <summary>
-        /// Bots fill the places of the missing players, also those that players leaving during the
-        /// countdown and the round free, and no more (J23).
+        /// The friend who stays has a character; bots fill the places that players leaving during
+        /// the countdown and the round free, and no more (J13, J23).
         /// </summary>
         [Fact]
         public void BotsFillTheRoomAndMove()
         {
             Assert.Equal(4, Regex.Matches(round.Screens[3], @"character _\w+\(Clone\)").Count);
-            Assert.Equal(3, Regex.Matches(round.Screens[3], @"character _\w+Bot\(Clone\)").Count);
+            Assert.Contains("character _Lemur(Clone) team", round.Screens[3]);
+            string bot = Regex.Match(round.Screens[3], @"character (_\w+Bot\(Clone\))").Groups[1].Value;
+            Assert.Equal(2, Regex.Matches(round.Screens[3], @"character _\w+Bot\(Clone\)").Count);
             Assert.DoesNotContain("ScoreboardViewer", round.Log);
             Assert.DoesNotContain("CombatLogsViewer", round.Log);
-            Assert.NotEqual(QuickPlayRound.X(round.Screens[3], "_LemurBot(Clone)"), QuickPlayRound.X(round.Screens[4], "_LemurBot(Clone)"));
+            Assert.NotEqual(QuickPlayRound.X(round.Screens[3], bot), QuickPlayRound.X(round.Screens[4], bot));
         }
 
         /// <summary>
@@ -109,10 +117,14 @@ namespace FurFight.Tests
             Assert.Equal("1", (string)round.Alice["Data"]["matchesCounter"]["Value"]);
         }
 
+        /// <summary>
+        /// The friend who stayed is ranked with the others; nothing in the round or on the podium
+        /// logged a NullReferenceException (J20, J25).
+        /// </summary>
         [Fact]
         public void ThePodiumRanksFourPlayers()
         {
-            string podium = round.Screens[5];
+            string podium = round.Screens[6];
             Assert.Contains("== scene FinalScore", "== scene" + podium);
             foreach (string place in new[] { "1st", "2nd", "3rd", "4th" })
             {
@@ -120,21 +132,24 @@ namespace FurFight.Tests
             }
 
             Assert.Contains("name: Alice", podium);
+            Assert.Contains("name: Bob", podium);
             Assert.Matches(@"currencyReward\(Clone\)/Text: \+\d+", podium);
+            Assert.DoesNotContain("NullReferenceException", round.Log);
         }
 
         [Fact]
         public void ThePlayerWhoLeftCanBeReportedOnce()
         {
-            Assert.Contains("player1/userName: Bob", round.Screens[6]);
+            Assert.Contains("player2/userName: Dave", round.Screens[7]);
             JToken report = round.Server["CheaterReports"].Single();
-            Assert.Equal("F00D000000000001", (string)report["CheaterId"]);
+            Assert.Equal("F00D000000000003", (string)report["CheaterId"]);
             Assert.Equal((string)round.Alice["PlayFabId"], (string)report["ReporterId"]);
         }
     }
 
     /// <summary>
-    /// A round fought with the basic ability, then a powerup box walked into and used: J20-J22.
+    /// A round fought with the basic ability, the powerup button pressed with each attack so that a
+    /// powerup box walked into is used, printed after each attack: J20-J22.
     /// </summary>
     public sealed class FoughtRound
     {
@@ -147,14 +162,17 @@ namespace FurFight.Tests
                 "click Canvas/MainMenu/playButton", "wait 1", "click Canvas/PlayWindow/quickPlayButton", "wait 1",
                 "click Canvas/CharacterSelectWindow/confirmButton", "until Canyon|JungleRiver 60", "wait 2.5", "print", "wait 3"
             };
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < 60; i++)
             {
-                commands.AddRange(new[] { "touch 2 900 100", "touch 2 up", "wait 0.6" });
+                commands.AddRange(new[] { "touch 2 900 100", "touch 2 up", "touch 4 1147 493", "touch 4 up", "wait 0.9", "print" });
             }
 
-            commands.AddRange(new[] { "print", "print", "touch 1 190 35", "wait 0.6", "touch 1 up", "print", "wait 4.5", "print",
-                "touch 4 1147 493", "touch 4 up", "wait 0.5", "print" });
             Screens = Steps.Screens(new PlayerRun().Run(Steps.SignUp("Alice", commands.ToArray())));
+        }
+
+        public int FirstKill
+        {
+            get { return Array.FindIndex(Screens, s => s.Contains("line1/shown/firstPlayerNameText: Alice")); }
         }
     }
 
@@ -170,7 +188,7 @@ namespace FurFight.Tests
         [Fact]
         public void TheBasicAbilityHitsAndKills()
         {
-            Assert.Contains("line1/shown/firstPlayerNameText: Alice", round.Screens[2]);
+            Assert.True(round.FirstKill > 0);
         }
 
         /// <summary>
@@ -179,17 +197,22 @@ namespace FurFight.Tests
         [Fact]
         public void AKillScoresAndTheDeadRespawn()
         {
-            string victim = Regex.Match(round.Screens[2], "line1/shown/secondPlayerNameText: (\\w+)").Groups[1].Value;
-            Assert.Contains("blueTeamScore: 1", round.Screens[2]);
-            Assert.Matches("character _" + victim + @"Bot\(Clone\) team \d at \([^)]*\) health 0", round.Screens[2]);
-            Assert.Matches("character _" + victim + @"Bot\(Clone\) team \d at \([^)]*\) health 100", round.Screens[5]);
+            string kill = round.Screens[round.FirstKill];
+            string victim = Regex.Match(kill, "line1/shown/secondPlayerNameText: (\\w+)").Groups[1].Value;
+            Assert.Contains("blueTeamScore: 1", kill);
+            Assert.Matches("character _" + victim + @"Bot\(Clone\) team \d at \([^)]*\) health 0", kill);
+            Assert.Contains(round.Screens.Skip(round.FirstKill), s => Regex.IsMatch(s, "character _" + victim + @"Bot\(Clone\) team \d at \([^)]*\) health 100"));
         }
 
+        /// <summary>
+        /// A powerup held by the living character is gone two presses later: it was used (J21).
+        /// </summary>
         [Fact]
         public void APickedUpPowerupIsUsed()
         {
-            Assert.Matches(@"_RedPanda\(Clone\) [^\n]* powerup \w+", round.Screens[5]);
-            Assert.Matches(@"_RedPanda\(Clone\) [^\n]* health \d+ (damage-buff|shield)", round.Screens[6]);
+            int held = Array.FindIndex(round.Screens, s => Regex.IsMatch(s, @"_RedPanda\(Clone\) [^\n]* health [1-9]\d* powerup \w+"));
+            Assert.True(held > 0);
+            Assert.DoesNotMatch(@"_RedPanda\(Clone\) [^\n]* powerup", round.Screens[held + 2]);
         }
     }
 

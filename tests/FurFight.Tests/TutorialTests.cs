@@ -64,6 +64,20 @@ namespace FurFight.Tests
         }
 
         /// <summary>
+        /// An attack aimed away from the dummy is a miss, and the player is told to aim again.
+        /// </summary>
+        [Fact]
+        public void AMissedAttackIsToldToAimAgain()
+        {
+            string output = new PlayerRun().Run(Steps.SignUp("Tutee", ToTheDummy.Concat(new[]
+            {
+                "touch 1 1106.67 160", "touch 1 1180 200", "wait 0.3", "touch 1 up", "wait 1.5", "print"
+            }).ToArray()));
+
+            Assert.Contains("BasicAbilityPanel/TextBox/TextAgain: Missed! Aim at the dummy and try again.", Steps.Screens(output)[3]);
+        }
+
+        /// <summary>
         /// Leaving midway ends the practice: the next quick play goes to the lobby and an arena.
         /// </summary>
         [Fact]

@@ -142,6 +142,7 @@ namespace UnityEngine
             }
             if (c is MonoBehaviour mb)
             {
+                Serialized.EmptyCollections(mb);
                 Engine.Wake(mb);
             }
             return c;

@@ -55,6 +55,23 @@ namespace UnityEngine
             return found;
         }
 
+        /// <summary>Unity never leaves a serialized array or list of a game component null: a new component gets empty ones.</summary>
+        internal static void EmptyCollections(Component component)
+        {
+            if (IsEngineType(component.GetType()))
+            {
+                return;
+            }
+            foreach (FieldInfo f in Fields(component.GetType()))
+            {
+                Type element = ElementType(f.FieldType);
+                if (element != null && f.GetValue(component) == null)
+                {
+                    f.SetValue(component, f.FieldType.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
+                }
+            }
+        }
+
         private static Type ElementType(Type t)
         {
             if (t.IsArray)

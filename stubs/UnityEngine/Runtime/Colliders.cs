@@ -131,11 +131,26 @@ namespace UnityEngine
             get { return true; }
         }
 
+        // Axis by axis: a step that would run into a solid collider it did not touch before is not taken.
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position = transform.position + motion;
-            velocity = Time.deltaTime > 0f ? motion * (1f / Time.deltaTime) : Vector3.zero;
-            return CollisionFlags.None;
+            Vector3 start = transform.position;
+            CollisionFlags flags = CollisionFlags.None;
+            Collider[] solids = Physics.LiveColliders(Physics.AllLayers).FindAll(c => !c.isTrigger && !c.transform.IsChildOf(transform)).ToArray();
+            Vector3[] steps = { new Vector3(motion.x, 0f, 0f), new Vector3(0f, 0f, motion.z), new Vector3(0f, motion.y, 0f) };
+            foreach (Vector3 step in steps)
+            {
+                ColliderShape before = GetShape();
+                transform.position = transform.position + step;
+                ColliderShape after = GetShape();
+                if (step != Vector3.zero && Array.Exists(solids, c => c.GetShape().Overlaps(after) && !c.GetShape().Overlaps(before)))
+                {
+                    transform.position = transform.position - step;
+                    flags |= step.y > 0f ? CollisionFlags.Above : step.y < 0f ? CollisionFlags.Below : CollisionFlags.Sides;
+                }
+            }
+            velocity = Time.deltaTime > 0f ? (transform.position - start) * (1f / Time.deltaTime) : Vector3.zero;
+            return flags;
         }
 
         public bool SimpleMove(Vector3 speed)

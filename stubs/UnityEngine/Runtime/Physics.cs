@@ -107,7 +107,7 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        private static List<Collider> LiveColliders(int layerMask)
+        internal static List<Collider> LiveColliders(int layerMask)
         {
             List<Collider> live = new List<Collider>();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
