@@ -15,11 +15,11 @@ namespace FurFight.Player
     /// "Panel" child; the pre-round window starts shown), aimers, CharacterFactory (the menu's items,
     /// weapons with a mesh, and the plain Helmet001-008 and Weapon003-004 bots are given), GameManager
     /// with its scene PhotonView, spawn points and the room's other clients (RemoteClients), PowerupManager
-    /// with its boxes (Ignore Raycast layer, so shots pass them), walls (layer 0, HighWall or LowWall) and JungleRiver's river. The canvas maps the
-    /// game's 1920x1080 layout onto the 1280x720 screen, so the sticks' world positions are the screen
-    /// pixels PlayerInput expects; the GUI comes before GameManager so that GameGUI listens for
-    /// RoundStarted before GameManager.Start raises it. A box's spawn clip is played by a timer that
-    /// then calls its events (EnableCollider, SetIdle).
+    /// with its boxes (Ignore Raycast layer, so shots pass them), walls (layer 0, HighWall or LowWall) and
+    /// JungleRiver's river. The canvas maps the game's 1920x1080 layout onto the 1280x720 screen, so the
+    /// sticks' world positions are the screen pixels PlayerInput expects; the GUI comes before GameManager
+    /// so that GameGUI listens for RoundStarted before GameManager.Start raises it. A box's spawn clip is
+    /// played by a timer that then calls its events (EnableCollider, SetIdle).
     /// </summary>
     internal static class ArenaScenes
     {
