@@ -1,6 +1,7 @@
 using FurFight.Framework.Chat;
 using FurFight.Framework.Managers;
 using FurFight.Framework.PushNotifications;
+using FurFight.GUI.Windows;
 using UnityEngine;
 
 namespace FurFight.Player
@@ -22,10 +23,13 @@ namespace FurFight.Player
         }
 
         /// <summary>
-        /// Initializer signs in; the objects that live across scenes start here.
+        /// Initializer signs in, its status shown in the connecting window; the objects that live
+        /// across scenes start here.
         /// </summary>
         private static void InitScene()
         {
+            Tables.Object("Canvas", typeof(Canvas));
+            Tables.Set(Tables.Add<ConnectingWindow>("Canvas/ConnectingWindow"), "hideOnAwake", false);
             Tables.Object("Initializer", typeof(Initializer));
             Tables.Object("NetworkManager", typeof(NetworkManager));
             Tables.Object("PushNotificationsWorker", typeof(PushNotificationsWorker));

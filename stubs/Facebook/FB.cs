@@ -1,6 +1,7 @@
-// Stand-in for the Facebook Unity SDK's Facebook.Unity.FB: init, login, graph calls and app requests answered from a local profile.
+// Stand-in for the Facebook Unity SDK's Facebook.Unity.FB: init, login (kept on the device), graph calls and app requests answered from a local profile.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Facebook.MiniJSON;
 using UnityEngine;
@@ -20,10 +21,16 @@ namespace Facebook.Unity
 
     // The signed-in user is the setting FURFIGHT_FACEBOOK_USER (default "Local Player"); the optional
     // FURFIGHT_FACEBOOK_FRIENDS (names, comma-separated) are that user's friends who have the game.
-    // Every answer arrives on a later frame.
+    // Every answer arrives on a later frame. The login is kept in <persistentDataPath>/Facebook.json,
+    // and Init restores it.
     public static class FB
     {
         private static int requestCount;
+
+        private static string LoginFile
+        {
+            get { return Path.Combine(Application.persistentDataPath, "Facebook.json"); }
+        }
 
         public static bool IsInitialized { get; private set; }
 
@@ -43,6 +50,12 @@ namespace Facebook.Unity
             Engine.Post(() =>
             {
                 IsInitialized = true;
+                if (File.Exists(LoginFile))
+                {
+                    var saved = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(LoginFile));
+                    var expires = new DateTime(1970, 1, 1).AddSeconds((long)saved["expiration_timestamp"]);
+                    AccessToken.CurrentAccessToken = new AccessToken((string)saved["access_token"], (string)saved["user_id"], expires, ((string)saved["permissions"]).Split(','));
+                }
                 if (onInitComplete != null)
                 {
                     onInitComplete();
@@ -63,6 +76,7 @@ namespace Facebook.Unity
         public static void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
+            File.Delete(LoginFile);
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, WWWForm formData = null)
@@ -155,6 +169,7 @@ namespace Facebook.Unity
                         { "access_token", token.TokenString }, { "user_id", token.UserId },
                         { "permissions", string.Join(",", granted) }, { "expiration_timestamp", Utilities.TotalSeconds(token.ExpirationTime) }
                     });
+                    File.WriteAllText(LoginFile, result.RawResult);
                 }
                 if (callback != null)
                 {

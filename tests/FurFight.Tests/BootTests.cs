@@ -45,10 +45,11 @@ namespace FurFight.Tests
             var run = new PlayerRun();
             run.WriteServerState("{\"TitleData\":{\"VersionAndroid\":\"23\"}}");
 
-            string output = run.Run("until MainMenu 5", "quit");
+            string output = run.Run("until MainMenu 5", "print", "quit");
 
             Assert.Contains("[OpenURL] market://details?id=com.pelderex.furfight", output);
             Assert.Contains("still in InitScene", output);
+            Assert.Contains("connectionStatusText: Please update Fur Fight", output);
         }
 
         [Fact]
@@ -57,11 +58,12 @@ namespace FurFight.Tests
             var run = new PlayerRun();
             run.WriteServerState("{\"TitleData\":{\"BetaAndroid\":\"0\"}}");
 
-            string output = run.Run("until MainMenu 5", "quit");
+            string output = run.Run("until MainMenu 5", "print", "quit");
 
             Assert.Contains("still in InitScene", output);
             Assert.DoesNotContain("[OpenURL]", output);
             Assert.Contains("GetTitleData command error: invalid data", run.Log);
+            Assert.Contains("connectionStatusText: Fur Fight beta is currently closed", output);
         }
     }
 }

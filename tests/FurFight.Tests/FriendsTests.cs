@@ -73,7 +73,8 @@ namespace FurFight.Tests
 
         /// <summary>
         /// Account A adds B by name (an unknown name is refused); B hears of the request, sees it in
-        /// the panel and approves it; both lists then show the other, until B removes A (J15).
+        /// the panel and approves it; both lists then show the other, B's at once, until B removes A
+        /// (J15).
         /// </summary>
         [Fact]
         public void AFriendRequestIsApprovedAndTheFriendCanBeRemoved()
@@ -85,7 +86,7 @@ namespace FurFight.Tests
             string[] a = Steps.Screens(alice.Run(Steps.SignUp("Alice", new[] { Steps.Friends, "print", Steps.CloseFriends }
                 .Concat(Steps.AddFriend("Nobody")).Concat(Steps.AddFriend("Bob")).Append(Steps.Friends).Append("print").ToArray())));
             string[] b = Steps.Screens(bob.Run(Steps.Start("print", Steps.Friends, "print",
-                "click " + Steps.Panel + "FriendInvitation(Clone)/chatButton", "wait 1")));
+                "click " + Steps.Panel + "FriendInvitation(Clone)/chatButton", "wait 1", Steps.CloseFriends, Steps.Friends, "print")));
             string[] later = Steps.Screens(bob.Run(Steps.Start(Steps.Friends, "print", "click " + Steps.Panel + "removeFriendsToggle",
                 Row + "removeButton", "wait 1", Steps.CloseFriends, Steps.Friends, "print")));
 
@@ -94,6 +95,7 @@ namespace FurFight.Tests
             Assert.Contains(Steps.Panel + "FriendOnline(Clone)/friendName: Bob", a[2]);
             Assert.Contains("friendsInvitationNotificationVieww/objectsToHide/message: Alice", b[1]);
             Assert.Contains(Steps.Panel + "FriendInvitation(Clone)/friendName: Alice", b[2]);
+            Assert.Contains(Steps.Panel + "FriendOnline(Clone)/friendName: Alice", b[3]);
             Assert.Contains(Steps.Panel + "FriendOnline(Clone)/friendName: Alice", later[1]);
             Assert.Contains(Steps.Panel + "noFriendsOnline: No friends online", later[2]);
         }

@@ -41,6 +41,20 @@ namespace FurFight.Tests
             Assert.Contains("windows: LoginWindow", output);
         }
 
+        /// <summary>
+        /// A too-short name is invalid, not taken, and the next start asks for a name again (J02).
+        /// </summary>
+        [Fact]
+        public void AShortNameIsInvalidAndTheNextStartAsksAgain()
+        {
+            var run = new PlayerRun();
+            string output = run.Run("until MainMenu 30", "wait 0.5", NameField + "Jo", LoginButton, "wait 1", "print", "quit");
+            string later = run.Run("until MainMenu 30", "wait 0.5", "print", "quit");
+
+            Assert.Contains("loginStatusText: Invalid parameters", output);
+            Assert.Contains("windows: LoginWindow", later);
+        }
+
         [Fact]
         public void ATakenNameIsRefusedAndCanBeChanged()
         {

@@ -36,7 +36,8 @@ namespace FurFight.Tests
                 "touch 1 273 133", "wait 0.5", "touch 1 up", "print",
                 "until FinalScore 200", "wait 1", "print",
                 "tap PodiumGUI.OnReportCheatersButtonClicked", "click Canvas/cheaterReportViewer/panel/players/player1/reportButton", "wait 1",
-                "click Canvas/cheaterReportViewer/panel/players/player1/reportButton", "wait 1", "print"));
+                "click Canvas/cheaterReportViewer/panel/players/player1/reportButton", "wait 1", "print",
+                "click Canvas/PodiumGUI/chestsButton", "until MainMenu 5", "wait 3", "print"));
 
             Screens = Steps.Screens(output);
             Log = alice.Log;
@@ -130,6 +131,15 @@ namespace FurFight.Tests
             JToken report = round.Server["CheaterReports"].Single();
             Assert.Equal("F00D000000000001", (string)report["CheaterId"]);
             Assert.Equal((string)round.Alice["PlayFabId"], (string)report["ReporterId"]);
+        }
+
+        /// <summary>
+        /// The podium's Chests exit opens the menu on the chest store (J25).
+        /// </summary>
+        [Fact]
+        public void ThePodiumsChestsExitOpensTheChestStore()
+        {
+            Assert.Contains("windows: ChestStoreWindow", round.Screens[7]);
         }
     }
 

@@ -147,9 +147,15 @@ namespace FurFight.GUI
             SetMenuState (MenuStates.Login);
         }
 
+        /// <summary>
+        /// The first call after a podium exit opens the window that exit named instead.
+        /// </summary>
         public void ToMainWindow ()
         {
-            SetMenuState (MenuStates.Main);
+            GameData.MenuStartState start = GameData.menuStartState;
+            GameData.menuStartState = GameData.MenuStartState.None;
+            SetMenuState (start == GameData.MenuStartState.Chests ? MenuStates.ChestStore
+                : start == GameData.MenuStartState.Collection ? MenuStates.Store : MenuStates.Main);
         }
 
         public void ToPlayWindow ()

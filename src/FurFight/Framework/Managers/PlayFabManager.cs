@@ -62,6 +62,11 @@ namespace FurFight.Framework.Managers
 
         public IEnumerable<string> RewardedAchievements { get; private set; }
 
+        public PlayFabManager()
+        {
+            EventHolder.Dispatcher.AddListener(GlobalEvents.FriendsListChanged, FriendsList);
+        }
+
         /// <summary>
         /// Starts four independent requests with no ordering between them; UserDataGot is broadcast
         /// by CheckAllDataReceived only after the last of them has replied, whatever order the

@@ -37,8 +37,8 @@ namespace FurFight.Framework.Server.Commands
 
         private void OnUpdateDisplayNameError(PlayFabError error)
         {
-            SaverAndLoader.Save<string>(GameConstants.PLAYER_NAME_KEY, "");
-            switch (error.HttpCode)
+            SaverAndLoader.RemoveData(GameConstants.PLAYER_NAME_KEY);
+            switch ((int)error.Error)
             {
                 case (1000):
                     EventHolder.Dispatcher.Broadcast(GlobalEvents.UpdateNameStatusChanged, "Invalid parameters");
