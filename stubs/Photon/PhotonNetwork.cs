@@ -1,4 +1,4 @@
-// Stand-in for PUN 1.x PhotonNetwork: the one client of the in-process PhotonServer, with PUN's callbacks by name.
+// Stand-in for PUN 1.x PhotonNetwork: the one client of the in-process PhotonServer (shared with other processes through its file), with PUN's callbacks by name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -275,7 +275,7 @@ public static class PhotonNetwork
         TypedLobby target = typedLobby ?? (insideLobby ? currentLobby : TypedLobby.Default);
         CloudRegionCode region = networkingPeer.CloudRegion;
         peer = Peer.Joining;
-        Reply(epoch, () =>
+        Reply(epoch, () => PhotonServer.Shared(() =>
         {
             Room created = PhotonServer.Create(roomName, roomOptions, target, region);
             if (created == null)
@@ -286,7 +286,7 @@ public static class PhotonNetwork
             Enter(created);
             Send("OnCreatedRoom");
             Send("OnJoinedRoom");
-        });
+        }));
         return true;
     }
 
@@ -301,7 +301,7 @@ public static class PhotonNetwork
         if (!ReadyFor("JoinRoom")) return false;
         CloudRegionCode region = networkingPeer.CloudRegion;
         peer = Peer.Joining;
-        Reply(epoch, () =>
+        Reply(epoch, () => PhotonServer.Shared(() =>
         {
             Room found = PhotonServer.Find(roomName, region);
             if (found == null) JoinFailed("OnPhotonJoinRoomFailed", 32758, "Game does not exist");
@@ -312,7 +312,7 @@ public static class PhotonNetwork
                 Enter(found);
                 Send("OnJoinedRoom");
             }
-        });
+        }));
         return true;
     }
 
@@ -335,7 +335,7 @@ public static class PhotonNetwork
         TypedLobby target = insideLobby ? currentLobby : TypedLobby.Default;
         CloudRegionCode region = networkingPeer.CloudRegion;
         peer = Peer.Joining;
-        Reply(epoch, () =>
+        Reply(epoch, () => PhotonServer.Shared(() =>
         {
             Room found = PhotonServer.Rooms.FirstOrDefault(r => r.region == region && r.lobby.SameAs(target) && r.visible && r.open && !Full(r)
                 && (expectedMaxPlayers == 0 || r.maxPlayers == expectedMaxPlayers)
@@ -347,7 +347,7 @@ public static class PhotonNetwork
             }
             Enter(found);
             Send("OnJoinedRoom");
-        });
+        }));
         return true;
     }
 
@@ -432,7 +432,7 @@ public static class PhotonNetwork
     private static void LeaveCurrentRoom()
     {
         if (room == null) return;
-        if (!room.offline) PhotonServer.RemoveFromRoom(player);
+        if (!room.offline) PhotonServer.Shared(() => PhotonServer.RemoveFromRoom(player));
         room = null;
         player.room = null;
         player.ID = -1;
@@ -604,6 +604,7 @@ public static class PhotonNetwork
         if (hooked) return;
         hooked = true;
         Engine.FixedStep += SerializeViews;
+        PhotonServer.Attach();
     }
 
     internal static void EnsureHooked() { Hook(); }

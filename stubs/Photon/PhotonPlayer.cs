@@ -24,6 +24,9 @@ public class PhotonPlayer
     /// <summary>The room the player is in (server side); null outside a room.</summary>
     internal Room room;
 
+    /// <summary>The process that holds this player, when it is another one sharing the server file; null for this process's.</summary>
+    internal string client;
+
     public Hashtable customProperties
     {
         get { return properties; }

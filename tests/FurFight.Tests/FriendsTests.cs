@@ -48,27 +48,49 @@ namespace FurFight.Tests
         }
 
         /// <summary>
-        /// A push with a play invitation shows the sender; No closes it; Yes leads through
-        /// character select to the lobby, which joins the friend's room by name. That room lives in
-        /// the friend's process only, so here the join stays on the connecting window (J14).
+        /// A push with a play invitation shows the sender; No closes it. With two devices on one
+        /// server: Dana invites Bruno from a lobby slot, Bruno's Yes leads through character select
+        /// to Dana's room, where both lobbies list both, until Bruno quits (J14).
         /// </summary>
         [Fact]
         public void APlayInvitationShowsTheSenderAndYesJoinsTheFriendsRoom()
         {
-            var run = new PlayerRun();
-            run.Run(Steps.SignUp("Bob"));
-            Invite(run);
-            string[] no = Steps.Screens(run.Run(Steps.Start("print", "click " + Invitation + "noButton", "print")));
-            Invite(run);
-            string[] yes = Steps.Screens(run.Run(Steps.Start("click " + Invitation + "yesButton", "print",
-                "click Canvas/CharacterSelectWindow/confirmButton", "wait 1", "print")));
+            string server = SharedServer();
+            var bruno = new PlayerRun { DeviceId = "device-b", Settings = { ["FURFIGHT_SERVER"] = server } };
+            var dana = new PlayerRun { DeviceId = "device-d", Settings = { ["FURFIGHT_SERVER"] = server } };
+            bruno.Run(Steps.SignUp("Bruno"));
+            Invite(bruno);
+            string[] no = Steps.Screens(bruno.Run(Steps.Start("print", "click " + Invitation + "noButton", "print")));
+
+            dana.Start();
+            string invited = dana.Step(Running(Steps.SignUp("Dana", Steps.AddFriend("Bruno").Concat(new[]
+            {
+                "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/playWithFriendsButton",
+                "click Canvas/CharacterSelectWindow/confirmButton", "wait 1",
+                "click Canvas/PregameLobbyWindow/player2/inviteFriendButton", Row + "inviteButton", "wait 1",
+            }).ToArray())));
+            bruno.Start();
+            string popup = bruno.Step("until MainMenu 30", "wait 0.5");
+            string select = bruno.Step("click " + Invitation + "yesButton");
+            string joined = bruno.Step("click Canvas/CharacterSelectWindow/confirmButton", "wait 1");
+            string host = dana.Step("wait 0.5");
+            bruno.Finish();
+            string left = dana.Step("wait 0.5");
+            dana.Finish();
 
             Assert.Contains(Invitation + "message: Alice", no[1]);
             Assert.DoesNotContain(Invitation, no[2]);
             Assert.Contains("windows: MainWindow", no[2]);
-            Assert.Contains("windows: CharacterSelectWindow", yes[1]);
-            Assert.Contains("windows: ConnectingWindow, PregameLobbyWindow", yes[2]);
-            Assert.Contains("PregameLobbyWindow/player1/nameText: Bob", yes[2]);
+            Assert.Contains("PregameLobbyWindow/player1/nameText: Dana", invited);
+            Assert.Contains(Invitation + "message: Dana", popup);
+            Assert.Contains("windows: CharacterSelectWindow", select);
+            Assert.Contains("windows: PregameLobbyWindow", joined);
+            Assert.DoesNotContain("ConnectingWindow", joined);
+            Assert.Contains("PregameLobbyWindow/player1/nameText: Bruno", joined);
+            Assert.Contains("PregameLobbyWindow/player2/nameText: Dana", joined);
+            Assert.Contains("PregameLobbyWindow/player2/nameText: Bruno", host);
+            Assert.DoesNotContain("nameText: Bruno", left);
+            Assert.Contains("PregameLobbyWindow/player1/nameText: Dana", left);
         }
 
         /// <summary>
@@ -100,36 +122,59 @@ namespace FurFight.Tests
 
         /// <summary>
         /// The chat button opens the connected chat; a friend row's chat opens a private channel
-        /// with that friend, where a sent message shows (J16).
+        /// with that friend, where a sent message shows. With two devices on one server the
+        /// message reaches the friend's chat panel, and the answer comes back (J16).
         /// </summary>
         [Fact]
         public void APrivateMessageToAFriendShowsInTheChat()
         {
             const string chat = "ChatWorker/photonChatView/chatPanel/";
-            var run = new PlayerRun();
-            run.WriteServerState(BobOnly);
-            string[] screens = Steps.Screens(run.Run(Steps.SignUp("Alice", Steps.AddFriend("Bob").Concat(new[]
-            {
-                "click Canvas/MainMenu/chatButton", "wait 0.5", "print", "click " + chat + "backButton",
-                Steps.Friends, Row + "chatButton", "wait 0.5", "print",
-                "click " + chat + "channels/channelToggle(Clone)", "type " + chat + "inputFieldChat Hello Bob",
-                "click " + chat + "sendButton", "wait 0.5", "print",
-            }).ToArray())));
+            string server = SharedServer();
+            var bruno = new PlayerRun { DeviceId = "device-b", Settings = { ["FURFIGHT_SERVER"] = server } };
+            var dana = new PlayerRun { DeviceId = "device-d", Settings = { ["FURFIGHT_SERVER"] = server } };
+            bruno.Start();
+            bruno.Step(Running(Steps.SignUp("Bruno")));
+            dana.Start();
+            dana.Step(Running(Steps.SignUp("Dana", Steps.AddFriend("Bruno"))));
+            string open = dana.Step("click Canvas/MainMenu/chatButton", "wait 0.5");
+            string channel = dana.Step("click " + chat + "backButton", Steps.Friends, Row + "chatButton", "wait 0.5");
+            string sent = dana.Step("click " + chat + "channels/channelToggle(Clone)", "type " + chat + "inputFieldChat Hello Bruno",
+                "click " + chat + "sendButton", "wait 0.5");
+            string received = bruno.Step("click Canvas/MainMenu/chatButton", "wait 0.5", "click " + chat + "channels/channelToggle(Clone)");
+            string answered = bruno.Step("type " + chat + "inputFieldChat Hi Dana", "click " + chat + "sendButton", "wait 0.5");
+            string answer = dana.Step("wait 0.5");
+            bruno.Finish();
+            dana.Finish();
 
-            Assert.Contains(chat + "stateText: ConnectedToFrontEnd", screens[1]);
-            Assert.Contains("PhotonChatView", screens[2]);
-            Assert.Contains(chat + "channels/channelToggle(Clone)/label: Alice:Bob", screens[2]);
-            Assert.Contains(chat + "currentChannelText: Alice: Hello Bob", screens[3]);
+            Assert.Contains(chat + "stateText: ConnectedToFrontEnd", open);
+            Assert.Contains("PhotonChatView", channel);
+            Assert.Contains(chat + "channels/channelToggle(Clone)/label: Dana:Bruno", channel);
+            Assert.Contains(chat + "currentChannelText: Dana: Hello Bruno", sent);
+            Assert.Contains(chat + "channels/channelToggle(Clone)/label: Bruno:Dana", received);
+            Assert.Contains(chat + "currentChannelText: Dana: Hello Bruno", received);
+            Assert.Contains(chat + "currentChannelText: Dana: Hello Bruno / Bruno: Hi Dana", answered);
+            Assert.Contains(chat + "currentChannelText: Dana: Hello Bruno / Bruno: Hi Dana", answer);
+        }
+
+        private static string SharedServer()
+        {
+            return Path.Combine(Path.GetTempPath(), "furfight-tests", Guid.NewGuid().ToString("N"), "PlayFabServer.json");
+        }
+
+        // A started game's steps: the same commands without the closing quit.
+        private static string[] Running(string[] steps)
+        {
+            return steps.Take(steps.Length - 1).ToArray();
         }
 
         private static void Invite(PlayerRun run)
         {
             Steps.EditServer(run, state =>
             {
-                JObject bob = Steps.Account(state, "Bob");
-                string invitation = "{\"SenderId\":\"A1\",\"SenderName\":\"Alice\",\"Receiverid\":\"" + bob["PlayFabId"] + "\",\"RoomName\":\"BronzeAlicefriendsRoom\"}";
-                bob["Data"]["PlayInvitationData"] = new JObject { ["Value"] = invitation };
-                bob["Pushes"] = new JArray("Alice invites you to play");
+                JObject bruno = Steps.Account(state, "Bruno");
+                string invitation = "{\"SenderId\":\"A1\",\"SenderName\":\"Alice\",\"Receiverid\":\"" + bruno["PlayFabId"] + "\",\"RoomName\":\"BronzeAlicefriendsRoom\"}";
+                bruno["Data"]["PlayInvitationData"] = new JObject { ["Value"] = invitation };
+                bruno["Pushes"] = new JArray("Alice invites you to play");
             });
         }
     }

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Threading.Tasks;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 
 namespace FurFight.Tests
 {
@@ -52,7 +55,27 @@ namespace FurFight.Tests
             return File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.json"));
         }
 
+        private Process process;
+        private readonly StringBuilder output = new StringBuilder();
+        private readonly StringBuilder log = new StringBuilder();
+        private int prints;
+
         public string Run(params string[] commands)
+        {
+            Start();
+            foreach (string command in commands)
+            {
+                process.StandardInput.WriteLine(command);
+            }
+
+            return Finish();
+        }
+
+        /// <summary>
+        /// Starts the game and leaves it waiting on its input, for Step and Finish; it runs no
+        /// frames between steps, as another run's game takes its turn.
+        /// </summary>
+        public void Start()
         {
             var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
             {
@@ -68,26 +91,79 @@ namespace FurFight.Tests
                 start.Environment[setting.Key] = setting.Value;
             }
 
-            using (Process process = Process.Start(start))
+            output.Clear();
+            log.Clear();
+            prints = 0;
+            process = Process.Start(start);
+            process.OutputDataReceived += (sender, line) => Keep(output, line.Data);
+            process.ErrorDataReceived += (sender, line) => Keep(log, line.Data);
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+        }
+
+        /// <summary>
+        /// Types the commands and a print into the started game; returns that print once the game
+        /// has run them.
+        /// </summary>
+        public string Step(params string[] commands)
+        {
+            foreach (string command in commands.Append("print"))
             {
-                Task<string> output = process.StandardOutput.ReadToEndAsync();
-                Task<string> log = process.StandardError.ReadToEndAsync();
-                foreach (string command in commands)
-                {
-                    process.StandardInput.WriteLine(command);
-                }
-
-                process.StandardInput.Close();
-                if (!process.WaitForExit(120000))
-                {
-                    process.Kill(true);
-                }
-
-                Output = output.Result;
-                Log = log.Result;
+                process.StandardInput.WriteLine(command);
             }
 
+            process.StandardInput.Flush();
+            prints += commands.Count(c => c.Trim() == "print") + 1;
+            var clock = Stopwatch.StartNew();
+            string text;
+            while (Regex.Matches(text = Text(output), "^errors: ", RegexOptions.Multiline).Count < prints)
+            {
+                if (process.HasExited || clock.Elapsed.TotalSeconds > 120)
+                {
+                    throw new InvalidOperationException("the game stopped before the step ended:\n" + text + Text(log));
+                }
+
+                Thread.Sleep(10);
+            }
+
+            return text.Substring(text.LastIndexOf("== scene", StringComparison.Ordinal));
+        }
+
+        /// <summary>
+        /// Ends the started game's input, so it quits, and keeps what it printed.
+        /// </summary>
+        public string Finish()
+        {
+            process.StandardInput.Close();
+            if (!process.WaitForExit(120000))
+            {
+                process.Kill(true);
+            }
+
+            process.WaitForExit();
+            process.Dispose();
+            Output = Text(output);
+            Log = Text(log);
             return Output;
+        }
+
+        private static void Keep(StringBuilder text, string line)
+        {
+            if (line != null)
+            {
+                lock (text)
+                {
+                    text.AppendLine(line);
+                }
+            }
+        }
+
+        private static string Text(StringBuilder text)
+        {
+            lock (text)
+            {
+                return text.ToString();
+            }
         }
     }
 }

@@ -1,6 +1,10 @@
-// Stand-in for the Photon Chat cloud: routes channel messages, private messages and friend statuses between this process's ChatClients.
+// Stand-in for the Photon Chat cloud: routes channel messages, private messages and friend statuses between this process's ChatClients;
+// messages also go through PhotonChat.json beside the server file to the processes that share it.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
+using UnityEngine;
 
 namespace ExitGames.Client.Photon.Chat
 {
@@ -16,15 +20,44 @@ namespace ExitGames.Client.Photon.Chat
         private static readonly List<ChatClient> clients = new List<ChatClient>();
         private static readonly Dictionary<string, Channel> channels = new Dictionary<string, Channel>();
 
+        // The shared file's shape: the last messages, numbered; Channel for a public one, Target for a private one.
+        private class SharedMessage
+        {
+            public int Number;
+            public string Client;
+            public string Channel;
+            public string Target;
+            public string Sender;
+            public string Text;
+        }
+
+        private const int Kept = 100;
+        // The last shared message this process delivered (-1: none read yet, 0 before the first).
+        private static int delivered = -1;
+        private static bool polling;
+
         internal static void Reset()
         {
             clients.Clear();
             channels.Clear();
+            delivered = -1;
         }
 
         internal static void Connect(ChatClient client)
         {
             if (!clients.Contains(client)) clients.Add(client);
+            if (delivered < 0 && File.Exists(PhotonShare.PathOf("PhotonChat.json")))
+            {
+                // Messages sent before this process's first client connected are not delivered.
+                Shared(list =>
+                {
+                    delivered = list.Count > 0 ? list.Last().Number : 0;
+                    return false;
+                });
+            }
+            if (polling) return;
+            polling = true;
+            Engine.FrameStart += Poll;
         }
 
         internal static void Disconnect(ChatClient client)
@@ -76,6 +109,12 @@ namespace ExitGames.Client.Photon.Chat
 
         internal static void Publish(string channelName, string sender, object message)
         {
+            Share(new SharedMessage { Channel = channelName, Sender = sender, Text = message as string ?? message?.ToString() });
+            Deliver(channelName, sender, message);
+        }
+
+        private static void Deliver(string channelName, string sender, object message)
+        {
             Channel channel;
             if (!channels.TryGetValue(channelName, out channel)) return;
             channel.senders.Add(sender);
@@ -89,11 +128,16 @@ namespace ExitGames.Client.Photon.Chat
         // The sender sees its own message in channel "sender:target", the target in "target:sender".
         internal static void SendPrivate(string sender, string target, object message)
         {
+            Share(new SharedMessage { Target = target, Sender = sender, Text = message as string ?? message?.ToString() });
             foreach (var client in clients.Where(c => c.UserId == sender).ToList())
             {
                 client.ReceivePrivate(sender, message, sender + ":" + target);
             }
-            if (target == sender) return;
+            if (target != sender) DeliverPrivate(sender, target, message);
+        }
+
+        private static void DeliverPrivate(string sender, string target, object message)
+        {
             foreach (var client in clients.Where(c => c.UserId == target).ToList())
             {
                 client.ReceivePrivate(sender, message, target + ":" + sender);
@@ -123,6 +167,49 @@ namespace ExitGames.Client.Photon.Chat
             {
                 client.ReceiveStatus(user, status, gotMessage, message);
             }
+        }
+    
+        // ---- the messages shared with other processes ----
+
+        private static void Share(SharedMessage message)
+        {
+            message.Client = PhotonShare.Client;
+            Shared(list =>
+            {
+                message.Number = list.Count > 0 ? list.Last().Number + 1 : 1;
+                list.Add(message);
+                if (list.Count > Kept) list.RemoveRange(0, list.Count - Kept);
+                delivered = System.Math.Max(delivered, message.Number);
+                return true;
+            });
+        }
+
+        // Each frame, the other processes' messages this one has not delivered yet reach its subscribers and targets.
+        private static void Poll()
+        {
+            if (clients.Count == 0 || !File.Exists(PhotonShare.PathOf("PhotonChat.json"))) return;
+            var fresh = new List<SharedMessage>();
+            Shared(list =>
+            {
+                fresh.AddRange(list.Where(m => m.Number > delivered && m.Client != PhotonShare.Client));
+                if (list.Count > 0) delivered = System.Math.Max(delivered, list.Last().Number);
+                return false;
+            });
+            foreach (var message in fresh)
+            {
+                if (message.Channel != null) Deliver(message.Channel, message.Sender, message.Text);
+                else DeliverPrivate(message.Sender, message.Target, message.Text);
+            }
+        }
+
+        // Holds the file while change reads (and, returning true, edits) its messages.
+        private static void Shared(System.Func<List<SharedMessage>, bool> change)
+        {
+            PhotonShare.Update(PhotonShare.PathOf("PhotonChat.json"), text =>
+            {
+                var list = string.IsNullOrEmpty(text) ? new List<SharedMessage>() : JsonConvert.DeserializeObject<List<SharedMessage>>(text);
+                return change(list) ? JsonConvert.SerializeObject(list, Formatting.Indented) : null;
+            });
         }
     }
 }

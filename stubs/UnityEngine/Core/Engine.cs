@@ -30,6 +30,9 @@ namespace UnityEngine
         /// <summary>Raised at the start of every frame, before posted actions.</summary>
         internal static event Action FrameStart;
 
+        /// <summary>Raised by Quit before OnApplicationQuit: the stand-ins of outside services let the servers know the game is gone.</summary>
+        internal static event Action Quitting;
+
         /// <summary>Runs a at the start of the next frame.</summary>
         public static void Post(Action a) => posts.Add(new Posted { action = a, due = -1f, frame = Time.frames });
 
@@ -103,6 +106,7 @@ namespace UnityEngine
         public static void Quit()
         {
             QuitRequested = true;
+            Guard(Quitting);
             foreach (MonoBehaviour b in live.ToArray())
             {
                 Message(b, Msg.OnApplicationQuit);
