@@ -109,7 +109,7 @@ namespace ExitGames.Client.Photon.Chat
 
         internal static void Publish(string channelName, string sender, object message)
         {
-            Share(new SharedMessage { Channel = channelName, Sender = sender, Text = message as string ?? message?.ToString() });
+            Share(new SharedMessage { Channel = channelName, Sender = sender }, message);
             Deliver(channelName, sender, message);
         }
 
@@ -128,7 +128,7 @@ namespace ExitGames.Client.Photon.Chat
         // The sender sees its own message in channel "sender:target", the target in "target:sender".
         internal static void SendPrivate(string sender, string target, object message)
         {
-            Share(new SharedMessage { Target = target, Sender = sender, Text = message as string ?? message?.ToString() });
+            Share(new SharedMessage { Target = target, Sender = sender }, message);
             foreach (var client in clients.Where(c => c.UserId == sender).ToList())
             {
                 client.ReceivePrivate(sender, message, sender + ":" + target);
@@ -171,9 +171,10 @@ namespace ExitGames.Client.Photon.Chat
     
         // ---- the messages shared with other processes ----
 
-        private static void Share(SharedMessage message)
+        private static void Share(SharedMessage message, object text)
         {
             message.Client = PhotonShare.Client;
+            message.Text = text as string ?? text?.ToString();
             Shared(list =>
             {
                 message.Number = list.Count > 0 ? list.Last().Number + 1 : 1;

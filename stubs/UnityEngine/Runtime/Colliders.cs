@@ -136,14 +136,18 @@ namespace UnityEngine
         {
             Vector3 start = transform.position;
             CollisionFlags flags = CollisionFlags.None;
-            Collider[] solids = Physics.LiveColliders(Physics.AllLayers).FindAll(c => !c.isTrigger && !c.transform.IsChildOf(transform)).ToArray();
+            ColliderShape[] solids = Physics.LiveColliders(Physics.AllLayers).FindAll(c => !c.isTrigger && !c.transform.IsChildOf(transform)).ConvertAll(c => c.GetShape()).ToArray();
             Vector3[] steps = { new Vector3(motion.x, 0f, 0f), new Vector3(0f, 0f, motion.z), new Vector3(0f, motion.y, 0f) };
             foreach (Vector3 step in steps)
             {
+                if (step == Vector3.zero)
+                {
+                    continue;
+                }
                 ColliderShape before = GetShape();
                 transform.position = transform.position + step;
                 ColliderShape after = GetShape();
-                if (step != Vector3.zero && Array.Exists(solids, c => c.GetShape().Overlaps(after) && !c.GetShape().Overlaps(before)))
+                if (Array.Exists(solids, solid => solid.Overlaps(after) && !solid.Overlaps(before)))
                 {
                     transform.position = transform.position - step;
                     flags |= step.y > 0f ? CollisionFlags.Above : step.y < 0f ? CollisionFlags.Below : CollisionFlags.Sides;
