@@ -1,4 +1,4 @@
-// Stand-in glue (not a Photon type): the files in which the Photon and Photon Chat stand-ins share their servers with other processes, beside the PlayFab server's file.
+// Stand-in glue (not a Photon type): the files in which the Photon and Photon Chat stand-ins share their servers with other processes, beside the PlayFab server's file, and the lock under which they and the PlayFab stand-in change a shared file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

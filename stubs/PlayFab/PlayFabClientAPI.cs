@@ -156,8 +156,7 @@ namespace PlayFab
             {
                 try
                 {
-                    PlayFabServer.Refresh();
-                    result = work(SessionPlayFabId);
+                    result = PlayFabServer.Serve(() => work(SessionPlayFabId));
                 }
                 catch (PlayFabServerException e)
                 {

@@ -124,8 +124,8 @@ namespace FurFight.Tests
 
         /// <summary>
         /// The chat button opens the connected chat; a friend row's chat opens a private channel
-        /// with that friend, where a sent message shows. With two devices on one server the
-        /// message reaches the friend's chat panel, and the answer comes back (J16).
+        /// with that friend, where a sent message shows. With two devices on one server, started
+        /// together and each signing up a new account, the message reaches the friend's chat panel, and the answer comes back (J16).
         /// </summary>
         [Fact]
         public void APrivateMessageToAFriendShowsInTheChat()
@@ -135,8 +135,8 @@ namespace FurFight.Tests
             var bruno = new PlayerRun { DeviceId = "device-b", Settings = { ["FURFIGHT_SERVER"] = server } };
             var dana = new PlayerRun { DeviceId = "device-d", Settings = { ["FURFIGHT_SERVER"] = server } };
             bruno.Start();
-            bruno.Step(Running(Steps.SignUp("Bruno")));
             dana.Start();
+            bruno.Step(Running(Steps.SignUp("Bruno")));
             dana.Step(Running(Steps.SignUp("Dana", Steps.AddFriend("Bruno"))));
             string open = dana.Step("click Canvas/MainMenu/chatButton", "wait 0.5");
             string channel = dana.Step("click " + chat + "backButton", Steps.Friends, Row + "chatButton", "wait 0.5");

@@ -83,8 +83,8 @@ namespace PlayFab.Internal
         private static ServerData data;
         private static ServerSeed seed;
         private static string loadedPath;
-        private static DateTime stampTime;
-        private static long stampLength = -1;
+        private static string loadedText;
+        private static bool saved;
 
         internal static string StatePath
         {
@@ -115,25 +115,29 @@ namespace PlayFab.Internal
 
         internal static ServerData Data
         {
-            get
-            {
-                if (data == null)
-                {
-                    Refresh();
-                }
-                return data;
-            }
+            get { return data; }
         }
 
-        // Called before each request: reloads the state when the data folder changed or another process rewrote the file.
-        internal static void Refresh()
+        // Serves one request while this process holds the state file alone (other processes wait): reloads the state when the data
+        // folder changed, another process rewrote the file or the last request threw, does the work, and writes back what it saved.
+        internal static T Serve<T>(Func<T> work)
         {
+            T result = default(T);
             string path = StatePath;
-            if (data == null || path != loadedPath || ChangedOnDisk(path))
+            PhotonShare.Update(path, text =>
             {
-                data = ReadState(path);
-                loadedPath = path;
-            }
+                if (data == null || path != loadedPath || text != loadedText)
+                {
+                    data = ReadState(path, text);
+                    loadedPath = path;
+                }
+                saved = false;
+                loadedText = null;
+                result = work();
+                loadedText = saved ? JsonConvert.SerializeObject(data, Formatting.Indented) : text;
+                return loadedText;
+            });
+            return result;
         }
 
         internal static void Forget()
@@ -145,51 +149,27 @@ namespace PlayFab.Internal
 
         internal static string StateJson()
         {
-            Refresh();
-            return JsonConvert.SerializeObject(Data, Formatting.Indented);
+            return Serve(() => JsonConvert.SerializeObject(data, Formatting.Indented));
         }
 
-        private static bool ChangedOnDisk(string path)
+        private static ServerData ReadState(string path, string text)
         {
-            FileInfo file = new FileInfo(path);
-            long length = file.Exists ? file.Length : -1;
-            DateTime time = file.Exists ? file.LastWriteTimeUtc : DateTime.MinValue;
-            return length != stampLength || time != stampTime;
-        }
-
-        private static void Stamp(string path)
-        {
-            FileInfo file = new FileInfo(path);
-            stampLength = file.Exists ? file.Length : -1;
-            stampTime = file.Exists ? file.LastWriteTimeUtc : DateTime.MinValue;
-        }
-
-        private static ServerData ReadState(string path)
-        {
-            Stamp(path);
             ServerData state = null;
-            if (File.Exists(path))
+            try
             {
-                try
-                {
-                    state = JsonConvert.DeserializeObject<ServerData>(File.ReadAllText(path));
-                }
-                catch (Exception e)
-                {
-                    Debug.LogError("PlayFab server: cannot read " + path + ": " + e.Message);
-                }
+                state = JsonConvert.DeserializeObject<ServerData>(text);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("PlayFab server: cannot read " + path + ": " + e.Message);
             }
             return state ?? new ServerData();
         }
 
+        // The request's changes are written when it ends (see Serve).
         internal static void Save()
         {
-            string path = StatePath;
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            string temp = path + ".tmp";
-            File.WriteAllText(temp, JsonConvert.SerializeObject(data, Formatting.Indented));
-            File.Move(temp, path, true);
-            Stamp(path);
+            saved = true;
         }
 
         private static ServerSeed LoadSeed()
@@ -347,7 +327,11 @@ namespace PlayFab.Internal
         // The next push queued for the account, if this device's token is the one it registered; null otherwise.
         internal static string TakePush(string playFabId, string deviceToken)
         {
-            Refresh();
+            return Serve(() => NextPush(playFabId, deviceToken));
+        }
+
+        private static string NextPush(string playFabId, string deviceToken)
+        {
             ServerAccount account;
             if (!Data.Accounts.TryGetValue(playFabId, out account) || account.PushToken != deviceToken || account.Pushes.Count == 0)
             {
