@@ -82,7 +82,6 @@ namespace PlayFab.Internal
 
         private static ServerData data;
         private static ServerSeed seed;
-        private static string loadedPath;
         private static string loadedText;
         private static bool saved;
 
@@ -118,18 +117,17 @@ namespace PlayFab.Internal
             get { return data; }
         }
 
-        // Serves one request while this process holds the state file alone (other processes wait): reloads the state when the data
-        // folder changed, another process rewrote the file or the last request threw, does the work, and writes back what it saved.
+        // Serves one request while this process holds the state file alone (other processes wait): reloads the state unless the file
+        // holds the text this process last read or wrote after a request that did not throw, does the work, and writes back what it saved.
         internal static T Serve<T>(Func<T> work)
         {
             T result = default(T);
             string path = StatePath;
             PhotonShare.Update(path, text =>
             {
-                if (data == null || path != loadedPath || text != loadedText)
+                if (data == null || text != loadedText)
                 {
                     data = ReadState(path, text);
-                    loadedPath = path;
                 }
                 saved = false;
                 loadedText = null;
@@ -144,7 +142,6 @@ namespace PlayFab.Internal
         {
             data = null;
             seed = null;
-            loadedPath = null;
         }
 
         internal static string StateJson()
