@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using FurFight.Framework.Utils;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -156,6 +157,32 @@ namespace FurFight.Tests
             Assert.Contains(chat + "currentChannelText: Dana: Hello Bruno", received);
             Assert.Contains(chat + "currentChannelText: Dana: Hello Bruno / Bruno: Hi Dana", answered);
             Assert.Contains(chat + "currentChannelText: Dana: Hello Bruno / Bruno: Hi Dana", answer);
+        }
+
+        /// <summary>
+        /// A message sent before any channel is chosen has no one to go to and breaks nothing (J16).
+        /// </summary>
+        [Fact]
+        public void AMessageBeforeAChannelIsChosenIsNotSent()
+        {
+            const string chat = "ChatWorker/photonChatView/chatPanel/";
+            var run = new PlayerRun();
+            run.Run(Steps.SignUp("Nina", "click Canvas/MainMenu/chatButton", "wait 0.5", "type " + chat + "inputFieldChat Hello",
+                "click " + chat + "sendButton", "wait 0.5"));
+
+            Assert.DoesNotContain("NullReferenceException", run.Log);
+        }
+
+        /// <summary>
+        /// The chat's profanity filter: an entry starting with a wildcard also finds the words it ends.
+        /// </summary>
+        [Fact]
+        public void ALeadingWildcardFindsTheWordsItEnds()
+        {
+            var filter = new ProfanityFilter(new[] { "*bad" });
+
+            Assert.True(filter.ValidateTextContainsProfanity("so verybad"));
+            Assert.Equal("so ******* ***", filter.CleanTextProfanity("so verybad bad"));
         }
 
         private static string SharedServer()

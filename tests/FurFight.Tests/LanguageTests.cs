@@ -1,10 +1,14 @@
+using System.Linq;
+using FurFight.Framework.Localization;
+using UnityEngine;
 using Xunit;
 
 namespace FurFight.Tests
 {
     /// <summary>
-    /// J35: the language chosen in the settings.
+    /// J35: the language chosen in the settings, and the localization it rests on.
     /// </summary>
+    [Collection(InProcess.Name)]
     public sealed class LanguageTests
     {
         /// <summary>
@@ -26,6 +30,31 @@ namespace FurFight.Tests
 
             Assert.Contains("itemDescriptionPanelViewer/itemTitleText: Roter Panda", output);
             Assert.Contains("\"en\": \"German\"", run.PlayerPrefs());
+        }
+
+        /// <summary>
+        /// The table reads the same with Windows line endings; a translation replaces whole words
+        /// only, and a word that cannot be fetched is kept, so the text still comes back.
+        /// </summary>
+        [Fact]
+        public void TranslationsReadAndReplaceWholeWords()
+        {
+            using (new InProcess())
+            {
+                Assert.Equal("Play now", CSVUtility.ParseTable("TextId\tEnglish\r\nPlay\tPlay now\r\n").Single().translate["English"]);
+
+                string text = null;
+                var helper = new TranslateHelper("cat category");
+                helper.Translated += t => text = t;
+                helper.ChangeWord("cat", "Katze");
+                helper.ChangeWord("category", "Kategorie");
+                Assert.Equal("Katze Kategorie", text);
+
+                text = null;
+                new GameObject("translate").AddComponent<Translate>().TranslateText("Hello", "en", "de", t => text = t);
+                Engine.Run(1f);
+                Assert.Equal("Hello", text);
+            }
         }
     }
 }

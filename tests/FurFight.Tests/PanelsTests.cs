@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
+using Facebook.Unity;
+using FurFight.Framework.Social.Facebook;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace FurFight.Tests
@@ -9,6 +13,7 @@ namespace FurFight.Tests
     /// <summary>
     /// J36-J39: screenshots, the Facebook link, the static panels and the coconut reward.
     /// </summary>
+    [Collection(InProcess.Name)]
     public sealed class PanelsTests
     {
         private const string Main = "Canvas/MainMenu/";
@@ -52,6 +57,29 @@ namespace FurFight.Tests
             Assert.False(string.IsNullOrEmpty((string)Steps.Account(state, "Quin")["FacebookToken"]));
             Assert.True(string.IsNullOrEmpty((string)Steps.Account(state, "Rita")["FacebookToken"]));
             Assert.Contains("AccountAlreadyLinked", second.Log);
+        }
+
+        /// <summary>
+        /// The Facebook platform hands on the user's access token, also when already logged in; a
+        /// share without a picture is reported as an error (J37).
+        /// </summary>
+        [Fact]
+        public void FacebookGivesTheUsersTokenAndReportsAShareWithoutPicture()
+        {
+            using (new InProcess())
+            {
+                IFacebookPlatform facebook = new FacebookPlatform();
+                var answers = new List<string>();
+                facebook.Init(() => facebook.Login(answers.Add, e => answers.Add(e.Reason)));
+                Engine.Run(1f);
+                facebook.Login(answers.Add, e => answers.Add(e.Reason));
+                facebook.Share(new FacebookShareData("shot", "shot.png", null, "Hi"), () => answers.Add("shared"), e => answers.Add("error"));
+                Engine.Run(1f);
+
+                string token = AccessToken.CurrentAccessToken.TokenString;
+                Assert.Equal(new[] { token, token, "error" }, answers);
+                Assert.Equal(token, facebook.AccessToken);
+            }
         }
 
         /// <summary>

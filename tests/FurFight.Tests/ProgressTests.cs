@@ -37,6 +37,26 @@ namespace FurFight.Tests
         }
 
         /// <summary>
+        /// A collect that fails on the server leaves the reward to collect at the next start (J28).
+        /// </summary>
+        [Fact]
+        public void AFailedCollectKeepsTheReward()
+        {
+            var run = new PlayerRun();
+            run.Run(Steps.SignUp("Gus"));
+            SetQuests(run, DateTime.UtcNow.Date, 3, 1);
+            string state = run.ServerState();
+            run.Start();
+            run.Step("until MainMenu 30", "wait 0.5", Quests, "wait 1");
+            Steps.EditServer(run, s => Steps.Account(s, "Gus").Parent.Remove());
+            run.Step("click " + Rows + "QuestViewer(Clone)/collectButton/button", "wait 1");
+            run.Finish();
+            run.WriteServerState(state);
+
+            Assert.Contains("achievementsMenuButton/_pendingNumberText: 1", run.Run(Steps.Start("print")));
+        }
+
+        /// <summary>
         /// A quest set older than a day is replaced by a new one at the next start (J28).
         /// </summary>
         [Fact]

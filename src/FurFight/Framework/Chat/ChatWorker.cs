@@ -327,12 +327,17 @@ namespace FurFight.Framework.Chat
 
 		private void SendChatMessage(string inputLine)
 		{
-			if (string.IsNullOrEmpty(inputLine))
+			if (string.IsNullOrEmpty(inputLine) || string.IsNullOrEmpty(this.selectedChannelName))
 			{
 				return;
 			}
-			// selectedChannelName must contain ':'. The text after the first ':' (up to any next
-			// ':') is the recipient, so "a:b" sends to "b".
+			if (!this.chatClient.PrivateChannels.ContainsKey(this.selectedChannelName))
+			{
+				this.chatClient.PublishMessage(this.selectedChannelName, inputLine);
+				return;
+			}
+			// A private channel's name is "user:recipient". The text after the first ':' (up to any
+			// next ':') is the recipient, so "a:b" sends to "b".
 			string[] split = selectedChannelName.Split(new char[]{
 			':'
 		});

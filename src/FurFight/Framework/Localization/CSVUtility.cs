@@ -39,9 +39,8 @@ namespace FurFight.Framework.Localization
 		public static IEnumerable<LocalizedTextModel> ParseTable(string table)
 		{
 			List<LocalizedTextModel> models = new List<LocalizedTextModel>();
-			// Rows split only on Environment.NewLine, so a file saved with different line endings
-			// parses as a single line.
-			string[] lines = System.Text.RegularExpressions.Regex.Split(table, Environment.NewLine);
+			// Rows split on Windows, Unix and old Mac line endings alike.
+			string[] lines = System.Text.RegularExpressions.Regex.Split(table, "\r\n|\r|\n");
 			lines = lines.Where(l => !string.IsNullOrEmpty(l)).ToArray();
 			// An empty table throws here because First has no element to return.
 			List<string> languages = lines.Take(1).First().Split(DELIMITER).Skip(1).ToList();

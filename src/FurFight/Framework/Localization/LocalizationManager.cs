@@ -85,13 +85,12 @@ namespace FurFight.Framework.Localization
 
 			string lang = SaverAndLoader.Load(GameConstants.LANGUAGE_KEY, GameConstants.DEFAULT_LANGUAGE);
 			
-			// Ready fires before the saved language is applied, so listeners that read text here
-			// still see CurrentLanguage as null.
+			// The saved language is applied before Ready fires, so listeners can read text at once.
+			ChangeLanguage(lang);
+
 			IsReady = true;
 
 			Ready();
-
-			ChangeLanguage(lang);
 		}
 	}
 }

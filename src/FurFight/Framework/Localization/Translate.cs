@@ -13,6 +13,7 @@ namespace FurFight.Framework.Localization
 		private int translatedWordsCount = 0;
 		private string sourceText;
 		private readonly IEnumerable<string> wordsToTranslate;
+		private readonly Dictionary<string, string> translations = new Dictionary<string, string>();
 
 		//constructor
 		public TranslateHelper(string sourceText)
@@ -26,10 +27,11 @@ namespace FurFight.Framework.Localization
 
 		public void ChangeWord(string sourceWord, string translatedWord)
 		{
-			sourceText = sourceText.Replace(sourceWord, translatedWord);
+			translations[sourceWord] = translatedWord;
 			translatedWordsCount++;
+			// Each whole word of the source is swapped once, so translations never touch each other.
 			if (translatedWordsCount == GetWords.Count())
-				Translated(sourceText);
+				Translated(System.Text.RegularExpressions.Regex.Replace(sourceText, @"\w+", m => translations.ContainsKey(m.Value) ? translations[m.Value] : m.Value));
 		}
 
 	}
@@ -55,7 +57,9 @@ namespace FurFight.Framework.Localization
 
 			if (www.isDone)
 			{
-				if (string.IsNullOrEmpty(www.error))
+				// A failed request or a page without the translation keeps the word as it is, so the
+				// text is still handed back.
+				if (string.IsNullOrEmpty(www.error) && www.text.Contains("<span title=\"") && www.text.Contains("</span>"))
 				{
 					string result = www.text;
 					result = result.Substring(result.IndexOf("<span title=\"") + "<span title=\"".Length);
@@ -65,7 +69,10 @@ namespace FurFight.Framework.Localization
 					Debug.LogError(result.Trim());
 				}
 				else
+				{
 					Debug.LogError(www.error);
+					onComplete(sourceText, sourceText);
+				}
 			}
 		}
 

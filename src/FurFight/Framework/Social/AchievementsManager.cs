@@ -125,8 +125,8 @@ namespace FurFight.Framework.Social
         }
 
         /// <summary>
-        /// Pairs achievements and descriptions by position, not by id. Extra entries on either side
-        /// are dropped, so 5 achievements with 3 descriptions give 3 items.
+        /// Pairs each achievement with the description of the same id; an achievement without one
+        /// is dropped, as is a description that no achievement names.
         /// </summary>
         private void OnAchievementsDataGot()
         {
@@ -137,15 +137,14 @@ namespace FurFight.Framework.Social
                 var achievementsList = new List<IGameAchievement>();
 
                 int achievementsCount = achievements.Count();
-                int descriptionCount = achievementDescriptions.Count();
                 // ElementAt on a plain IEnumerable can walk the sequence from the start on every
                 // call, which makes this loop quadratic for non-list sources.
                 for (int i = 0; i < achievementsCount; i++)
                 {
-                    if (i < descriptionCount)
+                    var item = achievements.ElementAt(i);
+                    var description = achievementDescriptions.FirstOrDefault(d => d.id == item.id);
+                    if (description != null)
                     {
-                        var item = achievements.ElementAt(i);
-                        var description = achievementDescriptions.ElementAt(i);
                         var hasReward = rewardedAchievements.Contains(item.id);
                         // The reward is DI currency equal to the description's points, e.g. 10
                         // points give 10 DI. hasReward is true when PlayFab lists this id as

@@ -32,7 +32,7 @@ namespace FurFight.Framework.Social
             this.achievementId = Guid.NewGuid().ToString();
             this.achievementName = randomRecord.AchievementsName;
             this.achievementDescription = "Test achievement";
-            this.achievementProgress = UnityEngine.Random.Range(0, 100);
+            this.achievementProgress = UnityEngine.Random.Range(0, 101);
             this.completed = achievementProgress == 100;
             this.achievementIcon = randomRecord.AchievementSprite;
             this.reward = EconomicsHelper.CreateCurrency(CurrencyCode.DI.ToString(), 50);

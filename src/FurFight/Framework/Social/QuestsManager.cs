@@ -193,7 +193,13 @@ namespace FurFight.Framework.Social
                 
                 EventHolder.Dispatcher.Broadcast(GlobalEvents.QuestRewardCollected);
             }, 
-            error => onError(error.ErrorMessage));
+            error =>
+            {
+                // Not paid, so the reward stays to be collected.
+                questData.RewardCollected = false;
+                this.SaveProgress();
+                onError(error.ErrorMessage);
+            });
         }
 
         private IEnumerable<QuestRecord> GetRandomQuestsRecords()

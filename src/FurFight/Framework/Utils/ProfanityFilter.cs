@@ -61,11 +61,11 @@ namespace FurFight.Framework.Utils {
             regexPattern = regexPattern.Replace(@"\*", ".*?");
             regexPattern = regexPattern.Replace(@"\?", ".");
 
-            // A leading wildcard is swapped for an optional start anchor so the word boundary
-            // added below does not need a word start before it.
+            // A leading wildcard is swapped for any run of word characters, so the entry also
+            // matches the end of a longer word while the match stays inside that word.
             if (regexPattern.StartsWith(".*?")) {
                 regexPattern = regexPattern.Substring(3);
-                regexPattern = @"(^\b)*?" + regexPattern;
+                regexPattern = @"\w*?" + regexPattern;
             }
 
             regexPattern = @"\b" + regexPattern + @"\b";

@@ -81,17 +81,16 @@ namespace FurFight.Framework.Social.Facebook
         }
 
 		/// <summary>
-		/// Returns FB.ClientToken, the app client token, not the user's access token that Login
-		/// passes on.
+		/// The logged-in user's access token, the one Login passes on; null while logged out.
 		/// </summary>
 		string IFacebookPlatform.AccessToken
 		{
-			get { return FB.ClientToken; }
+			get { return FB.IsLoggedIn ? AccessToken.CurrentAccessToken.TokenString : null; }
 		}
 
         /// <summary>
-        /// Without initialization this fails at once. If already logged in, it completes with
-        /// FB.ClientToken instead of a user token.
+        /// Without initialization this fails at once. If already logged in, it completes with the
+        /// current user token.
         /// </summary>
         void IFacebookPlatform.Login(Action<string> onComplete, Action<SocialErrorResult> onError)
         {
@@ -108,31 +107,31 @@ namespace FurFight.Framework.Social.Facebook
             if (FB.IsLoggedIn)
             {
                 Debug.Log("FacebookPlatform: already logined!");
-                onComplete(FB.ClientToken);
+                onComplete(AccessToken.CurrentAccessToken.TokenString);
                 return;
             }
 
-            // The read and publish logins are started one after the other without waiting. Only
-            // the publish result calls onComplete, so on failure onError can fire twice.
+            // The publish login starts only once the read login has succeeded, and only its result
+            // calls onComplete; either failure calls onError once.
             FB.LogInWithReadPermissions(LoginReadPermissions, result =>
             {
                 if (string.IsNullOrEmpty(result.Error))
                 {
                     Debug.Log("FacebookPlatform: LogInWithReadPermissions!");
-                }
-                else
-                {
-                    Debug.LogWarning(string.Format("FacebookPlatform: login failed due to '{0}'!", result.Error));
-                    onError(new SocialErrorResult(result.Error));
-                }
-            });
 
-            FB.LogInWithPublishPermissions(LoginPubishPermissions, result =>
-            {
-                if (string.IsNullOrEmpty(result.Error))
-                {
-                    Debug.Log("FacebookPlatform: LogInWithPublishPermissions!");
-                    onComplete(result.AccessToken.TokenString);
+                    FB.LogInWithPublishPermissions(LoginPubishPermissions, publishResult =>
+                    {
+                        if (string.IsNullOrEmpty(publishResult.Error))
+                        {
+                            Debug.Log("FacebookPlatform: LogInWithPublishPermissions!");
+                            onComplete(publishResult.AccessToken.TokenString);
+                        }
+                        else
+                        {
+                            Debug.LogWarning(string.Format("FacebookPlatform: login failed due to '{0}'!", publishResult.Error));
+                            onError(new SocialErrorResult(publishResult.Error));
+                        }
+                    });
                 }
                 else
                 {
@@ -173,17 +172,15 @@ namespace FurFight.Framework.Social.Facebook
                 return;
             }
 
-            // The result looks like "/{id}/picture?g&width=150&height=150&redirect=false". The uri
-            // check is always true here.
+            // The result looks like "/{id}/picture?g&width=150&height=150". The uri check is always
+            // true here.
             string query = string.Format("/{0}/picture", facebookId);
             string uri = "&width=" + PictureWidth;
             uri += "&height=" + PictureHeight;
-            uri += "&redirect=false";
             if (uri != string.Empty)
                 query = query + "?g" + uri;
 
-            // With redirect=false the request returns JSON, yet the result's Texture is what gets
-            // passed to onComplete.
+            // The request answers with the picture itself, which arrives as the result's Texture.
             FB.API(query, HttpMethod.GET, result =>
             {
                 if (string.IsNullOrEmpty(result.Error))
@@ -284,12 +281,17 @@ namespace FurFight.Framework.Social.Facebook
         }
 
         /// <summary>
-        /// Unlike the other calls, this skips CheckValidity. It also reads data.Picture without a
-        /// null check, and Description is never sent.
+        /// Description is never sent.
         /// </summary>
         void IFacebookPlatform.Share(FacebookShareData data, Action onComplete, Action<SocialErrorResult> onError)
         {
             Debug.Log("FacebookPlatform: try to share...");
+
+            if (!CheckValidity() || data.Picture == null)
+            {
+                SendError("Failed share due to invalid validity or no picture!", onError);
+                return;
+            }
 
             // create image form data for sharing
             var foto = new WWWForm();
