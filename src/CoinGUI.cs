@@ -41,7 +41,7 @@ public class CoinGUI : MonoBehaviour {
 			timer+=Time.deltaTime;
 			// Over the spawn time the scale goes from 0.1 up to 0.6 and falls to about 0.1 at the
 			// end.
-			float scale = 0.1f+ Mathf.Sin((timer/_timeSpawn)*4.64f)/2;
+			float scale = 0.1f+ Mathf.Sin((timer/_timeSpawn)*3.14f)/2;
 			this.transform.localScale = new Vector3(scale, scale, scale);
 			 // Sine across one full turn pulls the coin down and then back up, 20 units per frame
 			 // at most.

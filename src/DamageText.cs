@@ -30,8 +30,8 @@ public class DamageText : MonoBehaviour {
 	void Awake () {
 		size = new Vector2(0.43f, 0.43f);
 		startScale = transform.localScale;
-		// Exactly four digit objects are read here, so damageObjects needs at least four entries.
-		spriteRenderers = new SpriteRenderer[] { damageObjects[0].GetComponent<SpriteRenderer>(), damageObjects[1].GetComponent<SpriteRenderer>(), damageObjects[2].GetComponent<SpriteRenderer>(), damageObjects[3].GetComponent<SpriteRenderer>()};
+		// One renderer is read per digit object.
+		spriteRenderers = System.Array.ConvertAll(damageObjects, damageObject => damageObject.GetComponent<SpriteRenderer>());
 		// Holds one width per digit sprite 0 to 9.
 		imageWidths = new float[10];
 		for (int i = 0; i < damageSprites.Length; i++)

@@ -122,7 +122,7 @@ public class InfiniteScrollRect : MonoBehaviour {
 
 	/// <summary>
 	/// Moves the panel by posX in ten equal steps, one per physics step, then hands control back to
-	/// snapping.
+	/// snapping. A new button move stops one still running.
 	/// </summary>
 	IEnumerator lerpToPosition(float posX)
 	{
@@ -149,12 +149,14 @@ public class InfiniteScrollRect : MonoBehaviour {
 	public void MoveToRightElement() 
 	{
 		moveByButton = true;
+		StopAllCoroutines();
 		StartCoroutine(lerpToPosition (-400));
 	}
 	
 	public void MoveToLeftElement() 
 	{
 		moveByButton = true;
+		StopAllCoroutines();
 		StartCoroutine(lerpToPosition (400));
 	}
 	

@@ -77,6 +77,27 @@ namespace FurFight.Tests
             Assert.Equal(300, (int)account["Currencies"]["CO"]);
         }
 
+        /// <summary>
+        /// An open that the server fails (the account missing for a moment) leaves the screen
+        /// usable: a chest is then bought with gold (J09, J10).
+        /// </summary>
+        [Fact]
+        public void AFailedOpenLeavesTheScreenUsable()
+        {
+            var run = new PlayerRun();
+            run.Start();
+            run.Step(Steps.SignUp("Nils", "tap MenuGUI.ToChestStoreWindow")[..^1]);
+            string state = run.ServerState();
+            Steps.EditServer(run, server => ((JObject)server["Accounts"]).RemoveAll());
+            run.Step(Open, "wait 1");
+            run.WriteServerState(state);
+            string output = run.Step("click Canvas/ChestStoreWindow/buyChestWithGoldButton", "wait 1");
+            run.Finish();
+
+            Assert.Contains("chestsAmountText: 2", output);
+            Assert.Equal(2, (int)Steps.Account(JObject.Parse(run.ServerState()), "Nils")["Currencies"]["CH"]);
+        }
+
         private static int Shown(string output, string label)
         {
             return int.Parse(output.Split(label)[1].Split('\n')[0].Trim());

@@ -87,6 +87,23 @@ namespace FurFight.Tests
         }
 
         /// <summary>
+        /// A connection dropped in the lobby, after its room was joined, shows the connecting
+        /// window again (J03).
+        /// </summary>
+        [Fact]
+        public void ADropInTheLobbyShowsTheConnectingWindow()
+        {
+            var run = new PlayerRun();
+            string output = run.Run(Steps.SignUp("Gus", "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton",
+                "click Canvas/CharacterSelectWindow/confirmButton", "wait 4", "print", "drop", "print"));
+
+            string[] screens = output.Split("== scene");
+            Assert.Contains("PregameLobbyWindow", screens[1]);
+            Assert.DoesNotContain("ConnectingWindow", screens[1]);
+            Assert.Contains("ConnectingWindow", screens[2]);
+        }
+
+        /// <summary>
         /// The menu's callbacks open their windows and panels (J04).
         /// </summary>
         [Fact]

@@ -53,6 +53,31 @@ namespace FurFight.Tests
         }
 
         /// <summary>
+        /// A set of two quests that runs out while the game is open is replaced by a set of three
+        /// when the panel is opened again (J28).
+        /// </summary>
+        [Fact]
+        public void ASetThatRunsOutWhileOpenIsReplacedInThePanel()
+        {
+            var run = new PlayerRun();
+            run.Run(Steps.SignUp("Ines"));
+            DateTime created = DateTime.UtcNow.AddDays(-1).AddSeconds(20);
+            SetQuests(run, created, 0, 0, 2);
+            run.Start();
+            string first = run.Step("until MainMenu 30", "wait 0.5", Quests, "wait 1");
+            while (DateTime.UtcNow < created.AddDays(1).AddSeconds(1))
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+
+            string later = run.Step("click Canvas/MainMenu/achievementViewer/backButton", Quests, "wait 1");
+            run.Finish();
+
+            Assert.Equal(2, first.Split("QuestViewer(Clone)/progressText: 0 %").Length - 1);
+            Assert.Equal(3, later.Split("QuestViewer(Clone)/progressText: 0 %").Length - 1);
+        }
+
+        /// <summary>
         /// The same panel lists the Play Games achievements with the player's progress; a finished
         /// one's reward is collected (J29).
         /// </summary>
@@ -123,13 +148,15 @@ namespace FurFight.Tests
         }
 
         /// <summary>
-        /// A quest set as the game keeps it: play 3 matches, finish last in 2, open a chest.
+        /// A quest set as the game keeps it: play 3 matches, finish last in 2, open a chest (the
+        /// first count of them).
         /// </summary>
-        private static void SetQuests(PlayerRun run, DateTime created, int played, int last)
+        private static void SetQuests(PlayerRun run, DateTime created, int played, int last, int count = 3)
         {
             string quest = "{{\"QuestId\":\"{0}\",\"TargetSendAmount\":{1},\"CurrentSendAmount\":{2},\"RewardCollected\":false}}";
+            string[] set = { string.Format(quest, "Quest0001", 3, played), string.Format(quest, "Quest0018", 2, last), string.Format(quest, "Quest0007", 1, 0) };
             string quests = "{\"CreatedTime\":\"" + created.ToString("yyyy-MM-ddTHH:mm:ss") + "\",\"QuestsProgressData\":["
-                + string.Format(quest, "Quest0001", 3, played) + "," + string.Format(quest, "Quest0018", 2, last) + "," + string.Format(quest, "Quest0007", 1, 0) + "]}";
+                + string.Join(",", set, 0, count) + "]}";
             Steps.EditPrefs(run, prefs => prefs["questsProgressData"] = quests);
         }
 

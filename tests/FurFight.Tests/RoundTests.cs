@@ -226,6 +226,32 @@ namespace FurFight.Tests
         }
     }
 
+    [Collection(InProcess.Name)]
+    public sealed class DamageTextTests
+    {
+        /// <summary>
+        /// A damage number set up with five digit places shows a five-digit damage in full (J20).
+        /// </summary>
+        [Fact]
+        public void FiveDigitPlacesShowFiveDigits()
+        {
+            using (new InProcess())
+            {
+                var root = new UnityEngine.GameObject("DamageText");
+                root.SetActive(false);
+                var text = root.AddComponent<DamageText>();
+                var digit = UnityEngine.Sprite.Create(new UnityEngine.Texture2D(40, 60), new UnityEngine.Rect(0, 0, 40, 60), new UnityEngine.Vector2(0.5f, 0.5f));
+                text.damageSprites = Enumerable.Repeat(digit, 10).ToArray();
+                text.damageObjects = Enumerable.Range(1, 5).Select(i => new UnityEngine.GameObject("Digit" + i, typeof(UnityEngine.SpriteRenderer)).transform).ToArray();
+                root.SetActive(true);
+
+                text.InitText(12345, UnityEngine.Color.white, UnityEngine.Vector3.zero);
+
+                Assert.All(text.damageObjects, place => Assert.Same(digit, place.GetComponent<UnityEngine.SpriteRenderer>().sprite));
+            }
+        }
+    }
+
     public sealed class QuitTests
     {
         /// <summary>

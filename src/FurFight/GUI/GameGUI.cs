@@ -32,10 +32,17 @@ namespace FurFight.GUI
 
 		public void Start ()
 		{
-			// Listeners are added here and never removed in this class.
+			// Listeners are added here and removed in OnDestroy.
 			RoundEventHolder.Dispatcher.AddListener (RoundEvents.RoundStarted, OnStartRound);
 
 			RoundEventHolder.Dispatcher.AddListener (RoundEvents.CountdownEnd, OnCountdownEnd);
+		}
+
+		private void OnDestroy ()
+		{
+			RoundEventHolder.Dispatcher.RemoveListener (RoundEvents.RoundStarted, OnStartRound);
+
+			RoundEventHolder.Dispatcher.RemoveListener (RoundEvents.CountdownEnd, OnCountdownEnd);
 		}
 
 		public void OnStartRoundButtonClicked ()

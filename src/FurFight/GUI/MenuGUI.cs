@@ -207,12 +207,13 @@ namespace FurFight.GUI
         #region photon and end of connection callbacks from menu window
 
         /// <summary>
-        /// Hides the connecting window directly, without SetMenuState, so currentWindow is not
-        /// updated here.
+        /// Hides the connecting window directly, without SetMenuState, so currentWindow is cleared
+        /// here and a later connecting state shows it again.
         /// </summary>
         private void OnRoomJoined ()
         {
             connectingWindow.Hide();
+            currentWindow = null;
         }
         #endregion
 

@@ -138,16 +138,24 @@ namespace FurFight.GUI.Viewers {
             int receivedQuestsCount = receivedQuests.Count();
 
 
+            // Rows are reused by index; rows are added for a longer list and the rows past a
+            // shorter one are hidden.
             if (questsViewers.Any())
             {
                 for (int i = 0; i < receivedQuestsCount; i++)
                 {
+                    if (i == questsViewers.Count)
+                    {
+                        AddQuest(receivedQuests.ElementAtOrDefault(i));
+                        continue;
+                    }
                     questsViewers[i].Show(receivedQuests.ElementAtOrDefault(i));
                     // Removing before adding keeps exactly one handler per row, since rows persist
                     // across loads.
                     questsViewers[i].RewardCollected -= CollectPrize;
                     questsViewers[i].RewardCollected += CollectPrize;
                 }
+                questsViewers.Skip(receivedQuestsCount).ToList().ForEach(v => v.Hide());
             }
             else
             {

@@ -46,6 +46,8 @@ namespace FurFight.GUI.Viewers
             _diamondsValue.SetActive(false);
             _clickOnBlackBackgroundButton.SetActive(false);
 
+            // A reveal still running from an earlier Show is stopped first.
+            StopAllCoroutines();
             StartCoroutine(ShowBlackBackgroundOnTimer());
         }
 

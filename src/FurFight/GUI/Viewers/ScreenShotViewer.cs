@@ -24,6 +24,7 @@ namespace FurFight.GUI.Viewers {
         public override void Show(ITextureLoader target) {
             base.Show(target);
             if(target != null) {
+                picture.sprite = null;
                 loadingViewer.Show();
                 Target.Loaded += OnPictureWasLoaded;
                 Target.Error += OnLoadingError;

@@ -50,9 +50,8 @@ namespace FurFight.GUI.Viewers {
                     viewers[i].gameObject.SetActive(true);
                 }
 
-                // The current item matches by id or display name; hidden pooled tiles still hold
-                // old data and can match.
-                var findedViewer = viewers.FirstOrDefault(v => {
+                // The current item matches by id or display name among the tiles shown.
+                var findedViewer = viewers.Take(Target.categoryItems.Count()).FirstOrDefault(v => {
                     var iStoreItem = v.GetData();
                     return iStoreItem != null && (iStoreItem.ItemInfo.ItemId == Target.currentItemId || iStoreItem.ItemInfo.DisplayName == Target.currentItemId);
                 });

@@ -40,6 +40,7 @@ namespace FurFight.GUI.Viewers
             if (finalCountdownAnimation != null)
             {
                 finalCountdownAnimation.Dispose();
+                finalCountdownAnimation = null;
             }
         }
 
@@ -48,6 +49,7 @@ namespace FurFight.GUI.Viewers
             if (finalCountdownAnimation != null)
             {
                 finalCountdownAnimation.Dispose();
+                finalCountdownAnimation = null;
             }
             base.Hide();
         }
@@ -63,9 +65,8 @@ namespace FurFight.GUI.Viewers
             // Only Minutes and Seconds are printed, so hours are dropped: 3725 seconds shows
             // "2:05".
             timeText.text = $"{time.Minutes:0}:{time.Seconds:00}";
-            // The null check lets the pulse start only once. The field is never reset to null
-            // here, so after Show or Hide disposes it, the pulse does not run again on this
-            // instance.
+            // The null check lets the pulse start only once until Show or Hide disposes it and
+            // resets the field.
             if (finalCountdownTime >= seconds && finalCountdownAnimation == null)
             {
                 finalCountdownAnimation = Observable.FromCoroutine(FinalCountdownAnimation).Subscribe();

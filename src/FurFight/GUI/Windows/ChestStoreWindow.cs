@@ -105,8 +105,7 @@ namespace FurFight.GUI.Windows
 
         #region private_attributes
         /// <summary>
-        /// Set when a request starts and cleared only by its success callback. OnError clears
-        /// neither flag, so after a failed request the screen stays locked.
+        /// Set when a request starts and cleared by its result callback or by OnError.
         /// </summary>
         bool _isOpeningChest;
         bool _isBuyingChest;
@@ -161,7 +160,8 @@ namespace FurFight.GUI.Windows
 
         /// <summary>
         /// Locks the screen before the request so a second tap can't start another drop-table roll
-        /// while the first is in flight. The loop sound keeps playing until OpenChest stops it.
+        /// while the first is in flight. The loop sound keeps playing until OpenChest or OnError
+        /// stops it.
         /// </summary>
         public void OpenChestButton()
         {
@@ -369,6 +369,15 @@ namespace FurFight.GUI.Windows
         void OnError(string error)
         {
             Debug.Log("error occured: " + error);
+            if (_isOpeningChest)
+            {
+                SoundHelper.StopSound("event:/soundfx/chestloop");
+            }
+            _isOpeningChest = false;
+            _isBuyingChest = false;
+            LockScreen(false);
+            CheckChestsStatus();
+            CheckGoldStatus();
         }
 
         void LockScreen(bool lockButtons)

@@ -195,7 +195,7 @@ namespace FurFight.GUI.Windows
                 {
                     UpdateContent(StoreContentType.Powerup);
 
-                    unlockButton.gameObject.SetActive(upgradedItem.Upgradable);
+                    upgradeButton.gameObject.SetActive(upgradedItem.Upgradable);
                     selectedItem.Select();
                 }
                 else
