@@ -81,7 +81,7 @@ namespace FurFight.Tests
         {
             var run = new PlayerRun();
             run.Run(Steps.SignUp("Ines"));
-            DateTime created = DateTime.UtcNow.AddDays(-1).AddSeconds(20);
+            DateTime created = DateTime.UtcNow.AddDays(-1).AddSeconds(40);
             SetQuests(run, created, 0, 0, 2);
             run.Start();
             string first = run.Step("until MainMenu 30", "wait 0.5", Quests, "wait 1");
