@@ -321,7 +321,7 @@ public static class PhotonNetwork
         return JoinRandomRoom(null, 0);
     }
 
-    /// <summary>Joins the first visible, open, not full room of the current lobby whose properties equal the expected ones.</summary>
+    /// <summary>Joins the first visible, open, not full room of the current lobby whose lobby-listed properties equal the expected ones.</summary>
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
     {
         if (offline)
@@ -339,7 +339,7 @@ public static class PhotonNetwork
         {
             Room found = PhotonServer.Rooms.FirstOrDefault(r => r.region == region && r.lobby.SameAs(target) && r.visible && r.open && !Full(r)
                 && (expectedMaxPlayers == 0 || r.maxPlayers == expectedMaxPlayers)
-                && (expected == null || expected.All(pair => Equals(r.customProperties[pair.Key], pair.Value))));
+                && (expected == null || expected.All(pair => r.listedInLobby.Contains(pair.Key as string) && Equals(r.customProperties[pair.Key], pair.Value))));
             if (found == null)
             {
                 JoinFailed("OnPhotonRandomJoinFailed", 32760, "No match found");

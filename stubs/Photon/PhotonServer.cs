@@ -147,6 +147,7 @@ public static class PhotonServer
         public int Master;
         public int LastActor;
         public Dictionary<string, string> Properties;
+        public string[] ListedInLobby;
         public List<SharedMember> Members;
     }
 
@@ -230,7 +231,7 @@ public static class PhotonServer
             if (room == null)
             {
                 if (shared.Members.All(m => m.Client == PhotonShare.Client)) continue;
-                room = new Room(shared.Name, null, new TypedLobby(shared.Lobby, shared.LobbyType), region, PhotonNetwork.gameVersion);
+                room = new Room(shared.Name, new RoomOptions { customRoomPropertiesForLobby = shared.ListedInLobby }, new TypedLobby(shared.Lobby, shared.LobbyType), region, PhotonNetwork.gameVersion);
                 rooms.Add(room);
                 was = null;
             }
@@ -301,7 +302,7 @@ public static class PhotonServer
             {
                 Name = room.name, Region = room.region.ToString(), Lobby = room.lobby.Name, LobbyType = room.lobby.Type,
                 Visible = room.visible, Open = room.open, MaxPlayers = room.maxPlayers, Master = room.masterId, LastActor = room.lastActorId,
-                Properties = PhotonShare.Encode(room.customProperties),
+                Properties = PhotonShare.Encode(room.customProperties), ListedInLobby = room.listedInLobby,
                 Members = room.players.Select(p => (p.client != null && was != null ? was.Members.FirstOrDefault(m => Same(m, p)) : null) ?? new SharedMember
                 {
                     Actor = p.ID, Name = p.name, Client = p.client ?? PhotonShare.Client, Properties = PhotonShare.Encode(p.customProperties),

@@ -8,6 +8,8 @@ public class RoomOptions
     public bool isVisible = true;
     public bool isOpen = true;
     public Hashtable customRoomProperties;
+    /// <summary>The custom properties the lobby lists: the only ones JoinRandomRoom can filter by.</summary>
+    public string[] customRoomPropertiesForLobby;
 }
 
 public class TypedLobby
@@ -51,6 +53,7 @@ public class Room
     internal CloudRegionCode region;
     internal string version;
     internal bool offline;
+    internal string[] listedInLobby;
     private readonly Hashtable properties = new Hashtable();
 
     internal Room(string name, RoomOptions options, TypedLobby lobby, CloudRegionCode region, string version)
@@ -60,6 +63,7 @@ public class Room
         maxPlayers = options.maxPlayers;
         visible = options.isVisible;
         open = options.isOpen;
+        listedInLobby = options.customRoomPropertiesForLobby ?? new string[0];
         if (options.customRoomProperties != null) PhotonNetwork.MergeProperties(properties, options.customRoomProperties);
         this.lobby = lobby ?? TypedLobby.Default;
         this.region = region;

@@ -87,6 +87,23 @@ namespace FurFight.Tests
         }
 
         /// <summary>
+        /// A new player's start stores the start rating; a later start keeps the rating the server
+        /// holds (J03).
+        /// </summary>
+        [Fact]
+        public void TheStartKeepsTheStoredRating()
+        {
+            var run = new PlayerRun();
+            run.Run("until MainMenu 30", NameField + "Gail", LoginButton, "wait 3", "quit");
+            string stored = (string)JObject.Parse(run.ServerState())["Accounts"]["F00D000000000001"]["Data"]["userRating"]["Value"];
+            Steps.EditServer(run, state => state["Accounts"]["F00D000000000001"]["Data"]["userRating"]["Value"] = "1500");
+            run.Run("until MainMenu 30", "wait 1", "quit");
+
+            Assert.Equal("1000", stored);
+            Assert.Equal("1500", (string)JObject.Parse(run.ServerState())["Accounts"]["F00D000000000001"]["Data"]["userRating"]["Value"]);
+        }
+
+        /// <summary>
         /// The menu's callbacks open their windows and panels (J04).
         /// </summary>
         [Fact]

@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using FurFight.Framework.Helpers;
+using FurFight.Framework.Pools;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace FurFight.Tests
@@ -250,6 +253,59 @@ namespace FurFight.Tests
             Assert.Contains("windows: MainWindow", screens[3]);
             Assert.Contains("coinsViewer/costText: 500", screens[3]);
             Assert.Matches("== scene (Canyon|JungleRiver)", "== scene" + screens[4]);
+        }
+    }
+
+    public sealed class MatchmakingTests
+    {
+        private static readonly string[] QuickPlay =
+        {
+            "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton"
+        };
+
+        /// <summary>
+        /// With three devices on one server: Bob, a new player, waits in the room his quick play
+        /// made; Carol, new too, and Alice, a rating band up (1300), find it with theirs (J12).
+        /// </summary>
+        [Fact]
+        public void QuickPlayJoinsAWaitingRoomOfTheSameOrTheNextBand()
+        {
+            string server = Path.Combine(Path.GetTempPath(), "furfight-tests", Guid.NewGuid().ToString("N"), "PlayFabServer.json");
+            var alice = new PlayerRun { DeviceId = "device-a", Settings = { ["FURFIGHT_SERVER"] = server } };
+            var bob = new PlayerRun { DeviceId = "device-b", Settings = { ["FURFIGHT_SERVER"] = server } };
+            var carol = new PlayerRun { DeviceId = "device-c", Settings = { ["FURFIGHT_SERVER"] = server } };
+            alice.Run(Steps.SignUp("Alice"));
+            Steps.EditServer(alice, state => Steps.Account(state, "Alice")["Data"]["userRating"] = new JObject { ["Value"] = "1300" });
+            bob.Start();
+            bob.Step(Steps.SignUp("Bob", QuickPlay.Append("wait 8").ToArray()).SkipLast(1).ToArray());
+            string joined = carol.Run(Steps.SignUp("Carol", QuickPlay.Concat(new[] { "wait 4", "print" }).ToArray()));
+            string up = alice.Run(Steps.Start(QuickPlay.Concat(new[] { "wait 4", "print" }).ToArray()));
+            bob.Finish();
+
+            Assert.Contains("PregameLobbyWindow/player2/nameText: Bob", joined);
+            Assert.Contains("PregameLobbyWindow/player2/nameText: Bob", up);
+        }
+    }
+
+    [Collection(InProcess.Name)]
+    public sealed class NetworkPoolTests
+    {
+        /// <summary>
+        /// An object the round's pool loaded from Resources by its id is, once given back, the one
+        /// the next request for that id gets.
+        /// </summary>
+        [Fact]
+        public void AGivenBackObjectIsTakenAgain()
+        {
+            using (new InProcess())
+            {
+                Engine.RegisterPrefab("PooledBox", root => root.AddComponent<NetworkPoolObject>());
+                new GameObject("pool").AddComponent<NetworkPool>();
+                GameObject box = GameObjectHelper.Instantiate("PooledBox", Vector3.zero, Quaternion.identity);
+                GameObjectHelper.Destroy(box);
+
+                Assert.Same(box, GameObjectHelper.Instantiate("PooledBox", Vector3.zero, Quaternion.identity));
+            }
         }
     }
 }

@@ -165,8 +165,9 @@ namespace FurFight.Framework.Managers
                 // The inner loop pops the next room only after attemptsLeft has dropped to the
                 // stack size, meaning the previous attempt's failure has been counted. Example
                 // with 3 rooms: pop (2 left, attemptsLeft 3), a failure makes attemptsLeft 2, pop
-                // again (1 left), and then the outer loop ends.
-                while (targetRooms.Count > 1)
+                // again (1 left), and so on until the last room has been tried or a join has
+                // succeeded.
+                while (targetRooms.Any() && !PhotonNetwork.inRoom)
                 {
                     while (attemptsLeft == targetRooms.Count && targetRooms.Any())
                     {

@@ -84,12 +84,6 @@ namespace FurFight.Framework.Managers
         public override void OnCreatedRoom()
         {
             PhotonEventHolder.Dispatcher.Broadcast(PhotonEvents.OnCreatedRoom);
-
-            if (PhotonNetwork.isMasterClient)
-            {
-                if (DataHelper.GlobalData.IsTutorial)
-                    ScenesLoader.LoadScene(GameScenes.Tutorial);
-            }
         }
 
         public override void OnPhotonRandomJoinFailed(object[] codeAndMsg)

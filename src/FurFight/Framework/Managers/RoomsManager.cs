@@ -51,14 +51,14 @@ namespace FurFight.Framework.Managers
                     if (targetIndex == 0) //minimal rating
                     {
                         //add all next rows
-                        var nextRooms = roomsTable.Records.ToList().GetRange(targetIndex,  roomsTable.Records.Count() - 1);
+                        var nextRooms = roomsTable.Records.ToList().GetRange(targetIndex,  roomsTable.Records.Count());
                         nextRooms.Reverse();
                         rooms.AddRange(nextRooms);
                     }
                     else
                     {
                         //take in next rooms if targetIndex + i < rooms.Count
-                        if (targetIndex + 1 < roomsTable.Records.Count() - 1)
+                        if (targetIndex + 1 < roomsTable.Records.Count())
                         {
                             //add all next rows
                             var nextRooms = roomsTable.Records.ToList().GetRange(targetIndex + 1,
@@ -73,7 +73,7 @@ namespace FurFight.Framework.Managers
                             rooms.AddRange(nextRooms);
                         }
 
-                        if (targetIndex - 1 > 0)
+                        if (targetIndex - 1 >= 0)
                         {
                             //add all previous rows
                             var previousRooms = roomsTable.Records.ToList().GetRange(0,

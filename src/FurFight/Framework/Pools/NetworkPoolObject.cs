@@ -13,11 +13,11 @@ namespace FurFight.Framework.Pools
         {
             get
             {
-                // An empty id falls back to the object's name, which for clones includes
-                // "(Clone)".
+                // An empty id falls back to the object's name, less the "(Clone)" that clones
+                // add, so a clone files under its prefab's name.
                 if (string.IsNullOrEmpty(this.networkId))
                 {
-                    networkId = name;
+                    networkId = name.Replace("(Clone)", string.Empty);
                 }
                 return networkId;
             }

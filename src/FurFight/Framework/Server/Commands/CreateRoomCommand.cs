@@ -23,12 +23,13 @@ namespace FurFight.Framework.Server.Commands
 				return;
             }
 
-			// An empty name makes a visible, server-named room; the rating range is stored so
-			// JoinRoomCommand can match it.
+			// An empty name makes a visible, server-named room; the rating range is stored and
+			// listed in the lobby so JoinRoomCommand can match it.
 			if (roomData.RoomName == string.Empty) {
                 RoomOptions options = new RoomOptions {
                     maxPlayers = GameConstants.MAX_PLAYER_IN_ROOM,
-                    customRoomProperties = new Hashtable {{"MinRating", roomData.MinRating}, {"MaxRating", roomData.MaxRating},}
+                    customRoomProperties = new Hashtable {{"MinRating", roomData.MinRating}, {"MaxRating", roomData.MaxRating},},
+                    customRoomPropertiesForLobby = new string[] {"MinRating", "MaxRating"}
                 };
 				PhotonNetwork.CreateRoom(null, options, PhotonNetwork.lobby);
 			} else {

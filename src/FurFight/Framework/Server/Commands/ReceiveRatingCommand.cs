@@ -43,19 +43,19 @@ namespace FurFight.Framework.Server.Commands
                             }
                         }
                     }
+
+                    if (DataHelper.GlobalData.Rating <= 0)
+                    {
+                        DataHelper.GlobalData.Rating = GameConstants.START_RATING;
+                        UpdateRatingCommand command = new UpdateRatingCommand();
+                        command.Execute();
+                    }
                 },
                 error =>
                 {
                     Debug.LogError(error.ErrorMessage);
                 }
             );
-
-            if (DataHelper.GlobalData.Rating <= 0)
-            {
-                DataHelper.GlobalData.Rating = GameConstants.START_RATING;
-                UpdateRatingCommand command = new UpdateRatingCommand();
-                command.Execute();
-            }
         }
     }
 }
