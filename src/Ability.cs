@@ -491,9 +491,9 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 		PlayerStatus hitStatus = null;
 		int hitTeam = -1;
 		for (int i = 0; i < raycastAngles.Length; i++) {                        // loop through the rays
-			// Rays start from startPos, not from the pos argument, so a melee after a move still
-			// fires from where the cast began.
-			RaycastHit[] rayHits = Physics.RaycastAll(startPos, (Quaternion.Euler(0, raycastAngles[i], 0) * aimDirection), abilityRange, (int)_abilityLayerMask);
+			// Rays start from the pos argument, so a melee after a move fires from where the move
+			// ended.
+			RaycastHit[] rayHits = Physics.RaycastAll(pos, (Quaternion.Euler(0, raycastAngles[i], 0) * aimDirection), abilityRange, (int)_abilityLayerMask);
 			foreach (RaycastHit rayHit in rayHits) {                 // if we hit anything. It could go through multiple objects
 				if (rayHit.transform.tag == "Player") {              // and we hit a player
 					// As with projectiles, player hits are gathered only on the master client.
@@ -552,7 +552,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 		projectile.SetActive(true);
 
 		for (int n = 0; n < abilityDurationFrames; n++) {
-			projectile.transform.localScale = new Vector3(startScale.x + (startAoe + (n * expandStep)), 0.01f, startScale.z + (startAoe + (n * expandStep)));
+			projectile.transform.localScale = new Vector3(startScale.x + (n * expandStep), 0.01f, startScale.z + (n * expandStep));
 			// The hit radius follows the current visual scale, using half the x scale.
 			Collider[] colliders = Physics.OverlapSphere(projectile.transform.localPosition, projectile.transform.localScale.x / 2f, (int)_abilityLayerMask);
 			foreach (Collider hit in colliders) {

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Data for placing one equipment item, with separate transforms for in-game and the store preview.
 /// </summary>
-public class Asset {
+public class Asset : MonoBehaviour {
     public enum assetType {
         weapon,
         hat,

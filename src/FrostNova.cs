@@ -85,9 +85,9 @@ public class FrostNova : PowerupBase<FrostNova.FrostNovaParameters>
 
         if (getClearedGameObject.Contains("Bot"))
         {
-            // Bots get a level from 1 up to the record count minus one, because the int Range
-            // excludes its upper bound; for example 12 records gives levels 1 to 11.
-            powerupLevel = Random.Range(powerupLevel, powerups.Count());
+            // Bots get a level from 1 up to the FrostNova record count minus one, because the int
+            // Range excludes its upper bound; for example 5 records give levels 1 to 4.
+            powerupLevel = Random.Range(powerupLevel, powerups.Count(p => p.PowerupType == AbilityTypes.FrostNova));
         }
         else
         {

@@ -69,9 +69,9 @@ public class Healthpack : PowerupBase<Healthpack.HealthpackParameters>
 
         if (getClearedGameObject.Contains("Bot"))
         {
-            // Bot level is drawn from 1 to the record count minus one, since the int Range
-            // excludes its upper bound.
-            powerupLevel = Random.Range(powerupLevel, powerups.Count());
+            // Bot level is drawn from 1 to the HealthPack record count minus one, since the int
+            // Range excludes its upper bound.
+            powerupLevel = Random.Range(powerupLevel, powerups.Count(p => p.PowerupType == AbilityTypes.HealthPack));
         }
         else
         {

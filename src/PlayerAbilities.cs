@@ -293,10 +293,13 @@ public class PlayerAbilities : MonoBehaviour
 
 	public void ResetState()
 	{
-		// After a reset the player gets a random powerup index in [0, Count). If the list is empty
-		// this gives 0, which SetCurrentPowerup rejects, and the current powerup is left
-		// unchanged.
-		RpcPickedupPowerup(UnityEngine.Random.Range(0, powerups.Count));
+		// After a reset the player gets a random powerup index in [0, Count), drawn on the master
+		// client and sent to all, as a pickup is. If the list is empty this gives 0, which
+		// SetCurrentPowerup rejects, and the current powerup is left unchanged.
+		if (PhotonNetwork.isMasterClient)
+		{
+			_photonView.RPC(RPCMethods.RpcPickedupPowerup.ToString(), PhotonTargets.All, UnityEngine.Random.Range(0, powerups.Count));
+		}
 	}
 
 	[PunRPC]

@@ -389,7 +389,7 @@ public class PlayerInput : IPlayerInput
 					lastInputVector = _movementVector; 
                 }
                 
-                if(currentTouch.phase == TouchPhase.Ended)
+                if(currentTouch.phase == TouchPhase.Ended || currentTouch.phase == TouchPhase.Canceled)
                 {
                     movementFirstTouch.position = Vector2.zero;
                     movementFirstTouch.fingerId=-1;
@@ -519,15 +519,15 @@ public class PlayerInput : IPlayerInput
                 // finger stays, so Ended fires the power-up wherever the finger began.
                 if(Vector2.Distance(currentTouch.position, _GUIability02Center) < _GUIability02Radius * 1.3f)
                 {
-                    if(currentTouch.phase == TouchPhase.Ended)
+                    if(currentTouch.phase == TouchPhase.Ended && _blockedControls[3] == false)
                     {
                         _doPowerupAction=true;					
 					}
 
                     _currentAbility = 2;
-                    // Each new-touch branch breaks the whole loop, so at most one unassigned touch
-                    // is taken per frame and later touches are not read until a later frame.
-                    break;
+                    // Each new-touch branch goes on to the next touch, so the touches after it are
+                    // still read this frame.
+                    continue;
                 }
                 //right side of the screen
                 else if(currentTouch.position.x >= Screen.width/2 && currentTouch.position.y > -2f * Screen.height / Screen.width * currentTouch.position.x + 2f * Screen.height)
@@ -546,14 +546,14 @@ public class PlayerInput : IPlayerInput
                     {
                         GUIFolowInputAction(2, 2);
                     }
-                    break;
+                    continue;
                 }
                 //left side of the screen
                 else if(currentTouch.position.x < Screen.width/2)
                 {
                     movementFirstTouch.fingerId = currentTouch.fingerId;
                     movementFirstTouch.position = _GUImovementCenter;
-                    break;
+                    continue;
                 }
                 //right side of the screen
                 else if(currentTouch.position.x >= Screen.width/2)
@@ -573,7 +573,7 @@ public class PlayerInput : IPlayerInput
                     {
                         GUIFolowInputAction(1, 1);
                     }
-                    break;
+                    continue;
                 }
             }        
         }

@@ -317,9 +317,9 @@ public class PlayerInput2 : IPlayerInput {
 					this.lastInputVector = this._movementVector;
 				}
 
-				// The finger is released on Ended, so the next touch with that id is routed
-				// through zone detection again.
-				if (currentTouch.phase == TouchPhase.Ended) {
+				// The finger is released on Ended or Canceled, so the next touch with that id is
+				// routed through zone detection again.
+				if (currentTouch.phase == TouchPhase.Ended || currentTouch.phase == TouchPhase.Canceled) {
 					movementFirstTouch.position = Vector2.zero;
 					movementFirstTouch.fingerId = -1;
 
@@ -366,12 +366,12 @@ public class PlayerInput2 : IPlayerInput {
 				// The powerup circle is tested first and enlarged by 30%, so it wins over the
 				// overlapping right-side zones.
 				if (Vector2.Distance(currentTouch.position, _GUIability02Center) < _GUIability02Radius * 1.3f) {
-					if (currentTouch.phase == TouchPhase.Ended) {
+					if (currentTouch.phase == TouchPhase.Ended && !this._blockedControls[3]) {
 						Debug.Log("use powerup");
 						this._doPowerupAction = true;
 					}
 					this._currentAbility = 2;
-					break;
+					continue;
 				} else if (currentTouch.position.x >= Screen.width / 2 && currentTouch.position.y > -2f * (float)Screen.height / (float)Screen.width * currentTouch.position.x + 2f * (float)Screen.height) { // area diagonal
 					specialAbilityFirstTouch.fingerId = currentTouch.fingerId;
 					specialAbilityFirstTouch.position = currentTouch.position;
@@ -381,13 +381,13 @@ public class PlayerInput2 : IPlayerInput {
 					lastAimFrame = GetLocalFrameAction();
 
 					this._currentAbility = 1;
-					break;
+					continue;
 				} else if (currentTouch.position.x < Screen.width / 2) { // area esquerda
 					movementFirstTouch.fingerId = currentTouch.fingerId;
 					movementFirstTouch.position = currentTouch.position;
-					// Each break stops the loop after one new touch is assigned, so at most one
-					// unowned touch is claimed per poll.
-					break;
+					// Each new touch is assigned and the loop goes on, so the touches after it are
+					// still read this poll.
+					continue;
 				} else if (currentTouch.position.x >= Screen.width / 2) { // area direita
 					basicAbilityFirstTouch.fingerId = currentTouch.fingerId;
 					basicAbilityFirstTouch.position = currentTouch.position;
@@ -395,7 +395,7 @@ public class PlayerInput2 : IPlayerInput {
 					lastAimFrame = GetLocalFrameAction();
 
 					this._currentAbility = 0;
-					break;
+					continue;
 				}
 			}
 		}

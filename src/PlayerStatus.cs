@@ -366,6 +366,7 @@ public class PlayerStatus : MonoBehaviour, IDamagable
         FMOD.Studio.EventInstance fxInstance = FMODUnity.RuntimeManager.CreateInstance(_deathSoundFX);
 
         fxInstance.start();
+        fxInstance.release();
     }
 
     public void DmgSoundFX()
@@ -373,6 +374,7 @@ public class PlayerStatus : MonoBehaviour, IDamagable
         FMOD.Studio.EventInstance fxInstance = FMODUnity.RuntimeManager.CreateInstance(_dmgSoundFX);
 
         fxInstance.start();
+        fxInstance.release();
     }
 
     [PunRPC]

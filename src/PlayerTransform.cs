@@ -75,7 +75,8 @@ public class PlayerTransform : Photon.MonoBehaviour
 
     public void FixedUpdate()
     {
-        if (photonView.isMine || !PhotonNetwork.inRoom)
+        // Until the first state arrives the avatar stays where it spawned.
+        if (photonView.isMine || !PhotonNetwork.inRoom || m_TimestampCount == 0)
         {
             return;
         }

@@ -28,6 +28,7 @@ public class PlayerVisuals : MonoBehaviour {
     private readonly IEnumerable<string> charactesStatusBar = new List<string> { "HB_Lemur128", "HB_SlowLoris128", "HB_RedPanda128", "HB_Meerkat128" };
     private GameObject _statusBarsContainer;
     private Image _healthBar;
+    private Coroutine _healthBarRoutine;
     private Image _basicBar;
     private Image _specialBar;
     private Image _basicBarGlow;
@@ -145,7 +146,11 @@ public class PlayerVisuals : MonoBehaviour {
         // range.
         float targetScale = currentHealth / maxHealth;
         targetScale = Mathf.Clamp(targetScale, 0.0f, 1.0f);
-        StartCoroutine(UpdateHealthBarRoutine(_healthBar.fillAmount, targetScale));
+        // A bar animation still running is stopped, so it cannot end at its older value.
+        if (_healthBarRoutine != null) {
+            StopCoroutine(_healthBarRoutine);
+        }
+        _healthBarRoutine = StartCoroutine(UpdateHealthBarRoutine(_healthBar.fillAmount, targetScale));
     }
 
     /// <summary>
@@ -384,10 +389,8 @@ public class PlayerVisuals : MonoBehaviour {
                 HideParticle(4);
             }
         } else {
-            // While big, the slowed animation speed from GetBig is kept.
-            if (!_isBig) {
-                _animator.speed = 1;
-            }
+            // While big, the animation runs at the slowed speed GetBig sets.
+            _animator.speed = _isBig ? 0.66f : 1;
 
             HideParticle(4);
         }

@@ -135,8 +135,8 @@ public class Powerup : MonoBehaviour {
     /// Called at the end of the spawn animation; moves the state machine into idle.
     /// </summary>
     public void SetIdle() {
-        box.transform.localRotation = new Quaternion(0, 0, 0, 0);
-        shadow.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        box.transform.localRotation = Quaternion.identity;
+        shadow.transform.localRotation = Quaternion.identity;
         spawn = 3;
     }
 

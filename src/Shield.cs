@@ -66,7 +66,7 @@ public class Shield : PowerupBase<Shield.ShieldParameters>
 
         if (getClearedGameObject.Contains("Bot"))
         {
-            powerupLevel = Random.Range(powerupLevel, powerups.Count());
+            powerupLevel = Random.Range(powerupLevel, powerups.Count(p => p.PowerupType == AbilityTypes.Shield));
         }
         else
         {

@@ -22,6 +22,8 @@ namespace FMOD.Studio
 
         public bool playing { get; private set; }
 
+        public bool released { get; private set; }
+
         public void setVolume(float volume)
         {
             this.volume = volume;
@@ -36,6 +38,12 @@ namespace FMOD.Studio
         public void stop(STOP_MODE mode)
         {
             playing = false;
+        }
+
+        // FMOD frees a released instance once it has stopped playing.
+        public void release()
+        {
+            released = true;
         }
     }
 }

@@ -86,6 +86,8 @@ namespace FurFight.Tests
             };
             start.Environment["FURFIGHT_DATA"] = DataPath;
             start.Environment["FURFIGHT_DEVICE_ID"] = DeviceId;
+            // A game run in this process may have set it for its own location stand-in.
+            start.Environment.Remove("FURFIGHT_LOCATION_URL");
             foreach (KeyValuePair<string, string> setting in Settings)
             {
                 start.Environment[setting.Key] = setting.Value;

@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using FurFight.Player;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace FurFight.Tests
@@ -250,6 +254,251 @@ namespace FurFight.Tests
             Assert.Contains("windows: MainWindow", screens[3]);
             Assert.Contains("coinsViewer/costText: 500", screens[3]);
             Assert.Matches("== scene (Canyon|JungleRiver)", "== scene" + screens[4]);
+        }
+    }
+
+    /// <summary>
+    /// A quick-play round in the test process that three other accounts' idle characters fill, for
+    /// the cases that reach its characters and powerup boxes directly.
+    /// </summary>
+    public sealed class RoundInProcess : IDisposable
+    {
+        private readonly InProcess game = new InProcess();
+        private readonly Host host = new Host(TextWriter.Null);
+
+        public RoundInProcess()
+        {
+            host.Start();
+            foreach (string command in Steps.SignUp("Alice", "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton",
+                "click Canvas/CharacterSelectWindow/confirmButton", "wait 8", "join Bob F00D000000000001 Lemur", "join Carol F00D000000000002 Meerkat",
+                "join Dave F00D000000000003 SlowLoris", "wait 0.5", "tap PregameLobbyWindow.OnPlayButtonClicked", "until Canyon|JungleRiver 5", "wait 4"))
+            {
+                host.Execute(command);
+            }
+        }
+
+        public PlayerStatus Player
+        {
+            get { return UnityEngine.Object.FindObjectsOfType<PlayerStatus>().First(p => p._photonView.isMine); }
+        }
+
+        public PlayerStatus Other
+        {
+            get { return UnityEngine.Object.FindObjectsOfType<PlayerStatus>().First(p => !p._photonView.isMine); }
+        }
+
+        public void Dispose()
+        {
+            host.Stop();
+            Environment.SetEnvironmentVariable("FURFIGHT_LOCATION_URL", null);
+            game.Dispose();
+        }
+    }
+
+    [Collection(InProcess.Name)]
+    public sealed class RoundInProcessTests : IClassFixture<RoundInProcess>
+    {
+        private readonly RoundInProcess round;
+
+        public RoundInProcessTests(RoundInProcess round)
+        {
+            this.round = round;
+        }
+
+        /// <summary>
+        /// An area ability's area starts at its start size and grows to its full size (J21).
+        /// </summary>
+        [Fact]
+        public void AnAreaGrowsFromItsStartSize()
+        {
+            Ability ability = round.Player.GetComponent<PlayerAbilities>()._basicAbility;
+            var area = new GameObject("area");
+            ability.StartCoroutine(ability.Aoe(Vector3.zero, Vector3.forward, area, 1f, 5f, 0.5f, hit => { }));
+            Assert.Equal(1f, area.transform.localScale.x, 2);
+            Engine.Run(0.4f);
+            Assert.InRange(area.transform.localScale.x, 4f, 5f);
+        }
+
+        /// <summary>
+        /// A melee step strikes from the position it is given, where a move before it ended (J20).
+        /// </summary>
+        [Fact]
+        public void AMeleeStrikesFromWhereTheMoveEnded()
+        {
+            Ability ability = round.Player.GetComponent<PlayerAbilities>()._basicAbility;
+            PlayerStatus other = round.Other;
+            var hits = new List<PlayerStatus>();
+            ability.startPos = other.transform.position + new Vector3(0f, 1f, -10f);
+            ability.StartCoroutine(ability.Melee(other.transform.position + new Vector3(0f, 1f, -1f), Vector3.forward, new[] { 0f }, 2f, hits.Add));
+            Assert.Contains(other, hits);
+        }
+
+        /// <summary>
+        /// A stun that ends while the damage buff lasts gives the big character its slowed
+        /// animation back (J21).
+        /// </summary>
+        [Fact]
+        public void AStunEndingWhileBigSlowsTheAnimationAgain()
+        {
+            PlayerStatus player = round.Player;
+            player.AddDmgBuff(2f, 50);
+            player.AddActionStop(0.5f);
+            Engine.Run(1f);
+            Assert.True(player.isDmgBuff);
+            Assert.Equal(0.66f, player.GetComponent<Animator>().speed, 2);
+        }
+
+        /// <summary>
+        /// A heal that comes while the health bar still falls from a hit leaves the bar at the
+        /// healed health (J22).
+        /// </summary>
+        [Fact]
+        public void AHealWhileTheBarFallsShowsTheHealedHealth()
+        {
+            PlayerStatus player = round.Player;
+            Image bar = player.GetComponentsInChildren<Image>(true).First(i => i.name == "Healthbar");
+            player.RpcHealthSync(10f);
+            Engine.Step();
+            player.RpcHealthSync(80f);
+            Engine.Run(1f);
+            Assert.Equal(0.8f, bar.fillAmount, 2);
+        }
+
+        /// <summary>
+        /// A powerup box that has come up stands upright (J21).
+        /// </summary>
+        [Fact]
+        public void AnIdleBoxStandsUpright()
+        {
+            Powerup[] boxes = UnityEngine.Object.FindObjectOfType<FurFight.Framework.Managers.PowerupManager>()._powerupGameObjects.Select(b => b.GetComponent<Powerup>()).ToArray();
+            Assert.True(Engine.RunUntil(() => boxes.Any(b => b.box.gameObject.activeInHierarchy), 30f));
+            Engine.Run(1.5f);
+            Assert.All(boxes, b => Assert.True(b.box.localRotation == Quaternion.identity));
+        }
+
+        /// <summary>
+        /// A bot's healthpack heals by a HealthPack level that the powerups table holds (J21).
+        /// </summary>
+        [Fact]
+        public void ABotsHealthpackHealsByItsLevel()
+        {
+            var healthpack = new GameObject("_LemurBot(Clone)", typeof(PhotonView), typeof(Healthpack)).GetComponent<Healthpack>();
+            for (int i = 0; i < 10; i++)
+            {
+                healthpack.AdditionalParameters = new Healthpack.HealthpackParameters();
+                healthpack.Init();
+                Assert.InRange(healthpack.AdditionalParameters.healAmount, 30f, 50f);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The round's touch input, PlayerInput and the PlayerInput2 variant, fed touches in the test
+    /// process on the joystick viewer's layout: the stick at (190, 133), the powerup button at
+    /// (1147, 493), the basic attack on the lower right (J20, J21).
+    /// </summary>
+    [Collection(InProcess.Name)]
+    public sealed class TouchInputTests
+    {
+        private static void Poll(IPlayerInput input, params Touch[] touches)
+        {
+            Input.SetTouches(touches);
+            input.DoUpdate();
+        }
+
+        private static Touch Finger(int id, float x, float y, TouchPhase phase = TouchPhase.Moved)
+        {
+            return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase };
+        }
+
+        /// <summary>
+        /// Runs the check on each input; its second argument blocks the powerup button.
+        /// </summary>
+        private static void EachInput(Action<IPlayerInput, Action> check)
+        {
+            using (new InProcess())
+            {
+                PlayerInput.GetGUIInitializationValuesDelegate layout = () => new[] { 1f, 1000f, 150f, 200f, 1147f, 493f, 100f, 190f, 133f, 200f, 1000f, 150f, 200f };
+                PlayerInput.GetGUIMovementCenterDelegate stick = () => new Vector2(190f, 133f);
+                PlayerInput.GetLocalFrameDelegate frame = () => Time.frameCount;
+                PlayerInput2.GetGUIInitializationValuesDelegate layout2 = () => new[] { 1f, 1000f, 150f, 200f, 1147f, 493f, 100f, 200f, 200f };
+                PlayerInput2.GetGUIMovementCenterDelegate stick2 = () => new Vector2(190f, 133f);
+                PlayerInput2.GetLocalFrameDelegate frame2 = () => Time.frameCount;
+                PlayerInput.GetGUIInitializationValuesAction += layout;
+                PlayerInput.GetGUIMovementCenterAction += stick;
+                PlayerInput.GetLocalFrameAction += frame;
+                PlayerInput2.GetGUIInitializationValuesAction += layout2;
+                PlayerInput2.GetGUIMovementCenterAction += stick2;
+                PlayerInput2.GetLocalFrameAction += frame2;
+                try
+                {
+                    var input = new GameObject("input", typeof(PlayerInput)).GetComponent<PlayerInput>();
+                    check(input, () => input.BlockControls(false, false, false, true));
+                    var input2 = new GameObject("input2", typeof(PlayerInput2)).GetComponent<PlayerInput2>();
+                    check(input2, () => input2.BlockControls(false, false, false, true));
+                }
+                finally
+                {
+                    PlayerInput.GetGUIInitializationValuesAction -= layout;
+                    PlayerInput.GetGUIMovementCenterAction -= stick;
+                    PlayerInput.GetLocalFrameAction -= frame;
+                    PlayerInput2.GetGUIInitializationValuesAction -= layout2;
+                    PlayerInput2.GetGUIMovementCenterAction -= stick2;
+                    PlayerInput2.GetLocalFrameAction -= frame2;
+                    Input.ResetAll();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A finger resting on the powerup button, or a new touch earlier in the list, does not
+        /// keep the stick's finger from being read.
+        /// </summary>
+        [Fact]
+        public void TheStickIsReadWhateverTouchesComeBeforeIt()
+        {
+            EachInput((input, blockPowerup) =>
+            {
+                Poll(input, Finger(4, 1147f, 493f, TouchPhase.Stationary), Finger(1, 190f, 133f, TouchPhase.Began));
+                Poll(input, Finger(4, 1147f, 493f, TouchPhase.Stationary), Finger(1, 190f, 233f));
+                Assert.True(input.movementVector.y > 0.9f, input.GetType().Name);
+                Poll(input, Finger(2, 1000f, 150f, TouchPhase.Began), Finger(1, 290f, 133f));
+                Assert.True(input.movementVector.x > 0.9f, input.GetType().Name);
+            });
+        }
+
+        [Fact]
+        public void ABlockedPowerupButtonDoesNotFire()
+        {
+            EachInput((input, blockPowerup) =>
+            {
+                Poll(input, Finger(4, 1147f, 493f, TouchPhase.Began));
+                Poll(input, Finger(4, 1147f, 493f, TouchPhase.Ended));
+                Assert.True(input.doPowerupAction, input.GetType().Name);
+                input.DoResetPlayerInput();
+                blockPowerup();
+                Poll(input, Finger(5, 1147f, 493f, TouchPhase.Began));
+                Poll(input, Finger(5, 1147f, 493f, TouchPhase.Ended));
+                Assert.False(input.doPowerupAction, input.GetType().Name);
+            });
+        }
+
+        /// <summary>
+        /// A stick touch that the system cancels frees the stick, so a later touch with its id is
+        /// routed by where it lands.
+        /// </summary>
+        [Fact]
+        public void ACancelledStickTouchFreesTheStick()
+        {
+            EachInput((input, blockPowerup) =>
+            {
+                Poll(input, Finger(1, 190f, 133f, TouchPhase.Began));
+                Poll(input, Finger(1, 190f, 233f, TouchPhase.Canceled));
+                Poll(input, Finger(1, 1000f, 150f, TouchPhase.Began));
+                Assert.Equal(Vector2.zero, input.movementVector);
+                Poll(input, Finger(1, 1000f, 150f, TouchPhase.Ended));
+                Assert.True(input.doBasicAction, input.GetType().Name);
+            });
         }
     }
 }

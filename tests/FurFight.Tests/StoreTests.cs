@@ -134,4 +134,29 @@ namespace FurFight.Tests
             return screen.Split('\n').Count(line => line.Contains(text));
         }
     }
+
+    /// <summary>
+    /// Equipment placed on a character's bones in the test process (J06).
+    /// </summary>
+    [Collection(InProcess.Name)]
+    public sealed class EquipmentTests
+    {
+        /// <summary>
+        /// A hat is put on the head at its Asset's default scale.
+        /// </summary>
+        [Fact]
+        public void AHatTakesItsAssetsScale()
+        {
+            using (new InProcess())
+            {
+                var character = new UnityEngine.GameObject("character", typeof(AssetsOnCharacter)).GetComponent<AssetsOnCharacter>();
+                character.head = new UnityEngine.GameObject("head").transform;
+                var hat = new UnityEngine.GameObject("hat", typeof(Asset));
+                hat.GetComponent<Asset>().defaultScale = 2f;
+                character.addHat(hat.transform);
+                Assert.Same(character.head, hat.transform.parent);
+                Assert.Equal(new UnityEngine.Vector3(2f, 2f, 2f), hat.transform.localScale);
+            }
+        }
+    }
 }

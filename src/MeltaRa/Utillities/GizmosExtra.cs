@@ -13,7 +13,10 @@ namespace MeltaRa.Utillities
 		/// </summary>
 		public static void GizmosDrawCircle(Vector3 position, Vector3 up, float size, int divisions) 
 		{
-			var beginPoint = Quaternion.Euler(90, 0, 0) * up*size;
+			// The start point lies across the axis: X crossed with up, or up crossed with Y when up
+			// lies along X.
+			var across = Vector3.Cross(Vector3.right, up);
+			var beginPoint = (across == Vector3.zero ? Vector3.Cross(up, Vector3.up) : across).normalized * up.magnitude * size;
 			for (int i = 0; i < divisions; i++)
 			{
 				var endPoint = Quaternion.AngleAxis((360f/divisions), up) * beginPoint;
