@@ -23,10 +23,14 @@ public class BlackOutEffectGUI : MonoBehaviour
 	public static BlackOutEffectGUI Instance{
 		get {
 			if(_instance == null) {
-				// A component created here has no flashImage assigned yet, and Awake reads
-				// flashImage.
+				// Awake waits until the object is active, so the component created here gets a
+				// flash image of its own first; like the scene's, it stays off until Activate.
 				var go = new GameObject("BlackOutEffectGUI");
-				go.AddComponent<BlackOutEffectGUI>();
+				go.SetActive(false);
+				var blackOut = go.AddComponent<BlackOutEffectGUI>();
+				blackOut.flashImage = new GameObject("FlashImage", typeof(RawImage));
+				blackOut.enabled = false;
+				go.SetActive(true);
 			}
 			
 			return _instance;
@@ -41,6 +45,7 @@ public class BlackOutEffectGUI : MonoBehaviour
 		this.duration = duration;
 		alpha =  0;
 		timer = 0;
+		enabled = true;
 		flashImage.gameObject.SetActive(true);
 	}
 
@@ -97,7 +102,7 @@ public class BlackOutEffectGUI : MonoBehaviour
 		alpha = (Mathf.Sin((timer/duration)*Mathf.PI))*1.3f;
 		
 		// Once the sine passes half a turn it turns negative; this hides the image and stops
-		// Update, so a later Activate must set enabled again for the pulse to run.
+		// Update until a later Activate sets enabled again.
 		if(alpha<=0){
 			flashImage.gameObject.SetActive(false);
 			enabled = false;

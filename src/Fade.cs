@@ -135,7 +135,7 @@ public class Fade : MonoBehaviour
 			{
 				image.material.SetFloat ("_FlashAmount", timer/duration);
 			}
-			yield return new WaitForSeconds(0.025f);
+			yield return null;
 		}
 		
 		if (_fadeIn)
@@ -167,7 +167,7 @@ public class Fade : MonoBehaviour
 			{
 				image.color = color;
 			}
-			yield return new WaitForSeconds(0.025f);
+			yield return null;
 		}
 		if (_fadeIn)
 		{
@@ -206,7 +206,7 @@ public class Fade : MonoBehaviour
 			{
 				transform.localScale = new Vector3 (1f + 0.15f*amount, 1f + 0.15f*amount, 1f);
 			}
-			yield return new WaitForSeconds(0.025f);
+			yield return null;
 		}
 		transform.localScale = new Vector3 (1f, 1f, 1f);
 	}
@@ -235,7 +235,7 @@ public class Fade : MonoBehaviour
 			{
 				transform.localScale = new Vector3 (1f + 0.15f*amount, 1f + 0.15f*amount, 1f);
 			}
-			yield return new WaitForSeconds(0.025f);
+			yield return null;
 		}
 		transform.localScale = new Vector3 (1f, 1f, 1f);
 	}
@@ -267,7 +267,7 @@ public class Fade : MonoBehaviour
 				rt.anchoredPosition = Vector3.Lerp(defaultPosition, startPosition, Mathf.Sin(timer/duration * Mathf.PI * 0.5f));
 			}
 			
-			yield return new WaitForSeconds(0.025f);
+			yield return null;
 		}
 		
 		// Always snaps back home, even after a slide-out, so the exit pose is not kept.
@@ -301,7 +301,7 @@ public class Fade : MonoBehaviour
 			{
 				textChildren[i].color = new Color (textChildren[i].color.r, textChildren[i].color.g, textChildren[i].color.b, color.a);
 			}
-			yield return new WaitForSeconds(0.025f);
+			yield return null;
 		}
 		if (_fadeIn)
 		{
@@ -342,7 +342,7 @@ public class Fade : MonoBehaviour
 			{
 				textChildren[i].color = new Color (textChildren[i].color.r, textChildren[i].color.g, textChildren[i].color.b, color.a);
 			}
-			yield return new WaitForSeconds(0.025f);
+			yield return null;
 		}
 		if (_fadeIn)
 		{
@@ -369,7 +369,7 @@ public class Fade : MonoBehaviour
 		while (timer < deactivateDuration)
 		{
 			timer += Time.deltaTime;
-			yield return new WaitForSeconds(0.025f);
+			yield return null;
 		}
 		this.gameObject.SetActive(false);
 	}

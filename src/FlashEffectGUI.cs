@@ -25,12 +25,14 @@ public class FlashEffectGUI : MonoBehaviour
 	{
 		get
 		{
-			// The new object's Awake assigns _instance, so the getter returns it; Awake needs
-			// flashImage set, which a bare new object lacks.
+			// The new object's Awake assigns _instance, so the getter returns it; Awake waits
+			// until the object is active, so the new component gets a flash image first.
 			if(_instance == null)
 			{
 				GameObject networkInstance = new GameObject("FlashEffectGUI");
-				networkInstance.AddComponent<FlashEffectGUI>();
+				networkInstance.SetActive(false);
+				networkInstance.AddComponent<FlashEffectGUI>().flashImage = new GameObject("flashImage", typeof(RawImage));
+				networkInstance.SetActive(true);
 			}
 			return _instance;
 		}

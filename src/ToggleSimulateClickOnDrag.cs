@@ -2,12 +2,14 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// On pointer release, sends a click to this object even if the press was a drag.
+/// On pointer release, sends a click to this object when the press turned into a drag, which
+/// gets no click of its own; a plain tap keeps its one normal click.
 /// </summary>
 public class ToggleSimulateClickOnDrag : MonoBehaviour, IPointerUpHandler
 {
     public void OnPointerUp(PointerEventData eventData)
     {
-        ExecuteEvents.Execute(gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        if (eventData.dragging)
+            ExecuteEvents.Execute(gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 }

@@ -286,19 +286,17 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
                 }
             }
 
-            if(_GUIControls[i].folowId > 0){
-                // A snap request applies only once. The container jumps straight to the target,
-                // and the flag is cleared so the following frames ease in again.
-                if(inputSnaps[_GUIControls[i].folowId]){
-                    _GUIControls[i].GUIContainer.localPosition = _GUIControls[i].targetPos;
-                    inputSnaps[_GUIControls[i].folowId] = false;
-                }
-                else{
-                    // This eases by a fixed fraction each frame rather than by time. With
-                    // _folowSpeed 0.5 the remaining gap halves every frame, so the speed on screen
-                    // depends on the frame rate.
-                    _GUIControls[i].GUIContainer.localPosition = Vector2.Lerp(_GUIControls[i].GUIContainer.localPosition, _GUIControls[i].targetPos, _folowSpeed);
-                }
+            // A snap request applies only once. The container jumps straight to the target, and
+            // the flag is cleared so the following frames ease in again.
+            if(_GUIControls[i].folowId != -1 && inputSnaps[_GUIControls[i].folowId]){
+                _GUIControls[i].GUIContainer.localPosition = _GUIControls[i].targetPos;
+                inputSnaps[_GUIControls[i].folowId] = false;
+            }
+            else{
+                // This eases by a fixed fraction each frame rather than by time. With _folowSpeed
+                // 0.5 the remaining gap halves every frame, so the speed on screen depends on the
+                // frame rate.
+                _GUIControls[i].GUIContainer.localPosition = Vector2.Lerp(_GUIControls[i].GUIContainer.localPosition, _GUIControls[i].targetPos, _folowSpeed);
             }
         }
 

@@ -94,9 +94,8 @@ namespace FurFight
                     toggle.Display(character.DisplayName);
                 });
 
-                // Selection is forced to "RedPanda" after the build, overriding the isOn set from
-                // the equipped character.
-                OnCharacterClicked("RedPanda");
+                // Selection starts on the equipped character, as the isOn set above.
+                OnCharacterClicked(currentCharacterName);
             }
 
             public void OnCharacterClicked(string characterName)

@@ -50,5 +50,26 @@ namespace FurFight.Tests
             JObject saved = JObject.Parse((string)JObject.Parse(run.PlayerPrefs())["UserEquipments"]);
             Assert.Equal("Lemur", (string)saved["Current"]["CharacterName"]);
         }
+
+        /// <summary>
+        /// Back home from the lobby, character select opens on the equipped Lemur, and confirming
+        /// without a tap keeps it.
+        /// </summary>
+        [Fact]
+        public void TheEquippedCharacterIsPickedFirst()
+        {
+            var run = new PlayerRun();
+            run.Run(Steps.SignUp("Pia"));
+            StoreTests.Grant(run, "Pia", "Lemur-Character");
+
+            string output = run.Run(Steps.Start("tap MenuGUI.ToPlayWindow", "click Canvas/PlayWindow/quickPlayButton", Toggle + 2, Confirm,
+                "wait 1", "tap PregameLobbyWindow.OnHomeButtonClicked", "wait 1", "tap MenuGUI.ToPlayWindow", "click Canvas/PlayWindow/quickPlayButton",
+                "print", Confirm, "wait 1"));
+
+            Assert.DoesNotContain("command failed", output);
+            Assert.Contains("CharacterSelectWindow/characterInfoViewer/characterName: Lemur", output);
+            JObject saved = JObject.Parse((string)JObject.Parse(run.PlayerPrefs())["UserEquipments"]);
+            Assert.Equal("Lemur", (string)saved["Current"]["CharacterName"]);
+        }
     }
 }

@@ -1,5 +1,9 @@
 using System.Linq;
+using FurFight.Framework.Data;
+using FurFight.GUI.Viewers;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace FurFight.Tests
@@ -80,6 +84,40 @@ namespace FurFight.Tests
         private static int Shown(string output, string label)
         {
             return int.Parse(output.Split(label)[1].Split('\n')[0].Trim());
+        }
+    }
+
+    [Collection(InProcess.Name)]
+    public sealed class ChestRewardTests
+    {
+        /// <summary>
+        /// The gems' white flash, 3.3 s in, is over 0.3 s later; a Common item (Helmet001) is shown
+        /// with no rarity overlay over it. The viewer's parts are made as the scene's, its icon
+        /// with an Image.
+        /// </summary>
+        [Fact]
+        public void ACommonItemGetsNoOverlay()
+        {
+            using (new InProcess())
+            {
+                var root = new GameObject("chestsItemViewer");
+                root.SetActive(false);
+                var viewer = root.AddComponent<ChestsItemViewer>();
+                Engine.FillLeaves(root);
+                root.transform.Find("_icon").gameObject.AddComponent<Image>();
+                root.SetActive(true);
+
+                viewer.SetRewardInfo(new DropTableData { GrantedItem = "Helmet001", GrantedDiamonds = 20 });
+                viewer.Show();
+                Engine.Run(4f);
+                Assert.Equal(0f, root.transform.Find("_gemsRewardIcon").GetComponent<Image>().material.GetFloat("_FlashAmount"));
+                viewer.OnBlackBackgroundClick();
+                Engine.Run(2f);
+
+                Image overlay = root.transform.Find("_rarityOverlayImage").GetComponent<Image>();
+                Assert.True(overlay.gameObject.activeInHierarchy);
+                Assert.Equal(0f, overlay.color.a);
+            }
         }
     }
 }

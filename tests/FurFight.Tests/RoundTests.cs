@@ -252,4 +252,25 @@ namespace FurFight.Tests
             Assert.Matches("== scene (Canyon|JungleRiver)", "== scene" + screens[4]);
         }
     }
+
+    [Collection(InProcess.Name)]
+    public sealed class FlashTests
+    {
+        /// <summary>
+        /// With no flash in the scene, a blink's flash makes one that shows and then fades out.
+        /// </summary>
+        [Fact]
+        public void AFlashIsMadeWhenTheSceneHasNone()
+        {
+            using (new InProcess())
+            {
+                FlashEffectGUI.Instance.Activate(0.13f, 0.13f);
+                UnityEngine.Engine.Run(0.05f);
+                Assert.True(FlashEffectGUI.Instance.flashImage.activeSelf);
+                UnityEngine.Engine.Run(0.2f);
+                Assert.False(FlashEffectGUI.Instance.flashImage.activeSelf);
+                Assert.Empty(UnityEngine.Engine.Errors);
+            }
+        }
+    }
 }

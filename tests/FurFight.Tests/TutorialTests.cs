@@ -1,5 +1,10 @@
+using System;
 using System.IO;
 using System.Linq;
+using FurFight.Framework.Constans;
+using FurFight.Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace FurFight.Tests
@@ -48,19 +53,21 @@ namespace FurFight.Tests
         }
 
         /// <summary>
-        /// Tapping the attack instead of dragging it is answered with the hint to aim.
+        /// Tapping the attack instead of dragging it is answered with the hint to aim, held 1.5 s
+        /// and gone once its 0.34 s fade and 0.2 s more have passed.
         /// </summary>
         [Fact]
         public void ATapInsteadOfAnAimIsCorrected()
         {
             string output = new PlayerRun().Run(Steps.SignUp("Tutee", ToTheDummy.Concat(new[]
             {
-                "touch 1 1106.67 160", "touch 1 up", "wait 0.2", "touch 1 1106.67 160", "touch 1 up", "wait 0.2", "print"
+                "touch 1 1106.67 160", "touch 1 up", "wait 0.2", "touch 1 1106.67 160", "touch 1 up", "wait 0.2", "print", "wait 2.1", "print"
             }).ToArray()));
 
             string[] screens = Steps.Screens(output);
             Assert.DoesNotContain("DontTapBasic", screens[2]);
             Assert.Contains("DontTapBasic/TextBox/Text: Don't just tap: drag to aim your attack.", screens[3]);
+            Assert.DoesNotContain("DontTapBasic", screens[4]);
         }
 
         /// <summary>
@@ -92,6 +99,59 @@ namespace FurFight.Tests
             Assert.DoesNotContain("still in", output);
             Assert.Contains("windows: MainWindow", output);
             Assert.Contains("windows: PregameLobbyWindow", output);
+        }
+    }
+
+    /// <summary>
+    /// The tutorial's sticks and black-out, run in this process.
+    /// </summary>
+    [Collection(InProcess.Name)]
+    public sealed class TutorialControlsTests
+    {
+        /// <summary>
+        /// The aiming stick jumps to a touch on the right and eases back to its place once the
+        /// finger lets go, as PlayerInput reports them.
+        /// </summary>
+        [Fact]
+        public void AReleasedStickGoesBackToItsPlace()
+        {
+            using (new InProcess())
+            {
+                Engine.SetBuildOrder(Enum.GetNames(typeof(GameScenes)));
+                Scenes.Register();
+                SceneManager.LoadScene("Tutorial");
+                Engine.Step();
+                var gui = UnityEngine.Object.FindObjectOfType<TutorialGUI>();
+                Transform aiming = gui.transform.Find("Canvas/Controls/Aiming");
+                Vector3 home = aiming.localPosition;
+
+                gui.UpdateInput(1, new Vector2(1000f, 300f), true);
+                gui.FolowInput(1, 1);
+                Engine.Run(0.5f);
+                Assert.True(Vector3.Distance(home, aiming.localPosition) > 100f);
+                gui.UnfolowInput(1);
+                Engine.Run(0.5f);
+                Assert.True(Vector3.Distance(home, aiming.localPosition) < 0.1f);
+            }
+        }
+
+        /// <summary>
+        /// With no black-out in the scene one is made; each activation shows it and then hides it.
+        /// </summary>
+        [Fact]
+        public void TheBlackOutShowsEachTimeItIsActivated()
+        {
+            using (new InProcess())
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    BlackOutEffectGUI.Instance.Activate(0.3f);
+                    Engine.Run(0.1f);
+                    Assert.True(BlackOutEffectGUI.Instance.flashImage.activeSelf);
+                    Engine.Run(0.4f);
+                    Assert.False(BlackOutEffectGUI.Instance.flashImage.activeSelf);
+                }
+            }
         }
     }
 }

@@ -310,17 +310,19 @@ namespace FurFight.GUI.Viewers
         {
             float alpha = 0;
             var color = _rarityOverlayImage.color;
+            // Fades up to the alpha SetRewardInfo gave the overlay: 1, or 0 for a "Common" reward.
+            float targetAlpha = color.a;
             
-            // The final alpha is clamped to exactly 1 after the loop, since the per-frame steps
-            // can overshoot.
-            while (alpha < 1)
+            // The final alpha is clamped to exactly the target after the loop, since the per-frame
+            // steps can overshoot.
+            while (alpha < targetAlpha)
             {
                 alpha += 1 * Time.deltaTime;
                 color.a = alpha;
                 _rarityOverlayImage.color = color;
                 yield return null;
             }
-            color.a = 1;
+            color.a = targetAlpha;
             _rarityOverlayImage.color = color;
         }
 
@@ -332,10 +334,10 @@ namespace FurFight.GUI.Viewers
             while (timer < duration)
             {
                 timer += Time.deltaTime;
-                // The flash starts at 1.4 and drops by about 1 over 0.3 s; it is sampled roughly
-                // every 33 ms.
+                // The flash starts at 1.4 and drops by about 1 over 0.3 s; it is sampled every
+                // frame.
                 sr.material.SetFloat("_FlashAmount", 1.4f - timer / duration);
-                yield return new WaitForSeconds(0.033f);
+                yield return null;
             }
             sr.material.SetFloat("_FlashAmount", 0);
         }

@@ -32,7 +32,8 @@ namespace FurFight.GUI.Viewers
 
 			var powerupsIconData = UDB.RuntimeInstance.GetTable<AbilitiesIconRecord>().Records;
 
-			for (int i = 0; i < powerupsVieweres.Count; i++)
+			// Slots past the last powerup stay hidden.
+			for (int i = 0; i < powerupsVieweres.Count && i < Target.powerups.Count(); i++)
 			{
 				PowerupData powerup = Target.powerups.ElementAtOrDefault(i);
 

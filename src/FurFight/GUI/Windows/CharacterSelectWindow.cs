@@ -99,9 +99,8 @@ namespace FurFight.GUI.Windows
                 toggle.Display(character.DisplayName);
             });
 
-            // Preview always starts on this fixed name, not on the equipped character read at the
-            // start of Show.
-            OnCharacterClicked("RedPanda");
+            // Preview starts on the equipped character read at the start of Show.
+            OnCharacterClicked(currentCharacterName);
         }
 
 

@@ -109,7 +109,7 @@ namespace FurFight.GUI.Windows
                 LobbyManager lobby = Container.Get<LobbyManager>();
                 lobby.JoinRoom();
 
-                StartCoroutine(StartMatchmakingRoutine());
+                StartCoroutine("StartMatchmakingRoutine");
 
                 playButton.gameObject.SetActive(false);
             }
@@ -215,8 +215,8 @@ namespace FurFight.GUI.Windows
         public void OnHomeButtonClicked()
         {
 
-            // StopCoroutine is given a new iterator here rather than the running one.
-            StopCoroutine(StartMatchmakingRoutine());
+            // Stopped by name, as it was started, so the running countdown ends here.
+            StopCoroutine("StartMatchmakingRoutine");
             Hide();
 
             LobbyManager lobby = Container.Get<LobbyManager>();
