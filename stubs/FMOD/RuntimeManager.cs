@@ -37,6 +37,11 @@ namespace FMOD.Studio
         {
             playing = false;
         }
+
+        // FMOD frees a released instance once it stops; a silent one holds nothing to free.
+        public void release()
+        {
+        }
     }
 }
 

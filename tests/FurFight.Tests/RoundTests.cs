@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using FurFight.Framework.Helpers;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -250,6 +251,40 @@ namespace FurFight.Tests
             Assert.Contains("windows: MainWindow", screens[3]);
             Assert.Contains("coinsViewer/costText: 500", screens[3]);
             Assert.Matches("== scene (Canyon|JungleRiver)", "== scene" + screens[4]);
+        }
+    }
+
+    public sealed class NextMatchTests
+    {
+        /// <summary>
+        /// A friend leaving the lobby of the match after a finished round brings no bot into the
+        /// menu: the finished round's manager no longer answers (J12, J13).
+        /// </summary>
+        [Fact]
+        public void AFriendLeavingTheNextLobbyBringsNoBot()
+        {
+            string[] play = { "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton" };
+            string[] screens = Steps.Screens(new PlayerRun().Run(Steps.SignUp("Quinn", play.Concat(new[] { "until FinalScore 200", "wait 1",
+                "click Canvas/PodiumGUI/okButton", "until MainMenu 5", "wait 3" }).Concat(play).Concat(new[] {
+                "wait 6", "join Bob F00D000000000001 Lemur", "wait 1", "leave Bob", "wait 1", "print" }).ToArray())));
+
+            Assert.Contains("windows: PregameLobbyWindow", screens[1]);
+            Assert.DoesNotContain("character ", screens[1]);
+        }
+    }
+
+    /// <summary>
+    /// The lobby's bots are drawn from all four classes (J13).
+    /// </summary>
+    [Collection(InProcess.Name)]
+    public sealed class BotClassTests
+    {
+        [Fact]
+        public void EveryClassIsDrawnForTheLobbysBots()
+        {
+            string[] classes = Enumerable.Range(0, 200).Select(i => AiHelper.GetRandomClass()).Distinct().OrderBy(c => c).ToArray();
+
+            Assert.Equal(new[] { "Lemur", "Meerkat", "RedPanda", "SlowLoris" }, classes);
         }
     }
 }

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using FurFight.Framework.Helpers;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace FurFight.Tests
@@ -132,6 +135,41 @@ namespace FurFight.Tests
         private static int Count(string screen, string text)
         {
             return screen.Split('\n').Count(line => line.Contains(text));
+        }
+    }
+
+    /// <summary>
+    /// A powerup swap for a character goes by that character's locks, not by another's (J08).
+    /// </summary>
+    [Collection(InProcess.Name)]
+    public sealed class PowerupSwapTests
+    {
+        [Fact]
+        public void ASwapGoesByTheNamedCharactersLocks()
+        {
+            using (new InProcess())
+            {
+                JObject panda = Character("RedPanda");
+                panda["Powerups"][3]["Unlocked"] = false;
+                PlayerPrefs.SetString("UserPowerups", new JObject { ["CharactersData"] = new JArray(panda, Character("Lemur")) }.ToString(Formatting.None));
+                var powerups = new PowerupsHelper();
+                powerups.ReplaceEquippedPowerup("Lemur", "HealthPack", "Shield");
+                powerups.Replace("Lemur", "FrostNova", "QuadDamage");
+
+                Assert.Equal(new[] { "FrostNova", "Shield", "QuadDamage" }, powerups.GetCharacterEquippedPowerups("Lemur").Select(p => p.PowerupType));
+                Assert.DoesNotContain(powerups.GetCharacterPowerups("Lemur"), p => p.PowerupType == "FrostNova");
+            }
+        }
+
+        private static JObject Character(string name)
+        {
+            string[] types = { "FrostNova", "HealthPack", "QuadDamage", "Shield" };
+            return new JObject { ["CharacterName"] = name, ["Powerups"] = Powerups(types), ["EquippedPowerups"] = Powerups(types.Take(3)) };
+        }
+
+        private static JArray Powerups(System.Collections.Generic.IEnumerable<string> types)
+        {
+            return new JArray(types.Select(t => new JObject { ["PowerupType"] = t, ["Activity"] = true, ["Unlocked"] = true, ["PowerupLevel"] = 1 }));
         }
     }
 }

@@ -29,9 +29,8 @@ namespace FurFight.AI
 				if (playerContext.enemyStatuses[i] != null)
 				{
 					PlayerStatus playerStatus = playerContext.enemyStatuses[i];
-					// The distance here is squared yet compared with desiredDistance directly;
-					// with 5, an enemy at sqrMagnitude 5 (about 2.24 units) scores the full 5.
-					float distance = (position - playerStatus.transform.localPosition).sqrMagnitude;
+					// With desiredDistance 5, an enemy 5 units away scores the full 5.
+					float distance = (position - playerStatus.transform.localPosition).magnitude;
 					score += Mathf.Max(0, (desiredDistance - Mathf.Abs(desiredDistance - distance)) * factor);
 				}
 			}

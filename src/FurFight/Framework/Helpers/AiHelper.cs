@@ -18,7 +18,7 @@ namespace FurFight.Framework.Helpers
 
         static public string GetAIName()
         {
-            return aiNames[Random.Range(0, aiNames.Length-1)];
+            return aiNames[Random.Range(0, aiNames.Length)];
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace FurFight.Framework.Helpers
         static public string GetRandomClass()
         {
             string[] classes = new string[] { "RedPanda", "SlowLoris", "Meerkat", "Lemur" };
-            return classes[Random.Range(0, classes.Length - 1)];
+            return classes[Random.Range(0, classes.Length)];
         }
 
         /// <summary>

@@ -142,9 +142,9 @@ namespace FurFight.Framework.Helpers
 
 		public void Replace(string characterName, string currentPowerup, string targetPowerup)
 		{
-            // Swapping is refused while the first character has any locked power-up.
+            // Swapping is refused while the character has any locked power-up.
             if (targetPowerup == currentPowerup
-                || charactersPowerupsData.CharactersData.FirstOrDefault().Powerups.Any(p => p.Unlocked == false))
+                || charactersPowerupsData.CharactersData.FirstOrDefault(d => d.CharacterName == characterName).Powerups.Any(p => p.Unlocked == false))
                 return;
 
             var characterPowerups = charactersPowerupsData.CharactersData.FirstOrDefault(d => d.CharacterName == characterName).Powerups;
@@ -162,7 +162,7 @@ namespace FurFight.Framework.Helpers
 			// Also refused when the target is already equipped, so the equipped list never holds
 			// the same type twice.
 			if (targetPowerup == currentPowerup 
-				|| charactersPowerupsData.CharactersData.FirstOrDefault().Powerups.Any(p => p.Unlocked == false)
+				|| charactersPowerupsData.CharactersData.FirstOrDefault(c => c.CharacterName == characterName).Powerups.Any(p => p.Unlocked == false)
 				|| charactersPowerupsData.CharactersData.FirstOrDefault(c => c.CharacterName == characterName).EquippedPowerups
 					.Any(p=>p.PowerupType.ToString() == targetPowerup))
 				return;

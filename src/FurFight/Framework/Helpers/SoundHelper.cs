@@ -34,7 +34,8 @@ namespace FurFight.Framework.Helpers
 
         /// <summary>
         /// Volume is applied before the delayed start so the first audible frame already has it;
-        /// the returned instance is not tracked and cannot be stopped through StopSound.
+        /// the returned instance is not tracked and cannot be stopped through StopSound, and is
+        /// released once started, so FMOD frees it when it ends.
         /// </summary>
         public static EventInstance PlayOneShot(string soundId, float volume, float delay)
         {
@@ -52,6 +53,7 @@ namespace FurFight.Framework.Helpers
         {
             yield return new WaitForSeconds(delay);
             soundEvent.start();
+            soundEvent.release();
         }
 
 		#endregion

@@ -69,6 +69,10 @@ namespace FurFight.Framework.Managers
 		{
 			if (analyticsEventsMediator != null)
 				analyticsEventsMediator.Dispose();
+
+			PhotonEventHolder.Dispatcher.RemoveListener<PhotonPlayer>(PhotonEvents.OnPhotonPlayerDisconnected,
+			                                                          PhotonPlayerDisconnected);
+			PhotonEventHolder.Dispatcher.RemoveListener(PhotonEvents.OnDisconnectedFromPhoton, DisconnectedFromPhoton);
 		}
 
 		private void Awake()

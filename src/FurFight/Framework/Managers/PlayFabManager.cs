@@ -119,10 +119,10 @@ namespace FurFight.Framework.Managers
                                                 },
                                                 response =>
                                                 {
-                                                    // An empty function result means the script returned
-                                                    // nothing usable, which is reported separately from
-                                                    // a result that fails to deserialize.
-                                                    if (!string.IsNullOrEmpty(response.FunctionResult.ToString()))
+                                                    // A missing or empty function result means the script
+                                                    // returned nothing usable, which is reported separately
+                                                    // from a result that fails to deserialize.
+                                                    if (response.FunctionResult != null && !string.IsNullOrEmpty(response.FunctionResult.ToString()))
                                                     {
                                                         var dropTableData =
                                                             JsonSerializer.Deserialize(
@@ -154,7 +154,7 @@ namespace FurFight.Framework.Managers
                                                 },
                                                 response =>
                                                 {
-                                                    if (!string.IsNullOrEmpty(response.FunctionResult.ToString()))
+                                                    if (response.FunctionResult != null && !string.IsNullOrEmpty(response.FunctionResult.ToString()))
                                                     {
                                                         var buyChestWithGoldData =
                                                             JsonSerializer.Deserialize(

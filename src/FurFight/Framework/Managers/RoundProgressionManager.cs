@@ -22,6 +22,8 @@ namespace FurFight.Framework.Managers
         {
             //round start events to fire
             Container.Get<QuestsManager>().ResetProgress("Quest0016");
+            userDeathsCounter = 0;
+            UsePowerupInRound = false;
             // Reinitialised each round so players from an earlier room do not carry over; players
             // joining later are added by OnPlayerConnected.
             usersData = new List<NameFlayFabIdPair>();
@@ -59,8 +61,7 @@ namespace FurFight.Framework.Managers
                 Container.Get<QuestsManager>().ReportProgress("Quest0014");
             }
 
-            // userDeathsCounter is never reset in this class, so after any death in one round this
-            // quest stays unreported for later rounds on the same instance.
+            // userDeathsCounter is reset at each round start, so only this round's deaths count.
             if (userDeathsCounter == 0)
             {
                 Container.Get<QuestsManager>().ReportProgress("Quest0011");

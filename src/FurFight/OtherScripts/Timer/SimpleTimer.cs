@@ -43,8 +43,8 @@ namespace FurFight.OtherScripts.Timer
         public void Start(float delay, Action onFinished = null)
         {
             this.TimeLeft = delay;
-            // Interval emits 0 after the first second. With a delay of 3, TimeLeft goes 3, 2, 1,
-            // 0, and the timer finishes four seconds after Start.
+            // Interval emits 0 after the first second, counted as one second spent. With a delay
+            // of 3, TimeLeft goes 3, 2, 1, 0, and the timer finishes three seconds after Start.
             this.timerWorker = Observable.Interval(TimeSpan.FromSeconds(1.0)).Subscribe(new Action<long>(this.OnTimeChanged));
             this.onFinished = onFinished;
             this.delay = delay;
@@ -57,8 +57,8 @@ namespace FurFight.OtherScripts.Timer
 
         private void OnTimeChanged(long seconds)
         {
-            this.timeSpent = (float)seconds;
-            this.TimeLeft = this.delay - (float)seconds;
+            this.timeSpent = (float)(seconds + 1);
+            this.TimeLeft = this.delay - this.timeSpent;
             System.Action<float> elapsed = this.Elapsed;
             if (elapsed != null)
             {
