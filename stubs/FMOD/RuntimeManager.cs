@@ -22,8 +22,6 @@ namespace FMOD.Studio
 
         public bool playing { get; private set; }
 
-        public bool released { get; private set; }
-
         public void setVolume(float volume)
         {
             this.volume = volume;
@@ -40,10 +38,9 @@ namespace FMOD.Studio
             playing = false;
         }
 
-        // FMOD frees a released instance once it has stopped playing.
+        // FMOD frees a released instance once it stops; a silent one holds nothing to free.
         public void release()
         {
-            released = true;
         }
     }
 }
