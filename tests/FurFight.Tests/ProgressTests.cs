@@ -163,27 +163,6 @@ namespace FurFight.Tests
             Assert.DoesNotContain("command failed", screens[1]);
         }
 
-        /// <summary>
-        /// A round without a knock-out counts for its quest though the round before had one: the
-        /// bots knock the player out once, the next round's friends stand idle (J28).
-        /// </summary>
-        [Fact]
-        public void ARoundWithoutAKnockOutCountsAfterOneWithIt()
-        {
-            string[] play = { "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton" };
-            string[] toMenu = { "until FinalScore 200", "wait 1", "click Canvas/PodiumGUI/okButton", "until MainMenu 5", "wait 3" };
-            string[] friends = { "wait 6", "join Bob F00D000000000001 Lemur", "join Carol F00D000000000002 Meerkat", "join Dave F00D000000000003 SlowLoris" };
-            string quest = "{{\"QuestId\":\"{0}\",\"TargetSendAmount\":{1},\"CurrentSendAmount\":0,\"RewardCollected\":false}}";
-            var run = new PlayerRun();
-            run.Run(Steps.SignUp("Rita"));
-            Steps.EditPrefs(run, prefs => prefs["questsProgressData"] = "{\"CreatedTime\":\"" + DateTime.UtcNow.Date.ToString("yyyy-MM-ddTHH:mm:ss")
-                + "\",\"QuestsProgressData\":[" + string.Format(quest, "Quest0011", 2) + "," + string.Format(quest, "Quest0005", 5) + "]}");
-            string output = run.Run(Steps.Start(play.Concat(toMenu).Concat(play).Concat(friends).Concat(toMenu).Concat(new[] { Quests, "wait 1", "print" }).ToArray()));
-
-            Assert.Matches(@"description: Get knocked out 5 times\s+\S+progressText: 20 %", output);
-            Assert.Matches(@"description: Finish a match without being knocked out\s+\S+progressText: 50 %", output);
-        }
-
         internal static void ThirdMatchPlayed(PlayerRun run, string name)
         {
             Steps.EditServer(run, state => Steps.Account(state, name)["Data"]["matchesCounter"] = new JObject { ["Value"] = "3" });

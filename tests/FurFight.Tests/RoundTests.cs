@@ -3,8 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using FurFight.Framework.Data;
 using FurFight.Framework.Helpers;
+using FurFight.Framework.Managers;
 using FurFight.Framework.Pools;
+using FurFight.Framework.Services;
+using FurFight.Framework.Social;
 using FurFight.Player;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -474,6 +478,27 @@ namespace FurFight.Tests
             Assert.True(Engine.RunUntil(() => boxes.Any(b => b.box.gameObject.activeInHierarchy), 30f));
             Engine.Run(1.5f);
             Assert.All(boxes, b => Assert.True(b.box.localRotation == Quaternion.identity));
+        }
+
+        /// <summary>
+        /// A knock-out holds back the quest for a round without one in its own round only (J24).
+        /// </summary>
+        [Fact]
+        public void AKnockOutHoldsBackTheNoKnockOutQuestForItsRoundOnly()
+        {
+            PlayerPrefs.SetString("questsProgressData", "{\"CreatedTime\":\"" + DateTime.UtcNow.Date.ToString("yyyy-MM-ddTHH:mm:ss")
+                + "\",\"QuestsProgressData\":[{\"QuestId\":\"Quest0011\",\"TargetSendAmount\":1,\"CurrentSendAmount\":0,\"RewardCollected\":false}]}");
+            var quests = new QuestsManager();
+            Container.AddOrReplace(quests);
+            var progression = Container.Get<RoundProgressionManager>();
+            PlayerObject player = PlayerObjectStore.GetPlayer(PhotonNetwork.player);
+            progression.OnStartGame();
+            progression.OnUpdateCombatLog("Bob", player.name, player.team + 1, player.team, 0);
+            progression.OnEndGame();
+            Assert.Equal(0, quests.CompletedQuests);
+            progression.OnStartGame();
+            progression.OnEndGame();
+            Assert.Equal(1, quests.CompletedQuests);
         }
 
         /// <summary>
