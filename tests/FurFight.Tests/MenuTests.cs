@@ -1,3 +1,4 @@
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -94,8 +95,7 @@ namespace FurFight.Tests
         public void ADropInTheLobbyShowsTheConnectingWindow()
         {
             var run = new PlayerRun();
-            string output = run.Run(Steps.SignUp("Gus", "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton",
-                "click Canvas/CharacterSelectWindow/confirmButton", "wait 4", "print", "drop", "print"));
+            string output = run.Run(Steps.SignUp("Gus", Steps.QuickPlay.Concat(new[] { "wait 4", "print", "drop", "print" }).ToArray()));
 
             string[] screens = output.Split("== scene");
             Assert.Contains("PregameLobbyWindow", screens[1]);

@@ -291,11 +291,6 @@ namespace FurFight.Tests
 
     public sealed class MatchmakingTests
     {
-        private static readonly string[] QuickPlay =
-        {
-            "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton"
-        };
-
         /// <summary>
         /// With three devices on one server: Bob, a new player, waits in the room his quick play
         /// made; Carol, new too, and Alice, a rating band up (1300), find it with theirs (J12).
@@ -310,9 +305,9 @@ namespace FurFight.Tests
             alice.Run(Steps.SignUp("Alice"));
             Steps.EditServer(alice, state => Steps.Account(state, "Alice")["Data"]["userRating"] = new JObject { ["Value"] = "1300" });
             bob.Start();
-            bob.Step(Steps.SignUp("Bob", QuickPlay.Append("wait 8").ToArray()).SkipLast(1).ToArray());
-            string joined = carol.Run(Steps.SignUp("Carol", QuickPlay.Concat(new[] { "wait 4", "print" }).ToArray()));
-            string up = alice.Run(Steps.Start(QuickPlay.Concat(new[] { "wait 4", "print" }).ToArray()));
+            bob.Step(Steps.SignUp("Bob", Steps.QuickPlay.Append("wait 8").ToArray()).SkipLast(1).ToArray());
+            string joined = carol.Run(Steps.SignUp("Carol", Steps.QuickPlay.Concat(new[] { "wait 4", "print" }).ToArray()));
+            string up = alice.Run(Steps.Start(Steps.QuickPlay.Concat(new[] { "wait 4", "print" }).ToArray()));
             bob.Finish();
 
             Assert.Contains("PregameLobbyWindow/player2/nameText: Bob", joined);
@@ -329,9 +324,8 @@ namespace FurFight.Tests
         [Fact]
         public void AFriendLeavingTheNextLobbyBringsNoBot()
         {
-            string[] play = { "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton" };
-            string[] screens = Steps.Screens(new PlayerRun().Run(Steps.SignUp("Quinn", play.Concat(new[] { "until FinalScore 200", "wait 1",
-                "click Canvas/PodiumGUI/okButton", "until MainMenu 5", "wait 3" }).Concat(play).Concat(new[] {
+            string[] screens = Steps.Screens(new PlayerRun().Run(Steps.SignUp("Quinn", Steps.QuickPlay.Concat(new[] { "until FinalScore 200", "wait 1",
+                "click Canvas/PodiumGUI/okButton", "until MainMenu 5", "wait 3" }).Concat(Steps.QuickPlay).Concat(new[] {
                 "wait 6", "join Bob F00D000000000001 Lemur", "wait 1", "leave Bob", "wait 1", "print" }).ToArray())));
 
             Assert.Contains("windows: PregameLobbyWindow", screens[1]);
@@ -351,9 +345,9 @@ namespace FurFight.Tests
         public RoundInProcess()
         {
             host.Start();
-            foreach (string command in Steps.SignUp("Alice", "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton",
-                "click Canvas/CharacterSelectWindow/confirmButton", "wait 8", "join Bob F00D000000000001 Lemur", "join Carol F00D000000000002 Meerkat",
-                "join Dave F00D000000000003 SlowLoris", "wait 0.5", "tap PregameLobbyWindow.OnPlayButtonClicked", "until Canyon|JungleRiver 5", "wait 4"))
+            foreach (string command in Steps.SignUp("Alice", Steps.QuickPlay.Concat(new[] { "wait 8", "join Bob F00D000000000001 Lemur",
+                "join Carol F00D000000000002 Meerkat", "join Dave F00D000000000003 SlowLoris", "wait 0.5", "tap PregameLobbyWindow.OnPlayButtonClicked",
+                "until Canyon|JungleRiver 5", "wait 4" }).ToArray()))
             {
                 host.Execute(command);
             }

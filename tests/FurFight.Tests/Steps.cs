@@ -15,6 +15,14 @@ namespace FurFight.Tests
         internal const string Panel = "Canvas/PopupsWindow/friendsPanelViewer/";
 
         /// <summary>
+        /// From the main window through the play window and the character select to the lobby.
+        /// </summary>
+        internal static readonly string[] QuickPlay =
+        {
+            "click Canvas/MainMenu/playButton", "click Canvas/PlayWindow/quickPlayButton", "click Canvas/CharacterSelectWindow/confirmButton"
+        };
+
+        /// <summary>
         /// A first start: the name is typed and sent, then the commands run and the game quits.
         /// </summary>
         internal static string[] SignUp(string name, params string[] then)
