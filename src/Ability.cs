@@ -363,10 +363,9 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 	}
 
 	public IEnumerable TurnAC(float angle) {                          // The angle the player will aim by, automatically turns in the correct direction negative for left, positive for right
-		// Rotates the current aim about the vertical axis by angle degrees. 0.017453292 converts
-		// degrees to radians, and the result is normalized, so a short stick aim becomes full
-		// length after turning.
-		Vector3 newAimDirection = new Vector3(currentAimDirection.x * Mathf.Cos(angle * 0.017453292f) - currentAimDirection.z * Mathf.Sin(angle * 0.017453292f), 0, currentAimDirection.x * Mathf.Sin(angle * 0.017453292f) + currentAimDirection.z * Mathf.Cos(angle * 0.017453292f));
+		// Rotates the current aim about the vertical axis by angle degrees. The result is
+		// normalized, so a short stick aim becomes full length after turning.
+		Vector3 newAimDirection = new Vector3(currentAimDirection.x * Mathf.Cos(angle * Mathf.Deg2Rad) - currentAimDirection.z * Mathf.Sin(angle * Mathf.Deg2Rad), 0, currentAimDirection.x * Mathf.Sin(angle * Mathf.Deg2Rad) + currentAimDirection.z * Mathf.Cos(angle * Mathf.Deg2Rad));
 		currentAimDirection = newAimDirection.normalized;
 		yield return null;
 	}
