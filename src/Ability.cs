@@ -243,7 +243,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 	// Angle is the cone around the player that autoaim affects
 	// Range is the max aim value + the max distance of auto aim
 	public Vector2 GetAutoAim(Vector2 aim) {
-		Collider[] enemies = Physics.OverlapSphere(transform.position, autoAimRange, (int)this._abilityLayerMask);
+		Collider[] enemies = Physics.OverlapSphere(transform.position, autoAimRange, this._abilityLayerMask);
 		int team = -1;
 		Transform closestEnemy = null;
 		// Despite its name this holds the smallest angle found so far, in degrees, not a distance.
@@ -423,7 +423,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 					projectiles[i].transform.localPosition = projectiles[i].transform.localPosition + (projectiles[i].transform.forward * projectileVelocity * Time.fixedDeltaTime);
 					// Each frame casts slightly more than one frame of travel (a factor of 1.1) so
 					// hits are not missed in the gap between steps.
-					RaycastHit[] rayHits = Physics.SphereCastAll(projectiles[i].transform.localPosition, projectileWidth, projectiles[i].transform.forward, projectileVelocity * Time.fixedDeltaTime * 1.1f, (int)_abilityLayerMask);
+					RaycastHit[] rayHits = Physics.SphereCastAll(projectiles[i].transform.localPosition, projectileWidth, projectiles[i].transform.forward, projectileVelocity * Time.fixedDeltaTime * 1.1f, _abilityLayerMask);
 					foreach (RaycastHit rayHit in rayHits) {                 // if we hit anything. It could go through multiple objects
 						if (rayHit.transform.tag == "Player") {              // and we hit a player
 							// Only the master client records player hits, so AbilityEffect for
@@ -492,7 +492,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 		for (int i = 0; i < raycastAngles.Length; i++) {                        // loop through the rays
 			// Rays start from the pos argument, so a melee after a move fires from where the move
 			// ended.
-			RaycastHit[] rayHits = Physics.RaycastAll(pos, (Quaternion.Euler(0, raycastAngles[i], 0) * aimDirection), abilityRange, (int)_abilityLayerMask);
+			RaycastHit[] rayHits = Physics.RaycastAll(pos, (Quaternion.Euler(0, raycastAngles[i], 0) * aimDirection), abilityRange, _abilityLayerMask);
 			foreach (RaycastHit rayHit in rayHits) {                 // if we hit anything. It could go through multiple objects
 				if (rayHit.transform.tag == "Player") {              // and we hit a player
 					// As with projectiles, player hits are gathered only on the master client.
@@ -553,7 +553,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 		for (int n = 0; n < abilityDurationFrames; n++) {
 			projectile.transform.localScale = new Vector3(startScale.x + (n * expandStep), 0.01f, startScale.z + (n * expandStep));
 			// The hit radius follows the current visual scale, using half the x scale.
-			Collider[] colliders = Physics.OverlapSphere(projectile.transform.localPosition, projectile.transform.localScale.x / 2f, (int)_abilityLayerMask);
+			Collider[] colliders = Physics.OverlapSphere(projectile.transform.localPosition, projectile.transform.localScale.x / 2f, _abilityLayerMask);
 			foreach (Collider hit in colliders) {
 				if (hit.transform.tag == "Player") {
 					if (PhotonNetwork.isMasterClient) {		// we want only the superior client to find all hits (Everyone else will be notified from the server)
@@ -639,7 +639,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 			_abilityOwnerStatus.chargeDirection = Vector3.zero;
 		}
 		// The landing burst is taken once, around the final position after the jump.
-		Collider[] colliders = Physics.OverlapSphere(currentPos, areaOfEffect, (int)_abilityLayerMask);
+		Collider[] colliders = Physics.OverlapSphere(currentPos, areaOfEffect, _abilityLayerMask);
 		foreach (Collider hit in colliders) {
 			if (hit.transform.tag == "Player") {
 				hitTeam = hit.GetComponent<PlayerStatus>().team;
@@ -686,7 +686,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 			}
 			for (int n = 0; n < raycastAngles.Length; n++) {                        // loop through the rays
 				// Each ray probes 1.5 units ahead of the moving origin along its fanned angle.
-				RaycastHit[] rayHits = Physics.RaycastAll(currentChargePos, (Quaternion.Euler(0, raycastAngles[n], 0) * currentAimDirection), 1.5f, (int)this._abilityLayerMask);
+				RaycastHit[] rayHits = Physics.RaycastAll(currentChargePos, (Quaternion.Euler(0, raycastAngles[n], 0) * currentAimDirection), 1.5f, this._abilityLayerMask);
 				foreach (RaycastHit rayHit in rayHits) {            // if we hit anything, could go through multiple
 					if (rayHit.transform.tag == "Player") {          // and we hit a player
 						if (PhotonNetwork.isMasterClient) {                 // we want only the superior client to find all hits (Everyone else will be notified from the server)
@@ -798,7 +798,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 
 		// Hits are gathered around the projectile's position after the delay, not around
 		// endThrowPos, where the explosion is shown.
-		Collider[] colliders = Physics.OverlapSphere(projectile.transform.localPosition, areaOfEffect, (int)this._abilityLayerMask);
+		Collider[] colliders = Physics.OverlapSphere(projectile.transform.localPosition, areaOfEffect, this._abilityLayerMask);
 		foreach (Collider hit in colliders) {
 			if (hit.transform.tag == "Player") {
 				hitTeam = hit.GetComponent<PlayerStatus>().team;
