@@ -71,11 +71,11 @@ public class AssetsOnCharacter : MonoBehaviour {
     public void setDefaultAssets() {
         if(defaultHatAsset != null) {
             // Instantiated copies, so the default prefabs are not changed.
-            Transform hat = (Transform)Instantiate(defaultHatAsset, Vector3.zero, Quaternion.identity);
+            Transform hat = Instantiate(defaultHatAsset, Vector3.zero, Quaternion.identity);
             addHat(hat);
         }
         if(defaultWeaponAsset != null) {
-            Transform weapon = (Transform)Instantiate(defaultWeaponAsset, Vector3.zero, Quaternion.identity);
+            Transform weapon = Instantiate(defaultWeaponAsset, Vector3.zero, Quaternion.identity);
             addWeapon(weapon);
         }
     }

@@ -52,10 +52,10 @@ public class Blink : Ability
 
         triggerFrame = -1000;
 
-        aoeProjectile = Instantiate(_aoePrefab, Vector3.zero,   Quaternion.identity) as GameObject;
+        aoeProjectile = Instantiate(_aoePrefab, Vector3.zero,   Quaternion.identity);
         aoeProjectile.SetActive(false);
 
-        disappearProjectile = Instantiate(_disappearPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        disappearProjectile = Instantiate(_disappearPrefab, Vector3.zero, Quaternion.identity);
         disappearProjectile.SetActive(false);
 
         if (photonView.isMine)

@@ -59,7 +59,7 @@ public class Charge : Ability
         raycastAngles = new float[numberOfRaycasts];
 
 
-        weaponTrail = Instantiate(weaponTrailPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        weaponTrail = Instantiate(weaponTrailPrefab, Vector3.zero, Quaternion.identity);
         // The trail is hidden until a trigger runs ShowTrail.
         weaponTrail.GetComponent<SmoothTrail>().Emit = false;
 

@@ -72,7 +72,7 @@ public class ChargedShot : Ability
         // Projectiles are created once and kept inactive so each cast reuses them.
         for (int i = 0; i < projectiles.Length; i++)
         {
-            projectiles[i] = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            projectiles[i] = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity);
             projectiles[i].SetActive(false);
         }
 

@@ -98,28 +98,28 @@ public class ChestGUI : MonoBehaviour
 		GameObject effectOpening, effectExplosion, effectOpened;
 		
 		if(_chestRarity == ChestRarityEnum.Common) {
-			effectOpening = (GameObject) Instantiate(_effectOpenChestCommon, Vector3.zero, Quaternion.identity);
-			effectExplosion = (GameObject) Instantiate(_effectCommonExplosion, Vector3.zero, Quaternion.identity);
-			effectOpened = (GameObject) Instantiate(_effectOpenedCommon, Vector3.zero, Quaternion.identity);
+			effectOpening = Instantiate(_effectOpenChestCommon, Vector3.zero, Quaternion.identity);
+			effectExplosion = Instantiate(_effectCommonExplosion, Vector3.zero, Quaternion.identity);
+			effectOpened = Instantiate(_effectOpenedCommon, Vector3.zero, Quaternion.identity);
 		}
 		else if (_chestRarity == ChestRarityEnum.Epic) {
-			effectOpening = (GameObject) Instantiate(_effectOpenChestEpic, Vector3.zero, Quaternion.identity);
-			effectExplosion = (GameObject) Instantiate(_effectEpicExplosion, Vector3.zero, Quaternion.identity);
-			effectOpened = (GameObject) Instantiate(_effectOpenedEpic, Vector3.zero, Quaternion.identity);
+			effectOpening = Instantiate(_effectOpenChestEpic, Vector3.zero, Quaternion.identity);
+			effectExplosion = Instantiate(_effectEpicExplosion, Vector3.zero, Quaternion.identity);
+			effectOpened = Instantiate(_effectOpenedEpic, Vector3.zero, Quaternion.identity);
 		}
 		else if (_chestRarity == ChestRarityEnum.Legendary) {
-			effectOpening = (GameObject) Instantiate(_effectOpenChestLegendary, Vector3.zero, Quaternion.identity);
-			effectExplosion = (GameObject) Instantiate(_effectLegendaryExplosion, Vector3.zero, Quaternion.identity);
-			effectOpened = (GameObject) Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
+			effectOpening = Instantiate(_effectOpenChestLegendary, Vector3.zero, Quaternion.identity);
+			effectExplosion = Instantiate(_effectLegendaryExplosion, Vector3.zero, Quaternion.identity);
+			effectOpened = Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
 		}
 		else
 		{ //Character
 			// Character chests have no opening effect; an empty object stands in so the parenting
 			// steps below work the same way for every rarity.
 			effectOpening = new GameObject("NoEffect");
-			effectExplosion = (GameObject) Instantiate(_effectCharacterExplosion, Vector3.zero, Quaternion.identity);
+			effectExplosion = Instantiate(_effectCharacterExplosion, Vector3.zero, Quaternion.identity);
 			// Character chests reuse the Legendary opened effect.
-			effectOpened = (GameObject) Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
+			effectOpened = Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
 		}
 		// Takes the prefab's own position for the placeholder before the effect is re-parented and
 		// zeroed.

@@ -32,7 +32,7 @@ public class CoinsEmitter : MonoBehaviour {
 		// Coins are staggered 0.05 s apart, so 20 coins take about one second to all appear.
 		for (int i = 0; i < numberOfCoinsToEmit; i++)
 		{
-			GameObject coin = (GameObject)Instantiate(Coin, startPos, Quaternion.identity);
+			GameObject coin = Instantiate(Coin, startPos, Quaternion.identity);
 			coin.transform.SetParent(transform);
 			// Position is set again after parenting because SetParent keeps world position, and
 			// the label path below relies on the same pattern.
@@ -49,7 +49,7 @@ public class CoinsEmitter : MonoBehaviour {
 	/// </summary>
 	public IEnumerator ShowCoinsAmountText(Vector3 startPos, int numberOfCoins)
 	{
-		GameObject currencyReward = (GameObject)Instantiate(CurrencyReward, Vector3.zero, Quaternion.identity);
+		GameObject currencyReward = Instantiate(CurrencyReward, Vector3.zero, Quaternion.identity);
 		currencyReward.transform.SetParent(transform);
 		currencyReward.transform.position = startPos;
 		currencyReward.transform.localRotation = Quaternion.Euler(0, 0, 0);

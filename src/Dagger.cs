@@ -58,7 +58,7 @@ public class Dagger : Ability
         // below.
         raycastAngles = new float[numberOfRaycasts];
 
-        weaponTrail = Instantiate(weaponTrailPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        weaponTrail = Instantiate(weaponTrailPrefab, Vector3.zero, Quaternion.identity);
         weaponTrail.GetComponent<SmoothTrail>().Emit = false;
 
         Transform weapon = null;

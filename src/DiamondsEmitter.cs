@@ -20,7 +20,7 @@ public class DiamondsEmitter : MonoBehaviour {
     {
         for (int i = 0; i < numberOfCoins; i++) 
         {
-			GameObject coin = (GameObject)Instantiate(_diamond, startPos, Quaternion.identity);
+			GameObject coin = Instantiate(_diamond, startPos, Quaternion.identity);
 			coin.transform.SetParent (this.transform);
 			// Unlike the coin emitter, startPos is applied as a local position under this emitter.
 			coin.transform.localPosition = startPos;

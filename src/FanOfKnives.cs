@@ -63,7 +63,7 @@ public class FanOfKnives : Ability
 
         for (int i = 0; i < projectiles.Length; ++i)
         {
-            projectiles[i] = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            projectiles[i] = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity);
             projectiles[i].SetActive(false);
         }
 

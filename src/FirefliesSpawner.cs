@@ -32,7 +32,7 @@ public class FirefliesSpawner : MonoBehaviour
             spawnPos.x += Random.Range(-170, 170);
             spawnPos.y += Random.Range(-170, 170);
 
-            GameObject firefly = (GameObject)Instantiate(Firefly, new Vector3(0, 0, 0), Quaternion.identity);
+            GameObject firefly = Instantiate(Firefly, new Vector3(0, 0, 0), Quaternion.identity);
             firefly.transform.SetParent(transform);
             firefly.transform.localPosition = spawnPos;
         }

@@ -114,7 +114,7 @@ public class FrostNova : PowerupBase<FrostNova.FrostNovaParameters>
 
         // Created after the record lookup so it is built from the current parameters; it is reused
         // for every cast.
-        projectile = Instantiate(AdditionalParameters._projectilePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        projectile = Instantiate(AdditionalParameters._projectilePrefab, Vector3.zero, Quaternion.identity);
         projectile.SetActive(false);
 
         if (photonView.isMine)

@@ -29,7 +29,7 @@ public class LocalVerticalScrollRect : VerticalScrollRect {
 	/// </summary>
 	public RectTransform InstantiateElement(int matchId)
 	{
-		RectTransform element = (RectTransform)Instantiate(elementPrefab);
+		RectTransform element = Instantiate(elementPrefab);
 		element.SetParent(panel);
 		element.anchoredPosition = (panelCenter.anchoredPosition + new Vector2(0, -220*panelElements.Count));
 		element.localScale = new Vector3(1, 1, 1);

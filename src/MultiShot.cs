@@ -68,7 +68,7 @@ public class MultiShot : Ability
         // The projectile pool is built once; projectiles start inactive.
         for (int i = 0; i < projectiles.Length; i++)
         {
-            projectiles[i] = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            projectiles[i] = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity);
             projectiles[i].SetActive(false);
         }
 

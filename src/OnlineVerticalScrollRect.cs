@@ -27,7 +27,7 @@ public class OnlineVerticalScrollRect : VerticalScrollRect {
 	}
 	public RectTransform InstantiateElement(MatchDesc matchDesc)
 	{
-		RectTransform element = (RectTransform)Instantiate(elementPrefab);
+		RectTransform element = Instantiate(elementPrefab);
 		element.parent = panel;
 		// Elements stack 220 apart below panelCenter, the same spacing as the local list.
 		element.anchoredPosition = (panelCenter.anchoredPosition + new Vector2(0, -220*panelElements.Count));
