@@ -41,15 +41,15 @@ public class Charge : Ability
         // Always reads the level 1 record. numberOfRaycasts, angle and stunDuration always come
         // from the inspector.
         int abilityLevel = 1;
-        var data = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<ChargeRecord>().Records;
-        var ab = data.FirstOrDefault(p => p.Level == abilityLevel);
-        if (ab != null)
+        var records = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<ChargeRecord>().Records;
+        var chargeRecord = records.FirstOrDefault(p => p.Level == abilityLevel);
+        if (chargeRecord != null)
         {
-            minDamage = ab.DamageMin;
-            maxDamage = ab.DamageMax;
-            cooldown = ab.Cooldown;
-            chargeRange = ab.ChargeRange;
-            chargeVelocity = ab.ChargeVelocity;
+            minDamage = chargeRecord.DamageMin;
+            maxDamage = chargeRecord.DamageMax;
+            cooldown = chargeRecord.Cooldown;
+            chargeRange = chargeRecord.ChargeRange;
+            chargeVelocity = chargeRecord.ChargeVelocity;
         }
 
 
@@ -80,11 +80,11 @@ public class Charge : Ability
         if (weapon != null)
         {
 
-            var wB = weapon.GetComponent<MeshFilter>().mesh.bounds;
+            var weaponBounds = weapon.GetComponent<MeshFilter>().mesh.bounds;
 
             weaponTrail.transform.SetParent(weapon);
             // Sets the trail at the weapon mesh's x extent divided by 1.77 along local x.
-            weaponTrail.transform.localPosition = new Vector3(wB.size.x / 1.77f, 0f, 0f);
+            weaponTrail.transform.localPosition = new Vector3(weaponBounds.size.x / 1.77f, 0f, 0f);
             weaponTrail.GetComponent<WeaponTrailVisuals>().SetTrailVisuals(0.6f, .8f);
 
             // Every child of the trail is gathered as a glow object and kept inactive until a

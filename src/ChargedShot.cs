@@ -36,18 +36,18 @@ public class ChargedShot : Ability
         // Always reads the level 1 record; if none exists, the serialized inspector values stay in
         // use.
         int abilityLevel = 1;
-        var data = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<ChargedShotRecord>().Records;
-        var ab = data.FirstOrDefault(p => p.Level == abilityLevel);
-        if (ab != null)
+        var records = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<ChargedShotRecord>().Records;
+        var chargedShotRecord = records.FirstOrDefault(p => p.Level == abilityLevel);
+        if (chargedShotRecord != null)
         {
-            minDamage = ab.DamageMin;
-            maxDamage = ab.DamageMax;
-            cooldown = ab.Cooldown;
-            projectileVelocity = ab.ProjectileVelocity;
-            projectileRange = ab.ProjectileRange;
-            angle = ab.Angle;
-            numberOfProjectiles = ab.NumberOfProjectiles;
-            stunDuration = ab.StunDuration;
+            minDamage = chargedShotRecord.DamageMin;
+            maxDamage = chargedShotRecord.DamageMax;
+            cooldown = chargedShotRecord.Cooldown;
+            projectileVelocity = chargedShotRecord.ProjectileVelocity;
+            projectileRange = chargedShotRecord.ProjectileRange;
+            angle = chargedShotRecord.Angle;
+            numberOfProjectiles = chargedShotRecord.NumberOfProjectiles;
+            stunDuration = chargedShotRecord.StunDuration;
         }
 
 

@@ -33,17 +33,17 @@ public class MultiShot : Ability
 
         // Always reads the level 1 record; without one, the inspector values are kept.
         int abilityLevel = 1;
-        var data = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<MultiShotRecord>().Records;
-        var ab = data.FirstOrDefault( p => p.Level == abilityLevel);
-        if (ab != null)
+        var records = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<MultiShotRecord>().Records;
+        var multiShotRecord = records.FirstOrDefault( p => p.Level == abilityLevel);
+        if (multiShotRecord != null)
         {
-            minDamage = ab.DamageMin;
-            maxDamage = ab.DamageMax;
-            cooldown = ab.Cooldown;
-            projectileVelocity = ab.ProjectileVelocity;
-            projectileRange = ab.ProjectileRange;
-            angle = ab.Angle;
-            numberOfProjectiles = ab.NumberOfProjectiles;
+            minDamage = multiShotRecord.DamageMin;
+            maxDamage = multiShotRecord.DamageMax;
+            cooldown = multiShotRecord.Cooldown;
+            projectileVelocity = multiShotRecord.ProjectileVelocity;
+            projectileRange = multiShotRecord.ProjectileRange;
+            angle = multiShotRecord.Angle;
+            numberOfProjectiles = multiShotRecord.NumberOfProjectiles;
         }
 
 
