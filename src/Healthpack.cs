@@ -62,12 +62,12 @@ public class Healthpack : PowerupBase<Healthpack.HealthpackParameters>
         AdditionalParameters._soundEffects = new string[1];
         AdditionalParameters._soundEffects[0] = "event:/powerups/medikit";
 
-        var getClearedGameObject = gameObject.name.RemoveAll("(Clone)", "_");
+        var clearedName = gameObject.name.RemoveAll("(Clone)", "_");
 
         var powerupLevel = 1;
         var powerups = UDB.RuntimeInstance.GetTable<PowerupRecord>().Records;
 
-        if (getClearedGameObject.Contains("Bot"))
+        if (clearedName.Contains("Bot"))
         {
             // Bot level is drawn from 1 to the HealthPack record count minus one, since the int
             // Range excludes its upper bound.
@@ -75,7 +75,7 @@ public class Healthpack : PowerupBase<Healthpack.HealthpackParameters>
         }
         else
         {
-            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(getClearedGameObject, AbilityTypes.HealthPack);
+            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(clearedName, AbilityTypes.HealthPack);
         }
 
         var powerupRecord = powerups.FirstOrDefault(p => p.PowerupLevel == powerupLevel && p.PowerupType == AbilityTypes.HealthPack);
@@ -86,8 +86,8 @@ public class Healthpack : PowerupBase<Healthpack.HealthpackParameters>
             AdditionalParameters.healAmount = powerupRecord.StatAmounts[0];
         }
 
-        var powerupIconRecord = UDB.RuntimeInstance.GetTable<AbilitiesIconRecord>().Records;
-        MainParameters._abilityUISprite = powerupIconRecord.FirstOrDefault(p => p.AbilityType == AbilityTypes.HealthPack).Icon;
+        var powerupIconRecords = UDB.RuntimeInstance.GetTable<AbilitiesIconRecord>().Records;
+        MainParameters._abilityUISprite = powerupIconRecords.FirstOrDefault(p => p.AbilityType == AbilityTypes.HealthPack).Icon;
 
         triggerFrame = -1000;
 
