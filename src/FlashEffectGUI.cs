@@ -29,10 +29,10 @@ public class FlashEffectGUI : MonoBehaviour
 			// until the object is active, so the new component gets a flash image first.
 			if(_instance == null)
 			{
-				GameObject networkInstance = new GameObject("FlashEffectGUI");
-				networkInstance.SetActive(false);
-				networkInstance.AddComponent<FlashEffectGUI>().flashImage = new GameObject("flashImage", typeof(RawImage));
-				networkInstance.SetActive(true);
+				GameObject flashEffectObject = new GameObject("FlashEffectGUI");
+				flashEffectObject.SetActive(false);
+				flashEffectObject.AddComponent<FlashEffectGUI>().flashImage = new GameObject("flashImage", typeof(RawImage));
+				flashEffectObject.SetActive(true);
 			}
 			return _instance;
 		}
