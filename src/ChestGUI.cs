@@ -244,7 +244,7 @@ public class ChestGUI : MonoBehaviour
 		}
 	}
 	
-	IEnumerator WhiteFlash(Image sr)
+	IEnumerator WhiteFlash(Image image)
 	{
 		float timer = 0;
 		float duration = 0.3f;
@@ -254,12 +254,12 @@ public class ChestGUI : MonoBehaviour
 			timer += Time.deltaTime;
 			// Starts at 1.4 so the flash stays past full strength for its first part, then is set
 			// to 0 at the end.
-			sr.material.SetFloat("_FlashAmount", 1.4f - (timer/duration));
+			image.material.SetFloat("_FlashAmount", 1.4f - (timer/duration));
 			// Steps wait about 0.033 s, but timer adds only a single frame's deltaTime, so the
 			// flash lasts longer than 0.3 s of real time.
 			yield return new WaitForSeconds(0.033f);
 		}
-		sr.material.SetFloat("_FlashAmount", 0);
+		image.material.SetFloat("_FlashAmount", 0);
 	}
 	
 	IEnumerator WhiteFlash(SpriteRenderer sr)
