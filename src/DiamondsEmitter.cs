@@ -13,19 +13,19 @@ public class DiamondsEmitter : MonoBehaviour {
 
     public void StartDiamondsEmititon(Vector3 startPos, Vector3 endPos, int numberOfDiamonds)
     {
-        StartCoroutine(EmitCoins(startPos,endPos, numberOfDiamonds));
+        StartCoroutine(EmitDiamonds(startPos,endPos, numberOfDiamonds));
     }
 
-    IEnumerator EmitCoins(Vector3 startPos, Vector3 endPos, int numberOfCoins)
+    IEnumerator EmitDiamonds(Vector3 startPos, Vector3 endPos, int numberOfDiamonds)
     {
-        for (int i = 0; i < numberOfCoins; i++) 
+        for (int i = 0; i < numberOfDiamonds; i++) 
         {
-			GameObject coin = Instantiate(_diamond, startPos, Quaternion.identity);
-			coin.transform.SetParent (this.transform);
+			GameObject diamond = Instantiate(_diamond, startPos, Quaternion.identity);
+			diamond.transform.SetParent (this.transform);
 			// Unlike the coin emitter, startPos is applied as a local position under this emitter.
-			coin.transform.localPosition = startPos;
-			coin.transform.localScale = new Vector3 (0.7f, 0.7f, 0.7f);
-			coin.GetComponent<CoinGUI>().Init(endPos,0.5f);
+			diamond.transform.localPosition = startPos;
+			diamond.transform.localScale = new Vector3 (0.7f, 0.7f, 0.7f);
+			diamond.GetComponent<CoinGUI>().Init(endPos,0.5f);
             yield return new WaitForSeconds(0.01f);
         }
     }
