@@ -17,7 +17,7 @@ public class DamageText : MonoBehaviour {
 
 	Color startColor;
 	private float timer;
-	private float timer2;
+	private float fadeTimer;
 	private int digits;
 	private float offset;
 	private float alpha;
@@ -98,9 +98,9 @@ public class DamageText : MonoBehaviour {
 		{
 			if (timer > 6f)
 			{
-				timer2 = timer - 6f;
-				dynamicScale = 0.43f + timer2 / 13f;
-				alpha = 1f - timer2 / 6f;
+				fadeTimer = timer - 6f;
+				dynamicScale = 0.43f + fadeTimer / 13f;
+				alpha = 1f - fadeTimer / 6f;
 				colorMod -= 0.095f;
 			}
 			else
@@ -119,9 +119,9 @@ public class DamageText : MonoBehaviour {
 		{
 			if (timer > 4f)
 			{
-				timer2 = timer - 4f;
+				fadeTimer = timer - 4f;
 				dynamicScale = 0f;
-				alpha = 2f - timer2 / 6f;
+				alpha = 2f - fadeTimer / 6f;
 				colorMod += 0.025f;
 				positionMod.y = 0.02f;
 			}
@@ -141,9 +141,9 @@ public class DamageText : MonoBehaviour {
 		{
 			if (timer > 4f)
 			{
-				timer2 = timer - 4f;
+				fadeTimer = timer - 4f;
 				dynamicScale = 0f;
-				alpha = 2f - timer2 / 6f;
+				alpha = 2f - fadeTimer / 6f;
 				colorMod -= 0.025f;
 			}
 			else if (timer < 1f)
@@ -167,9 +167,9 @@ public class DamageText : MonoBehaviour {
 		{
 			if (timer > 4f)
 			{
-				timer2 = timer - 4f;
+				fadeTimer = timer - 4f;
 				dynamicScale = 0f;
-				alpha = 2f - timer2 / 7f;
+				alpha = 2f - fadeTimer / 7f;
 				colorMod -= 0.01f;
 			}
 			else if (timer < 1f)
@@ -191,9 +191,9 @@ public class DamageText : MonoBehaviour {
 			// start.
 			if (timer > 5f)
 			{
-				timer2 = timer - 4f;
+				fadeTimer = timer - 4f;
 				dynamicScale = -0.1f + Mathf.Log(timer / 1.7f) / 10f;
-				alpha = 2f - timer2 / 7f;
+				alpha = 2f - fadeTimer / 7f;
 				colorMod -= 0.01f;
 			}
 			else
