@@ -58,7 +58,6 @@ public class DamageText : MonoBehaviour {
 		transform.localScale = size;
 		dynamicScale = size.x;
 		movementDirection = movement_direction;
-		Vector3 tempVector = new Vector3(start_position.x, 0, start_position.z)-new Vector3(impact_source_position.x, 0, impact_source_position.z);
 		// Values too wide for the digit slots are clamped to all nines, e.g. with four slots 12345
 		// becomes 9999.
 		if (damage >= Mathf.Pow(10, damageObjects.Length))

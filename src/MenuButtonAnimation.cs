@@ -18,7 +18,6 @@ public class MenuButtonAnimation : MonoBehaviour
 	
 	public void HideButtons()
 	{
-		List<Button> elements = new List<Button>();
 		Button[] buttons = GetComponentsInChildren<Button>();
 		foreach(Button button in buttons)
 		{
