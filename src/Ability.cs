@@ -246,8 +246,7 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 		Collider[] enemies = Physics.OverlapSphere(transform.position, autoAimRange, this._abilityLayerMask);
 		int team = -1;
 		Transform closestEnemy = null;
-		// Despite its name this holds the smallest angle found so far, in degrees, not a distance.
-		float closestDistance = float.MaxValue;
+		float closestAngle = float.MaxValue;
 		Debug.Log("enemies found: " + enemies.Length);
 		for (int i = 0; i < enemies.Length; i++) {
 			if (enemies[i].transform.tag == "Player") {
@@ -257,9 +256,9 @@ public abstract class Ability : Photon.MonoBehaviour, IAbility		//abstract means
 					Vector2 direction = new Vector2(enemies[i].transform.position.x - this.transform.position.x, enemies[i].transform.position.z - this.transform.position.z);
 					bool notDead = !enemies[i].GetComponent<PlayerStatus>().isDead;
 					float angle = Vector2.Angle(aim, direction);
-					if (notDead && angle < closestDistance && angle < autoAimAngle) {
+					if (notDead && angle < closestAngle && angle < autoAimAngle) {
 						closestEnemy = enemies[i].transform;
-						closestDistance = angle;
+						closestAngle = angle;
 					}
 				}
 			}
