@@ -37,7 +37,7 @@ public static class PlayerHelpers
             case (int)TeamType.Orange:
                 return new Color(1.0f, (float)(222.0 / 255.0), (float)(60.0 / 255.0));
             case (int)TeamType.Green:
-                return new Color((float)(145 / 255.0), (float)(1.0f), (float)(67.0 / 255.0));
+                return new Color((float)(145 / 255.0), 1.0f, (float)(67.0 / 255.0));
             default: return new Color (0,0,0);
         }
     }

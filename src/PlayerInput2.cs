@@ -214,7 +214,7 @@ public class PlayerInput2 : IPlayerInput {
 		this._movementVector.y = Input.GetAxis("Vertical");
 		this._movementVector.Normalize();
 		
-		this._aimingVector = new Vector2((float)Input.mousePosition.x, (float)Input.mousePosition.y) - new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+		this._aimingVector = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - new Vector2(Screen.width / 2, Screen.height / 2);
 		// Offset from screen centre divided by width and times 5, so the cursor at the right edge
 		// gives x = 2.5.
 		this._aimingVector = this._aimingVector / (float)Screen.width * 5;
@@ -372,7 +372,7 @@ public class PlayerInput2 : IPlayerInput {
 					}
 					this._currentAbility = 2;
 					continue;
-				} else if (currentTouch.position.x >= Screen.width / 2 && currentTouch.position.y > -2f * (float)Screen.height / (float)Screen.width * currentTouch.position.x + 2f * (float)Screen.height) { // area diagonal
+				} else if (currentTouch.position.x >= Screen.width / 2 && currentTouch.position.y > -2f * Screen.height / Screen.width * currentTouch.position.x + 2f * Screen.height) { // area diagonal
 					specialAbilityFirstTouch.fingerId = currentTouch.fingerId;
 					specialAbilityFirstTouch.position = currentTouch.position;
 

@@ -65,7 +65,7 @@ public class PlayerNetworkMovement : Photon.MonoBehaviour {
         if (this.firstFixedUpdateThisUpdate) {
             // Resynchronised from network time once per rendered frame; further fixed steps in the
             // same frame just advance one tick.
-            this.interpolatedTick = (int)((double) PhotonNetwork.time / Time.fixedDeltaTime) - this.interpolationFrames;
+            this.interpolatedTick = (int)(PhotonNetwork.time / Time.fixedDeltaTime) - this.interpolationFrames;
             this.firstFixedUpdateThisUpdate = false;
         } else {
             this.interpolatedTick++;

@@ -279,7 +279,7 @@ public class PlayerVisuals : MonoBehaviour {
             }
 
             if (i >= 70 && i < 110) {
-                bodyY = (i - 72) * (i - 68) / (float)23000;
+                bodyY = (i - 72) * (i - 68) / 23000f;
                 _playerMainRenderer.material.SetFloat("_Brightness", (1f - (i / 87f - 0.7f)));
             }
             yield return new WaitForFixedUpdate();
