@@ -1211,7 +1211,7 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
         // Converts degrees to radians. An angle of 0 points up, at (0, 1), and 90 points right, at
         // (1, 0). The arrow sits at 0.6 of the stick's default width from the centre, so a
         // 200-wide stick puts it 120 units out.
-        Vector2 direction = new Vector2(Mathf.Sin(0.017453292f * angle), Mathf.Cos(0.017453292f * angle));
+        Vector2 direction = new Vector2(Mathf.Sin(Mathf.Deg2Rad * angle), Mathf.Cos(Mathf.Deg2Rad * angle));
         direction.Normalize();
         direction = direction * _GUIControls[controlId].defaultStickSize.x * 0.6f;
         // Restores the stick to the size captured in Awake each time the arrow updates.
