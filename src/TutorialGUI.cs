@@ -1115,39 +1115,35 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
         // These values come from the named copies made in Awake. Their container and stick
         // references are the same objects as in _GUIControls, so the positions are live world
         // positions.
-        float[] values = new float[]{
+        return new float[]{
             _aimingControl.GUIContainer.position.x,
             _aimingControl.GUIContainer.position.y,
             _aimingControl.GUIStick.rect.width
             };
-		return values;
 	}
 	
 	public float[] getGUIMovementData(){
-        float[] values = new float[]{
+        return new float[]{
             _movementControl.GUIContainer.position.x,
             _movementControl.GUIContainer.position.y,
             _movementControl.GUIStick.rect.width
             };
-		return values;
 	}
 	
 	public float[] getGUIAbility01Data(){
-        float[] values = new float[] {
+        return new float[] {
             _ability01Control.GUIContainer.position.x,
             _ability01Control.GUIContainer.position.y,
             _ability01Control.GUIStick.rect.width
             };
-		return values;
 	}
 
 	public float[] getGUIAbility02Data(){
-        float[] values = new float[] {
+        return new float[] {
             _ability02Control.GUIContainer.position.x,
             _ability02Control.GUIContainer.position.y,
             _ability02Control.GUIStick.rect.width
             };
-		return values;
 	}
 
 
