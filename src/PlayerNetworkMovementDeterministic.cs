@@ -167,8 +167,7 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour
     {
         serializeCount++;
 
-        State _state;
-        _state = new State();
+        State _state = new State();
         _state.posX = 0;
         _state.posY = 0;
         _state.yaw = 0;
@@ -230,8 +229,7 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour
 
     private Vector2 UnpackPositionFromInt(int position)
     {
-        Vector2 unpacked;
-        unpacked = new Vector2();
+        Vector2 unpacked = new Vector2();
 
         // Arithmetic shift keeps the sign of x.
         short posXShort = (short)(position >> 16);
@@ -249,20 +247,12 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour
     /// </summary>
     private byte PackYawRotationToByte(float yaw)
     {
-        byte pack = 0;
-
-        pack = (byte)((yaw * 256f) / 360f);
-
-        return pack;
+        return (byte)((yaw * 256f) / 360f);
     }
 
     private float UnpackYawRotationFromByte(byte yawByte)
     {
-        float yaw = 0f;
-
-        yaw = (yawByte * 360f) / 256f;
-
-        return yaw;
+        return (yawByte * 360f) / 256f;
     }
 
     /// <summary>
