@@ -272,13 +272,13 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour
     private void CalculateAnimationVector()
     {
         Vector2 movementDir = new Vector2(transform.localPosition.x - lastPosition.x, transform.localPosition.z - lastPosition.y);
-        float dot = 0f;
+        float angle = 0f;
         bool isIdle = false;
 
-        dot = Mathf.DeltaAngle(Mathf.Atan2(movementDir.y, movementDir.x) * Mathf.Rad2Deg, Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg);
+        angle = Mathf.DeltaAngle(Mathf.Atan2(movementDir.y, movementDir.x) * Mathf.Rad2Deg, Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg);
 
-        float x = Mathf.Sin(Mathf.Deg2Rad * dot);
-        float y = Mathf.Cos(Mathf.Deg2Rad * dot);
+        float x = Mathf.Sin(Mathf.Deg2Rad * angle);
+        float y = Mathf.Cos(Mathf.Deg2Rad * angle);
 
         // Sideways is mirrored when moving backwards so strafing while retreating uses the
         // matching animation side.

@@ -119,15 +119,15 @@ public class PlayerTransform : Photon.MonoBehaviour
         }
 
         Vector2 movementDir = new Vector2(transform.localPosition.x - lastPosition.x, transform.localPosition.z - lastPosition.y);
-        float dot = 0f;
+        float angle = 0f;
 
         // Stationary frames set idle with zero blend values, as Atan2 of a zero vector gives no
         // direction.
         if (movementDir != Vector2.zero)
         {
-            dot = Mathf.DeltaAngle(Mathf.Atan2(movementDir.y, movementDir.x) * Mathf.Rad2Deg, Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg);
-            float x = Mathf.Sin(Mathf.Deg2Rad * dot);
-            float y = Mathf.Cos(Mathf.Deg2Rad * dot);
+            angle = Mathf.DeltaAngle(Mathf.Atan2(movementDir.y, movementDir.x) * Mathf.Rad2Deg, Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg);
+            float x = Mathf.Sin(Mathf.Deg2Rad * angle);
+            float y = Mathf.Cos(Mathf.Deg2Rad * angle);
 
             if (y < 0)
                 x = -x;
