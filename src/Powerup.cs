@@ -142,8 +142,8 @@ public class Powerup : MonoBehaviour {
 
     //Spawn powerup poof on pickup
     private void PowerupPoof() {
-        var powerupManager_instance = SpawnSystem.GetNextObject(4, true);
-        powerupManager_instance.transform.position = new Vector3(transform.position.x, transform.position.y + 0.15f, transform.position.z);
+        var powerupPickup = SpawnSystem.GetNextObject(4, true);
+        powerupPickup.transform.position = new Vector3(transform.position.x, transform.position.y + 0.15f, transform.position.z);
     }
 
     public void DisableCollider() {
