@@ -58,10 +58,10 @@ public class QuadDamage : PowerupBase<QuadDamage.QuadDamageParameters>
         AdditionalParameters._soundEffects = new string[1];
         AdditionalParameters._soundEffects[0] = "event:/powerups/2damage";
 
-        var getClearedGameObject = gameObject.name.RemoveAll("(Clone)", "_");
+        var characterName = gameObject.name.RemoveAll("(Clone)", "_");
 
         var powerupLevel = 1;
-        if (getClearedGameObject.Contains("Bot"))
+        if (characterName.Contains("Bot"))
         {
             // Unlike the other powerups, the bot level is capped by POWERUPS_MAX_LEVEL and not by
             // the record count, and it is exclusive of that maximum.
@@ -69,7 +69,7 @@ public class QuadDamage : PowerupBase<QuadDamage.QuadDamageParameters>
         }
         else
         {
-            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(getClearedGameObject, AbilityTypes.QuadDamage);
+            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(characterName, AbilityTypes.QuadDamage);
         }
 
         var powerups = UDB.RuntimeInstance.GetTable<PowerupRecord>().Records;

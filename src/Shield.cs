@@ -59,18 +59,18 @@ public class Shield : PowerupBase<Shield.ShieldParameters>
         _soundEffects = new string[1];
         _soundEffects[0] = "event:/powerups/shield";
 
-        var getClearedGameObject = gameObject.name.RemoveAll("(Clone)", "_");
+        var characterName = gameObject.name.RemoveAll("(Clone)", "_");
 
         var powerupLevel = 1;
         var powerups = UDB.RuntimeInstance.GetTable<PowerupRecord>().Records;
 
-        if (getClearedGameObject.Contains("Bot"))
+        if (characterName.Contains("Bot"))
         {
             powerupLevel = Random.Range(powerupLevel, powerups.Count(p => p.PowerupType == AbilityTypes.Shield));
         }
         else
         {
-            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(getClearedGameObject, AbilityTypes.Shield);
+            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(characterName, AbilityTypes.Shield);
         }
 
         var powerupRecord = powerups.FirstOrDefault(p => p.PowerupLevel == powerupLevel && p.PowerupType == AbilityTypes.Shield);
