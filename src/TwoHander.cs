@@ -37,15 +37,15 @@ public class TwoHander : Ability
 
         // Always reads the level 1 record; numberOfRaycasts comes only from the inspector.
         int abilityLevel = 1;
-        var data = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<TwoHanderRecord>().Records;
-        var ab = data.FirstOrDefault(p => p.Level == abilityLevel);
-        if (ab != null)
+        var records = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<TwoHanderRecord>().Records;
+        var record = records.FirstOrDefault(p => p.Level == abilityLevel);
+        if (record != null)
         {
-            minDamage = ab.DamageMin;
-            maxDamage = ab.DamageMax;
-            cooldown = ab.Cooldown;
-            abilityRange = ab.AbilityRange;
-            angle = ab.Angle;
+            minDamage = record.DamageMin;
+            maxDamage = record.DamageMax;
+            cooldown = record.Cooldown;
+            abilityRange = record.AbilityRange;
+            angle = record.Angle;
         }
 
 
@@ -74,12 +74,12 @@ public class TwoHander : Ability
         if ( weapon != null )
         {
 
-            var wB = weapon.GetComponent<MeshFilter>().mesh.bounds;
+            var weaponBounds = weapon.GetComponent<MeshFilter>().mesh.bounds;
 
             weaponTrail.transform.SetParent(weapon);
             // The trail offset comes from the mesh bounds: x/1.65 and y/1.8 place it along the
             // blade.
-            weaponTrail.transform.localPosition = new Vector3(wB.size.x / 1.65f, wB.size.y / 1.8f, 0f);
+            weaponTrail.transform.localPosition = new Vector3(weaponBounds.size.x / 1.65f, weaponBounds.size.y / 1.8f, 0f);
             weaponTrail.GetComponent<WeaponTrailVisuals>().SetTrailVisuals(0.55f, 0.8f);
             
             try
