@@ -25,7 +25,7 @@ public class PlayerVisuals : MonoBehaviour {
     /// Portrait sprite names matched by substring against the character name; the first entry is
     /// the fallback when nothing matches.
     /// </summary>
-    private readonly IEnumerable<string> charactesStatusBar = new List<string> { "HB_Lemur128", "HB_SlowLoris128", "HB_RedPanda128", "HB_Meerkat128" };
+    private readonly IEnumerable<string> characterImageNames = new List<string> { "HB_Lemur128", "HB_SlowLoris128", "HB_RedPanda128", "HB_Meerkat128" };
     private GameObject _statusBarsContainer;
     private Image _healthBar;
     private Coroutine _healthBarRoutine;
@@ -79,13 +79,13 @@ public class PlayerVisuals : MonoBehaviour {
         // Tick marks go one per 25 health. Example: 100 max health on a 200-wide bar gives 4
         // steps, so ticks land at -50, 0 and 50; the fourth lands at 100, the bar's edge, and is
         // hidden.
-        float stepTime = maxHealth / 25;
-        float barStep = barWidth / stepTime;
+        float stepCount = maxHealth / 25;
+        float barStep = barWidth / stepCount;
         float startX = -barWidth / 2;
-        int r = 1;
+        int tickIndex = 1;
 
         foreach (Transform child in _healthBar.transform) {
-            float newPosX = startX + barStep * r;
+            float newPosX = startX + barStep * tickIndex;
             // Ticks past the right edge are hidden instead of placed, so extra children in the
             // prefab do no harm at low max health.
             if (newPosX >= barWidth / 2) {
@@ -93,7 +93,7 @@ public class PlayerVisuals : MonoBehaviour {
             } else {
                 child.localPosition = new Vector3(newPosX, 0.005f, 0);
             }
-            r++;
+            tickIndex++;
         }
 
         // Indices are fixed: 0 hit, 1 healing, 2 shield, 3 slow, 4 stun, 5 death hit.
@@ -123,8 +123,8 @@ public class PlayerVisuals : MonoBehaviour {
 
     private string GetCharacterImageName(string classId) {
         var characterName = classId.Replace(" ", string.Empty);
-        var matchingSprite = charactesStatusBar.FirstOrDefault(b => b.Contains(characterName));
-        return matchingSprite ?? charactesStatusBar.FirstOrDefault();
+        var matchingSprite = characterImageNames.FirstOrDefault(b => b.Contains(characterName));
+        return matchingSprite ?? characterImageNames.FirstOrDefault();
     }
 
     public void PowerupPickupParticle(Vector3 pickupPos) {
@@ -242,7 +242,7 @@ public class PlayerVisuals : MonoBehaviour {
     IEnumerator HitFlashRoutine(float duration, float intensity) {
         float timer = 0f;
         float currentAmount = 0f;
-        float tmp = 0f;
+        float tint = 0f;
 
         // Reading .material gives this renderer its own material instance, so the flash tints only
         // this character.
@@ -252,9 +252,9 @@ public class PlayerVisuals : MonoBehaviour {
                 // Brightness starts near 1 + duration*intensity and falls to 1 as the timer
                 // reaches the duration.
                 currentAmount = (1 - (timer - duration) * intensity);
-                tmp = (timer / duration) + 0.3f;
+                tint = (timer / duration) + 0.3f;
 
-                _playerMainRenderer.material.SetColor("_Color", new Color(1, tmp, tmp, 1));
+                _playerMainRenderer.material.SetColor("_Color", new Color(1, tint, tint, 1));
                 _playerMainRenderer.material.SetFloat("_Brightness", currentAmount);
                 yield return null;
             }
@@ -340,10 +340,10 @@ public class PlayerVisuals : MonoBehaviour {
             yield return new WaitForFixedUpdate();
         }
 
-        var tmp = transform.localScale.x;
+        var grownScale = transform.localScale.x;
 
         for (int i = 0; i < 10; i++) {
-            var factor = tmp + Mathf.Sin(i / 3.33f) / 3;
+            var factor = grownScale + Mathf.Sin(i / 3.33f) / 3;
             transform.localScale = new Vector3(factor, factor, factor);
             yield return new WaitForFixedUpdate();
         }
