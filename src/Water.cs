@@ -2,20 +2,20 @@ using UnityEngine;
 
 public class Water : MonoBehaviour {
 
-    private Renderer waterMat;
+    private Renderer waterRenderer;
     public float yOffset;
     public float nextOffset = 0.5f;
 
 	void Start () {
-        waterMat = this.gameObject.GetComponent<Renderer>();
+        waterRenderer = this.gameObject.GetComponent<Renderer>();
 	}
 	
 	void Update () {
 
-        float offset = waterMat.material.mainTextureOffset.y;
+        float offset = waterRenderer.material.mainTextureOffset.y;
         // Scrolls V downward at nextOffset units per second, wrapped into [0,1); U stays fixed at
         // yOffset.
-        waterMat.material.mainTextureOffset = new Vector2(yOffset, Mathf.Repeat(offset - nextOffset * Time.deltaTime, 1));
+        waterRenderer.material.mainTextureOffset = new Vector2(yOffset, Mathf.Repeat(offset - nextOffset * Time.deltaTime, 1));
 
     }
 }
