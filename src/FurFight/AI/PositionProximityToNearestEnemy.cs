@@ -43,10 +43,10 @@ namespace FurFight.AI
 					}
 				}
 			}
-			float score = (position - closestPlayer).magnitude;
+			float enemyDistance = (position - closestPlayer).magnitude;
 			// factor is applied twice: with defaults, a point 5 units off gives diff 4 and score
 			// (100 - 4) * 2 = 192; it is not clamped and can go negative.
-			float diff = Mathf.Abs(desiredDistance - score) * factor;
+			float diff = Mathf.Abs(desiredDistance - enemyDistance) * factor;
 			return (maxScore - diff) * factor;
 		}
 	}
