@@ -42,7 +42,7 @@ public class Smash : Ability
         raycastAngles = new float[numberOfRaycasts];
 
         // A single explosion object is reused; it starts inactive slightly above ground.
-        explosion = Instantiate(_explosionPrefab, new Vector3(0f, 0.2f, 0f), _explosionPrefab.transform.rotation) as GameObject;
+        explosion = Instantiate(_explosionPrefab, new Vector3(0f, 0.2f, 0f), _explosionPrefab.transform.rotation);
         explosion.SetActive(false);
 
         // Uses a fixed 0.1 s delay instead of the shared input delay, and only on the owning

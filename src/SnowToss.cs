@@ -38,10 +38,10 @@ public class SnowToss : Ability {
 
         // A single projectile and explosion are created once and reused for every cast, starting
         // hidden until ThrowAC uses them.
-        projectile = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        projectile = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity);
         projectile.SetActive(false);
 
-        explosion = Instantiate(_explosionPrefab, Vector3.zero, _explosionPrefab.transform.rotation) as GameObject;
+        explosion = Instantiate(_explosionPrefab, Vector3.zero, _explosionPrefab.transform.rotation);
         explosion.SetActive(false);
 
         // Only the owning client waits for the input delay; remote copies run the other components

@@ -51,11 +51,11 @@ public class ThrowCoconut : Ability
             airTime = record.AirTime;
         }
 
-        projectile = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        projectile = Instantiate(_projectilePrefab, Vector3.zero, Quaternion.identity);
         projectile.SetActive(false);
 
         // Explosion keeps the prefab's own rotation instead of identity.
-        explosion = Instantiate(_explosionPrefab, Vector3.zero, _explosionPrefab.transform.rotation) as GameObject;
+        explosion = Instantiate(_explosionPrefab, Vector3.zero, _explosionPrefab.transform.rotation);
         explosion.SetActive(false);
 
         if (photonView.isMine)

@@ -54,7 +54,7 @@ public class TwoHander : Ability
 
         raycastAngles = new float[numberOfRaycasts];
 
-        weaponTrail = Instantiate(weaponTrailPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        weaponTrail = Instantiate(weaponTrailPrefab, Vector3.zero, Quaternion.identity);
         weaponTrail.GetComponent<SmoothTrail>().Emit = false;
 
         Transform weapon = null;

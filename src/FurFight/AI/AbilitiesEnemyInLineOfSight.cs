@@ -11,7 +11,7 @@ namespace FurFight.AI
 		/// <summary>
 		/// Checks layers 0 and 9 only; other colliders do not block the ray.
 		/// </summary>
-		private LayerMask _abilityLayerMask = (LayerMask)((1 << 9) | (1 << 0));
+		private LayerMask _abilityLayerMask = (1 << 9) | (1 << 0);
 
 		public AbilitiesEnemyInLineOfSight()
 		{
