@@ -100,8 +100,7 @@ public class Settings : MonoBehaviour
 
 		DataHelper.GlobalData.UserName = newUserName;
 
-		UpdateDisplayNameCommand _command = new UpdateDisplayNameCommand();
-		_command.Execute();
+		new UpdateDisplayNameCommand().Execute();
 	}
 
 	public void OnVideoSettingsChange(int qualityIndex)
