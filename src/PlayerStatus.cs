@@ -435,24 +435,16 @@ public class PlayerStatus : MonoBehaviour, IDamagable
     {
         if (!isDead)
         {
-            
-            bool shouldTakeDamage = false;
             // An active shield blocks all non-negative damage; negative damage, which heals, still
             // passes.
             if (isShield && damage >= 0)
                 return;
 
-            shouldTakeDamage = true;
-            
-
-            if (shouldTakeDamage)
-            {
-                // Health is clamped to 0–maxHealth and applied through the RPC, so the checks
-                // below read the value after that RPC, which may be unchanged if it has not run
-                // locally yet.
-                float newHealth = Mathf.Clamp(health - damage, 0f, maxHealth);
-                _photonView.RPC(FurFight.Framework.Constans.RPCMethods.RpcHealthSync.ToString(), PhotonTargets.All, newHealth);
-            }
+            // Health is clamped to 0–maxHealth and applied through the RPC, so the checks
+            // below read the value after that RPC, which may be unchanged if it has not run
+            // locally yet.
+            float newHealth = Mathf.Clamp(health - damage, 0f, maxHealth);
+            _photonView.RPC(FurFight.Framework.Constans.RPCMethods.RpcHealthSync.ToString(), PhotonTargets.All, newHealth);
 
             // startDead makes the kill point award once before death is triggered.
             if (health <= 0f && !startDead && !isDead)
