@@ -40,10 +40,7 @@ public class Podium : MonoBehaviour {
 			// A null slot is skipped without advancing i, so later players keep trying that same
 			// index.
 			if((positions.Length > i) && (positions[i] !=null)) {
-				GameObject podiumGuy = null;
-				
-					podiumGuy = GetPlayerClassObject(player.characterName, player.skinId,player.helmetId, player.weaponId);
-				
+				GameObject podiumGuy = GetPlayerClassObject(player.characterName, player.skinId,player.helmetId, player.weaponId);
 				
 				podiumGuy.transform.parent = positions[i].transform;
 				
