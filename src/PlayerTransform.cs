@@ -32,8 +32,6 @@ public class PlayerTransform : Photon.MonoBehaviour
             float posY = transform.localPosition.z;
             float eulY = transform.eulerAngles.y;
 
-            int tick = System.Environment.TickCount;
-
             stream.Serialize(ref posX);
             stream.Serialize(ref posY);
             stream.Serialize(ref eulY);
