@@ -167,8 +167,7 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour
     {
         serializeCount++;
 
-        State _state;
-        _state = new State();
+        State _state = new State();
         _state.posX = 0;
         _state.posY = 0;
         _state.yaw = 0;
@@ -230,8 +229,7 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour
 
     private Vector2 UnpackPositionFromInt(int position)
     {
-        Vector2 unpacked;
-        unpacked = new Vector2();
+        Vector2 unpacked = new Vector2();
 
         // Arithmetic shift keeps the sign of x.
         short posXShort = (short)(position >> 16);
@@ -249,20 +247,12 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour
     /// </summary>
     private byte PackYawRotationToByte(float yaw)
     {
-        byte pack = 0;
-
-        pack = (byte)((yaw * 256f) / 360f);
-
-        return pack;
+        return (byte)((yaw * 256f) / 360f);
     }
 
     private float UnpackYawRotationFromByte(byte yawByte)
     {
-        float yaw = 0f;
-
-        yaw = (yawByte * 360f) / 256f;
-
-        return yaw;
+        return (yawByte * 360f) / 256f;
     }
 
     /// <summary>
@@ -282,13 +272,13 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour
     private void CalculateAnimationVector()
     {
         Vector2 movementDir = new Vector2(transform.localPosition.x - lastPosition.x, transform.localPosition.z - lastPosition.y);
-        float dot = 0f;
+        float angle = 0f;
         bool isIdle = false;
 
-        dot = Mathf.DeltaAngle(Mathf.Atan2(movementDir.y, movementDir.x) * Mathf.Rad2Deg, Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg);
+        angle = Mathf.DeltaAngle(Mathf.Atan2(movementDir.y, movementDir.x) * Mathf.Rad2Deg, Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg);
 
-        float x = Mathf.Sin(Mathf.Deg2Rad * dot);
-        float y = Mathf.Cos(Mathf.Deg2Rad * dot);
+        float x = Mathf.Sin(Mathf.Deg2Rad * angle);
+        float y = Mathf.Cos(Mathf.Deg2Rad * angle);
 
         // Sideways is mirrored when moving backwards so strafing while retreating uses the
         // matching animation side.

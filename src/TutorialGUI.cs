@@ -1115,39 +1115,35 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
         // These values come from the named copies made in Awake. Their container and stick
         // references are the same objects as in _GUIControls, so the positions are live world
         // positions.
-        float[] values = new float[]{
+        return new float[]{
             _aimingControl.GUIContainer.position.x,
             _aimingControl.GUIContainer.position.y,
             _aimingControl.GUIStick.rect.width
             };
-		return values;
 	}
 	
 	public float[] getGUIMovementData(){
-        float[] values = new float[]{
+        return new float[]{
             _movementControl.GUIContainer.position.x,
             _movementControl.GUIContainer.position.y,
             _movementControl.GUIStick.rect.width
             };
-		return values;
 	}
 	
 	public float[] getGUIAbility01Data(){
-        float[] values = new float[] {
+        return new float[] {
             _ability01Control.GUIContainer.position.x,
             _ability01Control.GUIContainer.position.y,
             _ability01Control.GUIStick.rect.width
             };
-		return values;
 	}
 
 	public float[] getGUIAbility02Data(){
-        float[] values = new float[] {
+        return new float[] {
             _ability02Control.GUIContainer.position.x,
             _ability02Control.GUIContainer.position.y,
             _ability02Control.GUIStick.rect.width
             };
-		return values;
 	}
 
 
@@ -1211,7 +1207,7 @@ public class TutorialGUI : MonoBehaviour, IGameGUI
         // Converts degrees to radians. An angle of 0 points up, at (0, 1), and 90 points right, at
         // (1, 0). The arrow sits at 0.6 of the stick's default width from the centre, so a
         // 200-wide stick puts it 120 units out.
-        Vector2 direction = new Vector2(Mathf.Sin(0.017453292f * angle), Mathf.Cos(0.017453292f * angle));
+        Vector2 direction = new Vector2(Mathf.Sin(Mathf.Deg2Rad * angle), Mathf.Cos(Mathf.Deg2Rad * angle));
         direction.Normalize();
         direction = direction * _GUIControls[controlId].defaultStickSize.x * 0.6f;
         // Restores the stick to the size captured in Awake each time the arrow updates.
