@@ -47,11 +47,11 @@ namespace FurFight.GUI.Viewers {
             // until completion.
             var data = new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, 
                 !Target.Completed, Target.Reward,
-                OnCollectButtonClocked);
+                OnCollectButtonClicked);
             collectButton.Show(data);
         }
 
-        private void OnCollectButtonClocked()
+        private void OnCollectButtonClicked()
         {
             RewardCollected(Target);
         }

@@ -33,11 +33,11 @@ namespace FurFight.GUI.Viewers
             progressBar.value					= (float)target.Progress / 100f;
 			description.text						= target.DisplayName;
 			// The button becomes active only when the quest is completed.
-			var buttonData						= new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, !target.Completed, target.Reward, OnCollectButtonClocked);
+			var buttonData						= new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, !target.Completed, target.Reward, OnCollectButtonClicked);
 			collectButton.Show(buttonData);
 		}
 
-		private void OnCollectButtonClocked()
+		private void OnCollectButtonClicked()
 		{
 			RewardCollected(Target);
 
