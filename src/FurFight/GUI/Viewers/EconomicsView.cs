@@ -23,7 +23,7 @@ namespace FurFight.GUI.Viewers
 
             // Listeners are added in Awake and removed in OnDestroy, so updates keep arriving
             // while the object is inactive.
-            EventHolder.Dispatcher.AddListener<int>(GlobalEvents.DiamondsChanged, OnDiaomondsChanged);
+            EventHolder.Dispatcher.AddListener<int>(GlobalEvents.DiamondsChanged, OnDiamondsChanged);
             EventHolder.Dispatcher.AddListener<int>(GlobalEvents.CoinsChanged, OnCoinsChanged);
             EventHolder.Dispatcher.AddListener<int>(GlobalEvents.PowerupUpgradesChanged, OnPowerupUpgradesChanged);
         }
@@ -40,7 +40,7 @@ namespace FurFight.GUI.Viewers
 
         void OnDestroy()
         {
-            EventHolder.Dispatcher.RemoveListener<int>(GlobalEvents.DiamondsChanged, OnDiaomondsChanged);
+            EventHolder.Dispatcher.RemoveListener<int>(GlobalEvents.DiamondsChanged, OnDiamondsChanged);
             EventHolder.Dispatcher.RemoveListener<int>(GlobalEvents.CoinsChanged, OnCoinsChanged);
             EventHolder.Dispatcher.RemoveListener<int>(GlobalEvents.PowerupUpgradesChanged, OnPowerupUpgradesChanged);
         }
@@ -50,13 +50,13 @@ namespace FurFight.GUI.Viewers
             base.Show();
             // Show runs all three handlers, which refresh every value from the current global
             // data.
-            OnDiaomondsChanged(DataHelper.GlobalData.Diamonds);
+            OnDiamondsChanged(DataHelper.GlobalData.Diamonds);
             OnCoinsChanged(DataHelper.GlobalData.Coins);
             OnPowerupUpgradesChanged(DataHelper.GlobalData.PowerupUpgrades);
         }
 
 
-        private void OnDiaomondsChanged(int diamonds)
+        private void OnDiamondsChanged(int diamonds)
         {
             // The hidden check stops the recursion: Show calls this handler again, but by then
             // ObjectsToHide is active, so only the viewer refresh runs.
