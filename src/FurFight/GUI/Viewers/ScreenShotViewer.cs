@@ -60,7 +60,7 @@ namespace FurFight.GUI.Viewers {
 
         private void OnPictureWasLoaded(Texture2D texture) {
             loadingViewer.Hide();
-            picture.sprite = Extensions.ToSprire(texture);
+            picture.sprite = Extensions.ToSprite(texture);
         }
 
         private void OnLoadingError(string errorMessage) {
