@@ -8,7 +8,7 @@ namespace FurFight.GUI.Viewers
     using UnityEngine.UI;
     using Framework.Helpers;
 
-    public sealed class FriendsInvitationViewer : BaseTargetViewer<FriendsInvitationViewer.FriendsIvitaionWindowData>
+    public sealed class FriendsInvitationViewer : BaseTargetViewer<FriendsInvitationViewer.FriendsInvitationWindowData>
     {
         [SerializeField] private FriendViewer friendViewerPrefab;
         [SerializeField] private Transform targetParent;
@@ -21,7 +21,7 @@ namespace FurFight.GUI.Viewers
         private float buttonsOffset = 150f;
         private List<FriendViewer> viewers = new List<FriendViewer>();
 
-        public override void Show(FriendsIvitaionWindowData target)
+        public override void Show(FriendsInvitationWindowData target)
         {
             base.Show(target);
 
@@ -92,11 +92,11 @@ namespace FurFight.GUI.Viewers
             Ready();
         }
 
-        public sealed class FriendsIvitaionWindowData
+        public sealed class FriendsInvitationWindowData
         {
             public IEnumerable<NameFlayFabIdPair> friendsData;
 
-            public FriendsIvitaionWindowData(IEnumerable<NameFlayFabIdPair> friendsData)
+            public FriendsInvitationWindowData(IEnumerable<NameFlayFabIdPair> friendsData)
             {
                 this.friendsData = friendsData;
             }
