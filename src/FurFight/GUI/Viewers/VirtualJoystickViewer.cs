@@ -92,7 +92,7 @@ namespace FurFight.GUI.Viewers
             PlayerMovement.UpdatePlayerMovementInputAction += UpdateMovementControlDirection;
 
             PlayerInput.GetGUIInitializationValuesAction += GetGUIInitializationValues;
-            PlayerInput.GetGUIMovementCenterAction += GetMovGUICenter;
+            PlayerInput.GetGUIMovementCenterAction += GetMovementGUICenter;
             PlayerInput.GetGUIBasicCenterAction += GetBasicGUICenter;
             PlayerInput.GetGUISpecialCenterAction += GetSpecialGUICenter;
             PlayerInput.GUIFolowInputAction += FolowInput;
@@ -111,7 +111,7 @@ namespace FurFight.GUI.Viewers
             PlayerMovement.UpdatePlayerMovementInputAction -= UpdateMovementControlDirection;
 
             PlayerInput.GetGUIInitializationValuesAction -= GetGUIInitializationValues;
-            PlayerInput.GetGUIMovementCenterAction -= GetMovGUICenter;
+            PlayerInput.GetGUIMovementCenterAction -= GetMovementGUICenter;
             PlayerInput.GetGUIBasicCenterAction -= GetBasicGUICenter;
             PlayerInput.GetGUISpecialCenterAction -= GetSpecialGUICenter;
             PlayerInput.GUIFolowInputAction -= FolowInput;
@@ -238,7 +238,7 @@ namespace FurFight.GUI.Viewers
             GUIControls[controlId].cooldown = cooldown;
         }
 
-        private Vector2 GetMovGUICenter()
+        private Vector2 GetMovementGUICenter()
         {
             Debug.Log("get move center: " + new Vector2((GUIControls[0].targetPos.x + 960) * Screen.width / 1920, (GUIControls[0].targetPos.y + 540) * Screen.height / 1080));
             // Inverse of the mapping in UpdateInput, giving back screen pixels.
@@ -263,9 +263,9 @@ namespace FurFight.GUI.Viewers
 
             ret[0] = GetMainCanvasScale();
 
-            ret[1] = GgetGUIAbility01Data()[0];
-            ret[2] = GgetGUIAbility01Data()[1];
-            ret[3] = GgetGUIAbility01Data()[2];
+            ret[1] = GetGUIAbility01Data()[0];
+            ret[2] = GetGUIAbility01Data()[1];
+            ret[3] = GetGUIAbility01Data()[2];
 
             ret[4] = GetGUIAbility02Data()[0];
             ret[5] = GetGUIAbility02Data()[1];
@@ -298,7 +298,7 @@ namespace FurFight.GUI.Viewers
             var ret = new float[] { movementControl.GUIContainer.position.x, movementControl.GUIContainer.position.y, movementControl.GUIStick.rect.width };
             return ret;
         }
-        private float[] GgetGUIAbility01Data()
+        private float[] GetGUIAbility01Data()
         {
             var ret = new float[] { ability01Control.GUIContainer.position.x, ability01Control.GUIContainer.position.y, ability01Control.GUIStick.rect.width };
             return ret;
