@@ -99,16 +99,16 @@ namespace FurFight.GUI.Viewers
         {
             // Only the part before the first '-' is used as the character key, so "Cat-Skin" looks
             // up "CatName" and "CatDesc".
-            var idPiece = target.ItemInfo.ItemId.Split(new char[] { '-' });
-            var itemId = idPiece[0];
+            var idPieces = target.ItemInfo.ItemId.Split(new char[] { '-' });
+            var itemId = idPieces[0];
             _itemTitleText.TextId = itemId + "Name";
             _itemTitleText.GetComponent<Text>().color = ColorsHelper.GetRarityColor("Character");
             _itemDescriptionText.TextId = itemId + "Desc";
 
             _characterAbilitiesContainer.SetActive(true);
-            var data = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<CharacterRecord>().Records;
+            var records = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<CharacterRecord>().Records;
             // If no record has this name, record is null and the next line throws.
-            var record = data.FirstOrDefault((r) => r.CharacterName == itemId);
+            var record = records.FirstOrDefault((r) => r.CharacterName == itemId);
 
             var basicAbility = record.BasicAbilityType.ToString();
             var specialAbility = record.SpecialAbilityType.ToString();
@@ -140,24 +140,24 @@ namespace FurFight.GUI.Viewers
             // The id must have at least three '-' parts with the third being "Level<n>"; for
             // example "Speed-x-Level3" gives type "Speed" and level 3. int.Parse throws if this is
             // not so.
-            var idPiece = target.ItemInfo.ItemId.Split(new char[] { '-' });
-            var itemId = idPiece[0];
-            var powerupLevel = int.Parse(idPiece[2].Replace("Level", string.Empty));
-            var data = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<PowerupRecord>().Records;
-            var record = data.FirstOrDefault((r) => r.PowerupLevel == powerupLevel && r.PowerupType.ToString() == itemId);
+            var idPieces = target.ItemInfo.ItemId.Split(new char[] { '-' });
+            var itemId = idPieces[0];
+            var powerupLevel = int.Parse(idPieces[2].Replace("Level", string.Empty));
+            var records = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<PowerupRecord>().Records;
+            var record = records.FirstOrDefault((r) => r.PowerupLevel == powerupLevel && r.PowerupType.ToString() == itemId);
             // This is the record for the level below, used as the baseline when the item is
             // offered as an upgrade; it is null at level 1.
-            var parenRecord = data.FirstOrDefault((r) => r.PowerupLevel == (powerupLevel - 1) && r.PowerupType.ToString() == itemId);
+            var previousLevelRecord = records.FirstOrDefault((r) => r.PowerupLevel == (powerupLevel - 1) && r.PowerupType.ToString() == itemId);
 
             // Level 1 has no lower record, so it is always shown as not upgradable.
-            var isNotUpgretable = powerupLevel <= 1 || !target.Upgradable;
+            var isNotUpgradable = powerupLevel <= 1 || !target.Upgradable;
 
             _itemTitleText.TextId = itemId + "Name";
             _itemTitleText.GetComponent<Text>().color = ColorsHelper.GetRarityColor("Character");
 
             _itemRarityText.gameObject.SetActive(true);
 
-            if (isNotUpgretable)
+            if (isNotUpgradable)
             {
                 _itemRarityText.GetComponent<Text>().text = "- Level " + powerupLevel + " -";
             }
@@ -185,18 +185,18 @@ namespace FurFight.GUI.Viewers
 
                     var statValue = 0f;
                     var statValueUpgrade = 0f;
-                    var upgradable = !isNotUpgretable;
-                    if (isNotUpgretable)
+                    var upgradable = !isNotUpgradable;
+                    if (isNotUpgradable)
                     {                        
                         statValue = record.StatAmounts[i];
                     }
                     else
                     {
-                        statValue = parenRecord.StatAmounts[i];
+                        statValue = previousLevelRecord.StatAmounts[i];
                         // The upgrade delta is the stat gain from the owned level to the offered
                         // level; for example 12 at level 3 against 10 at level 2 shows a base of
                         // 10 and +2.
-                        statValueUpgrade = record.StatAmounts[i] - parenRecord.StatAmounts[i];
+                        statValueUpgrade = record.StatAmounts[i] - previousLevelRecord.StatAmounts[i];
                     }
 
                     var lineView = GameObject.Instantiate(_storeStatLineViewerPrefab);
