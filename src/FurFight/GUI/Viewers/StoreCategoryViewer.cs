@@ -51,13 +51,13 @@ namespace FurFight.GUI.Viewers {
                 }
 
                 // The current item matches by id or display name among the tiles shown.
-                var findedViewer = viewers.Take(Target.categoryItems.Count()).FirstOrDefault(v => {
-                    var iStoreItem = v.GetData();
-                    return iStoreItem != null && (iStoreItem.ItemInfo.ItemId == Target.currentItemId || iStoreItem.ItemInfo.DisplayName == Target.currentItemId);
+                var foundViewer = viewers.Take(Target.categoryItems.Count()).FirstOrDefault(v => {
+                    var storeItem = v.GetData();
+                    return storeItem != null && (storeItem.ItemInfo.ItemId == Target.currentItemId || storeItem.ItemInfo.DisplayName == Target.currentItemId);
                 });
 
-                if(findedViewer != null) {
-                    findedViewer.Select();
+                if(foundViewer != null) {
+                    foundViewer.Select();
                 }
                 else {
                     // With no match the first tile is selected; on an empty pool nothing is
