@@ -326,30 +326,30 @@ namespace FurFight.GUI.Viewers
             _rarityOverlayImage.color = color;
         }
 
-        private IEnumerator WhiteFlash(Image sr)
+        private IEnumerator WhiteFlash(Image image)
         {
             var timer = 0f;
             float duration = 0.3f;
-            sr.material.SetFloat("_FlashAmount", 0);
+            image.material.SetFloat("_FlashAmount", 0);
             while (timer < duration)
             {
                 timer += Time.deltaTime;
                 // The flash starts at 1.4 and drops by about 1 over 0.3 s; it is sampled every
                 // frame.
-                sr.material.SetFloat("_FlashAmount", 1.4f - timer / duration);
+                image.material.SetFloat("_FlashAmount", 1.4f - timer / duration);
                 yield return null;
             }
-            sr.material.SetFloat("_FlashAmount", 0);
+            image.material.SetFloat("_FlashAmount", 0);
         }
 
         private IEnumerator DisenchantAnimation()
         {
-            var sp = _icon.GetComponent<Image>();
-            sp.material.SetFloat("_FlashAmount", 0);
+            var iconImage = _icon.GetComponent<Image>();
+            iconImage.material.SetFloat("_FlashAmount", 0);
             _blackBackground.SetActive(false);
             _itemInfo.SetActive(false);
             _duplicateMessageAnimator.gameObject.SetActive(false);
-            sp.color = new Color(0, 1, 1, 1);
+            iconImage.color = new Color(0, 1, 1, 1);
             var defaultScale = _icon.transform.localScale;
             // The animator is disabled so it does not override the scale and rotation set by hand
             // below.
@@ -358,7 +358,7 @@ namespace FurFight.GUI.Viewers
             // shrinks linearly toward half size and the flash ramps up as i grows.
             for (int i = 0; i < _disenchantGems; i++)
             {
-                sp.material.SetFloat("_FlashAmount", Random.Range(0f, 1f) + ((float)i / (float)_disenchantGems) - 0.25f);
+                iconImage.material.SetFloat("_FlashAmount", Random.Range(0f, 1f) + ((float)i / (float)_disenchantGems) - 0.25f);
                 _icon.transform.localRotation = Quaternion.Euler(0, 0, Random.Range(-7f, 7f));
                 _icon.transform.localScale = new Vector3(defaultScale.x * (1 - ((float)i / (float)_disenchantGems) / 2), defaultScale.y * (1 - ((float)i / (float)_disenchantGems) / 2), 1);
                 yield return new WaitForSeconds(0.032f);
@@ -369,8 +369,8 @@ namespace FurFight.GUI.Viewers
             _iconWhiteGlow.SetActive(false);
             yield return new WaitForSeconds(1.1f);
             _icon.transform.localScale = defaultScale;
-            sp.material.SetFloat("_FlashAmount", 0);
-            sp.color = new Color(1, 1, 1, 1);
+            iconImage.material.SetFloat("_FlashAmount", 0);
+            iconImage.color = new Color(1, 1, 1, 1);
         }
     }
 }
