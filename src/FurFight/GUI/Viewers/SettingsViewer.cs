@@ -69,9 +69,9 @@ namespace FurFight.GUI.Viewers {
         /// The change button is enabled only while the text differs from the name loaded on Show.
         /// </summary>
         public void OnNameInputChange() {
-            string _nameInputString = _inputNameChange.text.ToString();
+            string nameInput = _inputNameChange.text.ToString();
 
-            if(_defaultName != _nameInputString) {
+            if(_defaultName != nameInput) {
                 _ChangeNameButton.interactable = true;
             }
             else {
@@ -84,9 +84,9 @@ namespace FurFight.GUI.Viewers {
         /// command sees the new name.
         /// </summary>
         public void ChangeName() {
-            string _nameInputString = _inputNameChange.text;
-            SaverAndLoader.Save(GameConstants.PLAYER_NAME_KEY, _nameInputString);
-            DataHelper.GlobalData.UserName = _nameInputString;
+            string nameInput = _inputNameChange.text;
+            SaverAndLoader.Save(GameConstants.PLAYER_NAME_KEY, nameInput);
+            DataHelper.GlobalData.UserName = nameInput;
             UpdateDisplayNameCommand _updateDisplayName = new UpdateDisplayNameCommand();
             _updateDisplayName.Execute();
         }
@@ -127,7 +127,7 @@ namespace FurFight.GUI.Viewers {
         /// Waits 32 physics steps; at the default 0.02 s fixed step that is about 0.64 s.
         /// </summary>
         IEnumerator WaitForDropdownHide() {
-            for(int _i = 0; _i < 32; _i++) {
+            for(int i = 0; i < 32; i++) {
                 yield return new WaitForFixedUpdate();
             }
             PhotonNetwork.Disconnect();
