@@ -88,7 +88,7 @@ namespace FurFight.GUI.Viewers
 		{
 			// The effect is instantiated per click and parented to this button; nothing here
 			// destroys it, so the starsEffect prefab must remove itself.
-			Transform star = (Transform)Instantiate (starsEffect, new Vector3(0f,0f,0f),Quaternion.identity);
+			Transform star = Instantiate (starsEffect, new Vector3(0f,0f,0f),Quaternion.identity);
 			star.SetParent(transform);
 			star.localScale = Vector3.one;
 			star.localPosition = new Vector3(0f,0f,0f);

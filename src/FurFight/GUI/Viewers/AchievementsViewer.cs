@@ -186,7 +186,7 @@ namespace FurFight.GUI.Viewers {
         /// </summary>
         private T CreateViewer<T>(Transform prefab)
         {
-            Transform transform = (Transform)Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            Transform transform = Instantiate(prefab, Vector3.zero, Quaternion.identity);
             transform.SetParent(gridVertical);
             transform.localScale = Vector3.one;
             transform.localPosition = Vector3.zero;

@@ -358,9 +358,9 @@ namespace FurFight.GUI.Viewers
             // shrinks linearly toward half size and the flash ramps up as i grows.
             for (int i = 0; i < _disenchantGems; i++)
             {
-                iconImage.material.SetFloat("_FlashAmount", Random.Range(0f, 1f) + ((float)i / (float)_disenchantGems) - 0.25f);
+                iconImage.material.SetFloat("_FlashAmount", Random.Range(0f, 1f) + ((float)i / _disenchantGems) - 0.25f);
                 _icon.transform.localRotation = Quaternion.Euler(0, 0, Random.Range(-7f, 7f));
-                _icon.transform.localScale = new Vector3(defaultScale.x * (1 - ((float)i / (float)_disenchantGems) / 2), defaultScale.y * (1 - ((float)i / (float)_disenchantGems) / 2), 1);
+                _icon.transform.localScale = new Vector3(defaultScale.x * (1 - ((float)i / _disenchantGems) / 2), defaultScale.y * (1 - ((float)i / _disenchantGems) / 2), 1);
                 yield return new WaitForSeconds(0.032f);
             }
 

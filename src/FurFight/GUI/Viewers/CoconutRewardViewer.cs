@@ -115,7 +115,7 @@ namespace FurFight.GUI.Viewers
             float countingValue = 0;
             // The count-up takes 22 steps of 0.03 s each, about 0.66 s. With a value of 0 the loop
             // is skipped and 0 is shown directly.
-            float step = (float)value / 22f;
+            float step = value / 22f;
             while (countingValue < value)
             {
                 countingValue += step;

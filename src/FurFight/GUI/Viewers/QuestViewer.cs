@@ -30,7 +30,7 @@ namespace FurFight.GUI.Viewers
 			// Progress is a percentage, 0 to 100; the slider takes 0 to 1, so 75 becomes 0.75.
 			progressText.text					= string.Format("{0} %", target.Progress);
 			achievementIcon.sprite				= target.Icon;
-            progressBar.value					= (float)target.Progress / 100f;
+            progressBar.value					= target.Progress / 100f;
 			description.text						= target.DisplayName;
 			// The button becomes active only when the quest is completed.
 			var buttonData						= new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, !target.Completed, target.Reward, OnCollectButtonClicked);

@@ -135,7 +135,7 @@ namespace FurFight.GUI.Viewers {
             var startX = scoreObject.localPosition.x;
 
             for(int i = 1; i <= 16; i++) {
-                tempPos.x = startX + Mathf.Sin((float)i / 16f * (Mathf.PI * 0.5f)) * diffX;
+                tempPos.x = startX + Mathf.Sin(i / 16f * (Mathf.PI * 0.5f)) * diffX;
                 scoreObject.localPosition = tempPos;
                 yield return null;
             }

@@ -69,7 +69,7 @@ namespace FurFight.GUI.Viewers {
         /// The change button is enabled only while the text differs from the name loaded on Show.
         /// </summary>
         public void OnNameInputChange() {
-            string nameInput = _inputNameChange.text.ToString();
+            string nameInput = _inputNameChange.text;
 
             if(_defaultName != nameInput) {
                 _ChangeNameButton.interactable = true;
