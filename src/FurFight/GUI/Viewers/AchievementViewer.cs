@@ -45,10 +45,9 @@ namespace FurFight.GUI.Viewers {
 
             // Not completed is passed as in progress, which keeps the collect button disabled
             // until completion.
-            var data = new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, 
+            collectButton.Show(new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, 
                 !Target.Completed, Target.Reward,
-                OnCollectButtonClicked);
-            collectButton.Show(data);
+                OnCollectButtonClicked));
         }
 
         private void OnCollectButtonClicked()

@@ -110,11 +110,8 @@ namespace FurFight.GUI.Viewers
             // If no record has this name, record is null and the next line throws.
             var record = records.FirstOrDefault((r) => r.CharacterName == itemId);
 
-            var basicAbility = record.BasicAbilityType.ToString();
-            var specialAbility = record.SpecialAbilityType.ToString();
-
-            _basicAbilityViewer.Show(basicAbility);
-            _specialAbilityViewer.Show(specialAbility);
+            _basicAbilityViewer.Show(record.BasicAbilityType.ToString());
+            _specialAbilityViewer.Show(record.SpecialAbilityType.ToString());
         }
 
         private void ShowHelmetContent(IStoreItem target)

@@ -62,9 +62,7 @@ namespace FurFight.GUI.Viewers
 
 		private void OnValueChanged(int value)
 		{
-			var localizationManager = Container.Get<LocalizationManager>();
-
-			localizationManager.ChangeLanguage(dropdown.options[value].text);
+			Container.Get<LocalizationManager>().ChangeLanguage(dropdown.options[value].text);
 		}
 	}
 }

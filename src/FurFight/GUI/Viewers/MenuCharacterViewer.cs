@@ -36,9 +36,8 @@ namespace FurFight.GUI.Viewers
 			storeCharacter.transform.localPosition = Vector3.zero;
 			storeCharacter.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 
-			var animator = storeCharacter.GetComponent<Animator>();
 			// Forces the idle animation, so the preview does not play any other state.
-			animator.SetBool("isIdle", true);
+			storeCharacter.GetComponent<Animator>().SetBool("isIdle", true);
 		}
 	}
 }

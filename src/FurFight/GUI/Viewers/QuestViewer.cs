@@ -33,8 +33,7 @@ namespace FurFight.GUI.Viewers
             progressBar.value					= target.Progress / 100f;
 			description.text						= target.DisplayName;
 			// The button becomes active only when the quest is completed.
-			var buttonData						= new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, !target.Completed, target.Reward, OnCollectButtonClicked);
-			collectButton.Show(buttonData);
+			collectButton.Show(new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, !target.Completed, target.Reward, OnCollectButtonClicked));
 		}
 
 		private void OnCollectButtonClicked()

@@ -34,8 +34,7 @@ namespace FurFight.GUI.Viewers {
         /// </summary>
         private void OnEnable() {
             RoundEventHolder.Dispatcher.AddListener<int, int>(RoundEvents.UpdateScore, OnUpdateScore);
-            var players = PlayerObjectStore.GetRealPlayers();
-            foreach(var player in players) {
+            foreach(var player in PlayerObjectStore.GetRealPlayers()) {
                 if(player.photonPlayer.isLocal) {
                     playerLocalTeamId = player.team;
                     SetBiggerScore(player.team);

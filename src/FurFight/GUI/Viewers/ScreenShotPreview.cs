@@ -27,8 +27,7 @@ namespace FurFight.GUI.Viewers {
         /// </summary>
         public void OnShareButtonClicked() {
             if(Target != null && !string.IsNullOrEmpty(Target.imagePath)) {
-                var social = Container.Get<SocialManager>();
-                social.GeneralShare(Target.imagePath, Application.productName);
+                Container.Get<SocialManager>().GeneralShare(Target.imagePath, Application.productName);
                 Hide();
             }
         }

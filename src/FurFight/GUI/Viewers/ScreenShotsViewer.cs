@@ -36,14 +36,13 @@ namespace FurFight.GUI.Viewers {
 
                 int counter = 0;
                 foreach(var textureLoader in textureLoaders) {
-                    var tempPair = textureLoader;
                     // The counter pairs the nth file with the nth existing tile; files beyond the
                     // tile count get new tiles.
                     if(createdViewers.Any() && createdViewers.Count > counter) {
-                        OnViewerReady(createdViewers[counter], tempPair.Value, tempPair.Key);
+                        OnViewerReady(createdViewers[counter], textureLoader.Value, textureLoader.Key);
                     }
                     else {
-                        StartCoroutine(CreateItem(tempPair.Value, tempPair.Key));
+                        StartCoroutine(CreateItem(textureLoader.Value, textureLoader.Key));
                     }
                     ++counter;
                 }

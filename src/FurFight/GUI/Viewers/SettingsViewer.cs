@@ -87,8 +87,7 @@ namespace FurFight.GUI.Viewers {
             string nameInput = _inputNameChange.text;
             SaverAndLoader.Save(GameConstants.PLAYER_NAME_KEY, nameInput);
             DataHelper.GlobalData.UserName = nameInput;
-            UpdateDisplayNameCommand _updateDisplayName = new UpdateDisplayNameCommand();
-            _updateDisplayName.Execute();
+            new UpdateDisplayNameCommand().Execute();
         }
 
         /// <summary>
@@ -102,8 +101,7 @@ namespace FurFight.GUI.Viewers {
         }
 
         public void OnAISettingsChange() {
-            int AISettings = _AISettingsDropdown.value;
-            SaverAndLoader.Save(GameConstants.AI_SETTINS_KEY, AISettings);
+            SaverAndLoader.Save(GameConstants.AI_SETTINS_KEY, _AISettingsDropdown.value);
         }
 
         /// <summary>

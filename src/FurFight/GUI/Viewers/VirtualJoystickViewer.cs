@@ -290,23 +290,19 @@ namespace FurFight.GUI.Viewers
         private float[] GetGUIAimingData()
         {
             // These use world position, unlike the localPosition used for following.
-            var ret = new float[] { aimingControl.GUIContainer.position.x, aimingControl.GUIContainer.position.y, aimingControl.GUIStick.rect.width };
-            return ret;
+            return new float[] { aimingControl.GUIContainer.position.x, aimingControl.GUIContainer.position.y, aimingControl.GUIStick.rect.width };
         }
         private float[] GetGUIMovementData()
         {
-            var ret = new float[] { movementControl.GUIContainer.position.x, movementControl.GUIContainer.position.y, movementControl.GUIStick.rect.width };
-            return ret;
+            return new float[] { movementControl.GUIContainer.position.x, movementControl.GUIContainer.position.y, movementControl.GUIStick.rect.width };
         }
         private float[] GetGUIAbility01Data()
         {
-            var ret = new float[] { ability01Control.GUIContainer.position.x, ability01Control.GUIContainer.position.y, ability01Control.GUIStick.rect.width };
-            return ret;
+            return new float[] { ability01Control.GUIContainer.position.x, ability01Control.GUIContainer.position.y, ability01Control.GUIStick.rect.width };
         }
         private float[] GetGUIAbility02Data()
         {
-            var ret = new float[] { ability02Control.GUIContainer.position.x, ability02Control.GUIContainer.position.y, ability02Control.GUIStick.rect.width };
-            return ret;
+            return new float[] { ability02Control.GUIContainer.position.x, ability02Control.GUIContainer.position.y, ability02Control.GUIStick.rect.width };
         }
 
         private void SetSpecialAttackIcon(Sprite abilitySprite)
