@@ -186,12 +186,12 @@ namespace FurFight.GUI.Viewers {
         /// </summary>
         private T CreateViewer<T>(Transform prefab)
         {
-            Transform transform = Instantiate(prefab, Vector3.zero, Quaternion.identity);
-            transform.SetParent(gridVertical);
-            transform.localScale = Vector3.one;
-            transform.localPosition = Vector3.zero;
+            Transform instance = Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            instance.SetParent(gridVertical);
+            instance.localScale = Vector3.one;
+            instance.localPosition = Vector3.zero;
 
-            return transform.GetComponent<T>();
+            return instance.GetComponent<T>();
         }
 
         private void AddAchievement(IGameAchievement achievement)

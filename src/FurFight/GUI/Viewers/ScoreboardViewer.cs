@@ -95,16 +95,16 @@ namespace FurFight.GUI.Viewers {
             // such key.
             scoresDictionary[teamId].text = score.ToString();
 
-            var dict = new Dictionary<Transform, int>();
+            var scoresByTransform = new Dictionary<Transform, int>();
 
-            dict.Add(redTeamScore.transform, int.Parse(redTeamScore.GetComponent<Text>().text));
-            dict.Add(yellowTeamScore.transform, int.Parse(yellowTeamScore.GetComponent<Text>().text));
-            dict.Add(greenTeamScore.transform, int.Parse(greenTeamScore.GetComponent<Text>().text));
-            dict.Add(blueTeamScore.transform, int.Parse(blueTeamScore.GetComponent<Text>().text));
+            scoresByTransform.Add(redTeamScore.transform, int.Parse(redTeamScore.GetComponent<Text>().text));
+            scoresByTransform.Add(yellowTeamScore.transform, int.Parse(yellowTeamScore.GetComponent<Text>().text));
+            scoresByTransform.Add(greenTeamScore.transform, int.Parse(greenTeamScore.GetComponent<Text>().text));
+            scoresByTransform.Add(blueTeamScore.transform, int.Parse(blueTeamScore.GetComponent<Text>().text));
 
             // Ascending order puts the lowest score at x = 225 and the highest at -225, in 150
             // steps: 225, 75, -75, -225.
-            var keyAndValues = dict.OrderBy(pair => pair.Value).Take(4);
+            var keyAndValues = scoresByTransform.OrderBy(pair => pair.Value).Take(4);
 
             float x = 225;
 

@@ -259,27 +259,27 @@ namespace FurFight.GUI.Viewers
         {
             // Fixed layout: [0] scale, then x, y and stick width for base ability, special
             // ability, movement and aiming in that order. The reader depends on these indices.
-            float[] ret = new float[13];
+            float[] values = new float[13];
 
-            ret[0] = GetMainCanvasScale();
+            values[0] = GetMainCanvasScale();
 
-            ret[1] = GetGUIAbility01Data()[0];
-            ret[2] = GetGUIAbility01Data()[1];
-            ret[3] = GetGUIAbility01Data()[2];
+            values[1] = GetGUIAbility01Data()[0];
+            values[2] = GetGUIAbility01Data()[1];
+            values[3] = GetGUIAbility01Data()[2];
 
-            ret[4] = GetGUIAbility02Data()[0];
-            ret[5] = GetGUIAbility02Data()[1];
-            ret[6] = GetGUIAbility02Data()[2];
+            values[4] = GetGUIAbility02Data()[0];
+            values[5] = GetGUIAbility02Data()[1];
+            values[6] = GetGUIAbility02Data()[2];
 
-            ret[7] = GetGUIMovementData()[0];
-            ret[8] = GetGUIMovementData()[1];
-            ret[9] = GetGUIMovementData()[2];
+            values[7] = GetGUIMovementData()[0];
+            values[8] = GetGUIMovementData()[1];
+            values[9] = GetGUIMovementData()[2];
 
-            ret[10] = GetGUIAimingData()[0];
-            ret[11] = GetGUIAimingData()[1];
-            ret[12] = GetGUIAimingData()[2];
+            values[10] = GetGUIAimingData()[0];
+            values[11] = GetGUIAimingData()[1];
+            values[12] = GetGUIAimingData()[2];
 
-            return ret;
+            return values;
         }
 
         private float GetMainCanvasScale()
