@@ -45,13 +45,12 @@ namespace FurFight.GUI.Viewers {
 
             // Not completed is passed as in progress, which keeps the collect button disabled
             // until completion.
-            var data = new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, 
+            collectButton.Show(new AchievementCollectButton.AchievementCollectButtonData(target.RewardCollected, 
                 !Target.Completed, Target.Reward,
-                OnCollectButtonClocked);
-            collectButton.Show(data);
+                OnCollectButtonClicked));
         }
 
-        private void OnCollectButtonClocked()
+        private void OnCollectButtonClicked()
         {
             RewardCollected(Target);
         }

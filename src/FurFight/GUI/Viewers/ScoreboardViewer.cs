@@ -34,8 +34,7 @@ namespace FurFight.GUI.Viewers {
         /// </summary>
         private void OnEnable() {
             RoundEventHolder.Dispatcher.AddListener<int, int>(RoundEvents.UpdateScore, OnUpdateScore);
-            var players = PlayerObjectStore.GetRealPlayers();
-            foreach(var player in players) {
+            foreach(var player in PlayerObjectStore.GetRealPlayers()) {
                 if(player.photonPlayer.isLocal) {
                     playerLocalTeamId = player.team;
                     SetBiggerScore(player.team);
@@ -96,16 +95,16 @@ namespace FurFight.GUI.Viewers {
             // such key.
             scoresDictionary[teamId].text = score.ToString();
 
-            var dict = new Dictionary<Transform, int>();
+            var scoresByTransform = new Dictionary<Transform, int>();
 
-            dict.Add(redTeamScore.transform, int.Parse(redTeamScore.GetComponent<Text>().text));
-            dict.Add(yellowTeamScore.transform, int.Parse(yellowTeamScore.GetComponent<Text>().text));
-            dict.Add(greenTeamScore.transform, int.Parse(greenTeamScore.GetComponent<Text>().text));
-            dict.Add(blueTeamScore.transform, int.Parse(blueTeamScore.GetComponent<Text>().text));
+            scoresByTransform.Add(redTeamScore.transform, int.Parse(redTeamScore.GetComponent<Text>().text));
+            scoresByTransform.Add(yellowTeamScore.transform, int.Parse(yellowTeamScore.GetComponent<Text>().text));
+            scoresByTransform.Add(greenTeamScore.transform, int.Parse(greenTeamScore.GetComponent<Text>().text));
+            scoresByTransform.Add(blueTeamScore.transform, int.Parse(blueTeamScore.GetComponent<Text>().text));
 
             // Ascending order puts the lowest score at x = 225 and the highest at -225, in 150
             // steps: 225, 75, -75, -225.
-            var keyAndValues = dict.OrderBy(pair => pair.Value).Take(4);
+            var keyAndValues = scoresByTransform.OrderBy(pair => pair.Value).Take(4);
 
             float x = 225;
 
@@ -135,7 +134,7 @@ namespace FurFight.GUI.Viewers {
             var startX = scoreObject.localPosition.x;
 
             for(int i = 1; i <= 16; i++) {
-                tempPos.x = startX + Mathf.Sin((float)i / 16f * (Mathf.PI * 0.5f)) * diffX;
+                tempPos.x = startX + Mathf.Sin(i / 16f * (Mathf.PI * 0.5f)) * diffX;
                 scoreObject.localPosition = tempPos;
                 yield return null;
             }

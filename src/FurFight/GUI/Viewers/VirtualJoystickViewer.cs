@@ -92,7 +92,7 @@ namespace FurFight.GUI.Viewers
             PlayerMovement.UpdatePlayerMovementInputAction += UpdateMovementControlDirection;
 
             PlayerInput.GetGUIInitializationValuesAction += GetGUIInitializationValues;
-            PlayerInput.GetGUIMovementCenterAction += GetMovGUICenter;
+            PlayerInput.GetGUIMovementCenterAction += GetMovementGUICenter;
             PlayerInput.GetGUIBasicCenterAction += GetBasicGUICenter;
             PlayerInput.GetGUISpecialCenterAction += GetSpecialGUICenter;
             PlayerInput.GUIFolowInputAction += FolowInput;
@@ -111,7 +111,7 @@ namespace FurFight.GUI.Viewers
             PlayerMovement.UpdatePlayerMovementInputAction -= UpdateMovementControlDirection;
 
             PlayerInput.GetGUIInitializationValuesAction -= GetGUIInitializationValues;
-            PlayerInput.GetGUIMovementCenterAction -= GetMovGUICenter;
+            PlayerInput.GetGUIMovementCenterAction -= GetMovementGUICenter;
             PlayerInput.GetGUIBasicCenterAction -= GetBasicGUICenter;
             PlayerInput.GetGUISpecialCenterAction -= GetSpecialGUICenter;
             PlayerInput.GUIFolowInputAction -= FolowInput;
@@ -238,7 +238,7 @@ namespace FurFight.GUI.Viewers
             GUIControls[controlId].cooldown = cooldown;
         }
 
-        private Vector2 GetMovGUICenter()
+        private Vector2 GetMovementGUICenter()
         {
             Debug.Log("get move center: " + new Vector2((GUIControls[0].targetPos.x + 960) * Screen.width / 1920, (GUIControls[0].targetPos.y + 540) * Screen.height / 1080));
             // Inverse of the mapping in UpdateInput, giving back screen pixels.
@@ -259,27 +259,27 @@ namespace FurFight.GUI.Viewers
         {
             // Fixed layout: [0] scale, then x, y and stick width for base ability, special
             // ability, movement and aiming in that order. The reader depends on these indices.
-            float[] ret = new float[13];
+            float[] values = new float[13];
 
-            ret[0] = GetMainCanvasScale();
+            values[0] = GetMainCanvasScale();
 
-            ret[1] = GgetGUIAbility01Data()[0];
-            ret[2] = GgetGUIAbility01Data()[1];
-            ret[3] = GgetGUIAbility01Data()[2];
+            values[1] = GetGUIAbility01Data()[0];
+            values[2] = GetGUIAbility01Data()[1];
+            values[3] = GetGUIAbility01Data()[2];
 
-            ret[4] = GetGUIAbility02Data()[0];
-            ret[5] = GetGUIAbility02Data()[1];
-            ret[6] = GetGUIAbility02Data()[2];
+            values[4] = GetGUIAbility02Data()[0];
+            values[5] = GetGUIAbility02Data()[1];
+            values[6] = GetGUIAbility02Data()[2];
 
-            ret[7] = GetGUIMovementData()[0];
-            ret[8] = GetGUIMovementData()[1];
-            ret[9] = GetGUIMovementData()[2];
+            values[7] = GetGUIMovementData()[0];
+            values[8] = GetGUIMovementData()[1];
+            values[9] = GetGUIMovementData()[2];
 
-            ret[10] = GetGUIAimingData()[0];
-            ret[11] = GetGUIAimingData()[1];
-            ret[12] = GetGUIAimingData()[2];
+            values[10] = GetGUIAimingData()[0];
+            values[11] = GetGUIAimingData()[1];
+            values[12] = GetGUIAimingData()[2];
 
-            return ret;
+            return values;
         }
 
         private float GetMainCanvasScale()
@@ -290,23 +290,19 @@ namespace FurFight.GUI.Viewers
         private float[] GetGUIAimingData()
         {
             // These use world position, unlike the localPosition used for following.
-            var ret = new float[] { aimingControl.GUIContainer.position.x, aimingControl.GUIContainer.position.y, aimingControl.GUIStick.rect.width };
-            return ret;
+            return new float[] { aimingControl.GUIContainer.position.x, aimingControl.GUIContainer.position.y, aimingControl.GUIStick.rect.width };
         }
         private float[] GetGUIMovementData()
         {
-            var ret = new float[] { movementControl.GUIContainer.position.x, movementControl.GUIContainer.position.y, movementControl.GUIStick.rect.width };
-            return ret;
+            return new float[] { movementControl.GUIContainer.position.x, movementControl.GUIContainer.position.y, movementControl.GUIStick.rect.width };
         }
-        private float[] GgetGUIAbility01Data()
+        private float[] GetGUIAbility01Data()
         {
-            var ret = new float[] { ability01Control.GUIContainer.position.x, ability01Control.GUIContainer.position.y, ability01Control.GUIStick.rect.width };
-            return ret;
+            return new float[] { ability01Control.GUIContainer.position.x, ability01Control.GUIContainer.position.y, ability01Control.GUIStick.rect.width };
         }
         private float[] GetGUIAbility02Data()
         {
-            var ret = new float[] { ability02Control.GUIContainer.position.x, ability02Control.GUIContainer.position.y, ability02Control.GUIStick.rect.width };
-            return ret;
+            return new float[] { ability02Control.GUIContainer.position.x, ability02Control.GUIContainer.position.y, ability02Control.GUIStick.rect.width };
         }
 
         private void SetSpecialAttackIcon(Sprite abilitySprite)
