@@ -424,27 +424,27 @@ namespace FurFight.GUI.Windows
 
             if (itemRarity == ItemRarityEnum.Common)
             {
-                effectOpeningGo = (GameObject)Instantiate(_effectOpenChestCommon, Vector3.zero, Quaternion.identity);
-                effectExplosionGo = (GameObject)Instantiate(_effectCommonExplosion, Vector3.zero, Quaternion.identity);
-                effectOpenedGo = (GameObject)Instantiate(_effectOpenedCommon, Vector3.zero, Quaternion.identity);
+                effectOpeningGo = Instantiate(_effectOpenChestCommon, Vector3.zero, Quaternion.identity);
+                effectExplosionGo = Instantiate(_effectCommonExplosion, Vector3.zero, Quaternion.identity);
+                effectOpenedGo = Instantiate(_effectOpenedCommon, Vector3.zero, Quaternion.identity);
             }
             else if (itemRarity == ItemRarityEnum.Epic)
             {
-                effectOpeningGo = (GameObject)Instantiate(_effectOpenChestEpic, Vector3.zero, Quaternion.identity);
-                effectExplosionGo = (GameObject)Instantiate(_effectEpicExplosion, Vector3.zero, Quaternion.identity);
-                effectOpenedGo = (GameObject)Instantiate(_effectOpenedEpic, Vector3.zero, Quaternion.identity);
+                effectOpeningGo = Instantiate(_effectOpenChestEpic, Vector3.zero, Quaternion.identity);
+                effectExplosionGo = Instantiate(_effectEpicExplosion, Vector3.zero, Quaternion.identity);
+                effectOpenedGo = Instantiate(_effectOpenedEpic, Vector3.zero, Quaternion.identity);
             }
             else if (itemRarity == ItemRarityEnum.Legendary)
             {
-                effectOpeningGo = (GameObject)Instantiate(_effectOpenChestLegendary, Vector3.zero, Quaternion.identity);
-                effectExplosionGo = (GameObject)Instantiate(_effectLegendaryExplosion, Vector3.zero, Quaternion.identity);
-                effectOpenedGo = (GameObject)Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
+                effectOpeningGo = Instantiate(_effectOpenChestLegendary, Vector3.zero, Quaternion.identity);
+                effectExplosionGo = Instantiate(_effectLegendaryExplosion, Vector3.zero, Quaternion.identity);
+                effectOpenedGo = Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
             }
             else
             {
                 effectOpeningGo = new GameObject("NoEffect");
-                effectExplosionGo = (GameObject)Instantiate(_effectCharacterExplosion, Vector3.zero, Quaternion.identity);
-                effectOpenedGo = (GameObject)Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
+                effectExplosionGo = Instantiate(_effectCharacterExplosion, Vector3.zero, Quaternion.identity);
+                effectOpenedGo = Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
             }
 
             // Copies the prefab's own local position onto the placeholder before the instance is
