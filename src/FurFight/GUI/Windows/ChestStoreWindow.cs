@@ -514,17 +514,17 @@ namespace FurFight.GUI.Windows
         /// The flash starts at 1.4 and falls linearly to about 1.1 over 0.3 s, stepping roughly
         /// every 33 ms, then it is forced to 0. Note that Image.material may be shared.
         /// </summary>
-        IEnumerator WhiteFlash(Image sr)
+        IEnumerator WhiteFlash(Image image)
         {
             float timer = 0;
             float duration = 0.3f;
             while (timer < duration)
             {
                 timer += Time.deltaTime;
-                sr.material.SetFloat("_FlashAmount", 1.4f - timer / duration);
+                image.material.SetFloat("_FlashAmount", 1.4f - timer / duration);
                 yield return new WaitForSeconds(0.033f);
             }
-            sr.material.SetFloat("_FlashAmount", 0f);
+            image.material.SetFloat("_FlashAmount", 0f);
         }
         #endregion
         
