@@ -50,8 +50,7 @@ namespace FurFight.GameScripts.GUI
         #region Button callbacks
         public void OnButtonClicked()
         {
-            SocialManager fb = Container.Get<SocialManager>();
-            fb.LoginWithFacebook();
+            Container.Get<SocialManager>().LoginWithFacebook();
         }
         #endregion
 
