@@ -275,7 +275,7 @@ namespace FurFight.GUI.Windows
             if (PhotonNetwork.isMasterClient)
             {
                 // Once 4 players are in, the master hides and closes the room.
-                if (PhotonNetwork.room != null && PhotonNetwork.room.playerCount == 4)
+                if (PhotonNetwork.room != null && PhotonNetwork.room.playerCount == GameConstants.MAX_PLAYER_IN_ROOM)
                 {
                     PhotonNetwork.room.visible = false;
                     PhotonNetwork.room.open = false;
