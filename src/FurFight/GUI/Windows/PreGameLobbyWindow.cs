@@ -87,8 +87,7 @@ namespace FurFight.GUI.Windows
             playerViewersDictionary = new Dictionary<PhotonPlayer, MenuCharacterViewer>();
             playersNameTextDictionary = new Dictionary<PhotonPlayer, Text>();
 
-            CharacterEquipmentData character_equipment_data = Container.Get<EquipmentHelper>().Current();
-            playerViewer.First().Show(character_equipment_data);
+            playerViewer.First().Show(Container.Get<EquipmentHelper>().Current());
             playerViewersDictionary.Add(PhotonNetwork.player, playerViewer.First());
             playersNameText.First().text = PhotonNetwork.player.name;
             playersNameTextDictionary.Add(PhotonNetwork.player, playersNameText.First());
@@ -99,15 +98,13 @@ namespace FurFight.GUI.Windows
             {
                 isJoiningAFriendsGame = false;
 
-                LobbyManager lobby = Container.Get<LobbyManager>();
-                lobby.JoinRoom(DataHelper.GlobalData.PlayInvitationData.RoomName);
+                Container.Get<LobbyManager>().JoinRoom(DataHelper.GlobalData.PlayInvitationData.RoomName);
 
                 playButton.gameObject.SetActive(false);
             }
             else if (!isFriendsGame)
             {
-                LobbyManager lobby = Container.Get<LobbyManager>();
-                lobby.JoinRoom();
+                Container.Get<LobbyManager>().JoinRoom();
 
                 StartCoroutine("StartMatchmakingRoutine");
 
@@ -115,8 +112,7 @@ namespace FurFight.GUI.Windows
             }
             else
             {
-                LobbyManager lobby = Container.Get<LobbyManager>();
-                lobby.CreateFriendsRoom();
+                Container.Get<LobbyManager>().CreateFriendsRoom();
 
                 playButton.gameObject.SetActive(true);
             }
@@ -219,8 +215,7 @@ namespace FurFight.GUI.Windows
             StopCoroutine("StartMatchmakingRoutine");
             Hide();
 
-            LobbyManager lobby = Container.Get<LobbyManager>();
-            lobby.ResetJoinRoom();
+            Container.Get<LobbyManager>().ResetJoinRoom();
 
             PhotonNetwork.Disconnect();
 
