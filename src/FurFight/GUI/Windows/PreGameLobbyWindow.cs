@@ -192,19 +192,19 @@ namespace FurFight.GUI.Windows
 
             // This is null when every viewer is taken. The bot is still registered and its data
             // stored, but nothing is shown.
-            MenuCharacterViewer aiPlayer = playerViewer.FirstOrDefault(v => !playerViewersDictionary.Values.Contains(v) && !aiViewersDictionary.Values.Contains(v));
-            aiViewersDictionary.Add("bot" + counter, aiPlayer);
+            MenuCharacterViewer aiViewer = playerViewer.FirstOrDefault(v => !playerViewersDictionary.Values.Contains(v) && !aiViewersDictionary.Values.Contains(v));
+            aiViewersDictionary.Add("bot" + counter, aiViewer);
             counter++;
 
-            CharacterEquipmentData d = new CharacterEquipmentData();
-            d.CharacterName = add_ai_object_data[1].ToString();
-            d.SelectedWeaponId = add_ai_object_data[2].ToString();
-            d.SelectedHelmetId = add_ai_object_data[4].ToString();
-            d.SelectedSkinId = add_ai_object_data[3].ToString();
+            CharacterEquipmentData botEquipment = new CharacterEquipmentData();
+            botEquipment.CharacterName = add_ai_object_data[1].ToString();
+            botEquipment.SelectedWeaponId = add_ai_object_data[2].ToString();
+            botEquipment.SelectedHelmetId = add_ai_object_data[4].ToString();
+            botEquipment.SelectedSkinId = add_ai_object_data[3].ToString();
 
-            if (aiPlayer != null)
+            if (aiViewer != null)
             {
-                aiPlayer.Show(d);
+                aiViewer.Show(botEquipment);
             }
         }
 
@@ -283,8 +283,8 @@ namespace FurFight.GUI.Windows
 
             // Each client writes its gear as JSON in its custom properties during Show, and it is
             // read back here.
-            CharacterEquipmentData d = JsonSerializer.Deserialize(typeof(CharacterEquipmentData), player.customProperties[GameConstants.CHARACTER_KEYWORD] as string) as CharacterEquipmentData;
-            playerViewersDictionary[player].Show(d);
+            CharacterEquipmentData playerEquipment = JsonSerializer.Deserialize(typeof(CharacterEquipmentData), player.customProperties[GameConstants.CHARACTER_KEYWORD] as string) as CharacterEquipmentData;
+            playerViewersDictionary[player].Show(playerEquipment);
 
             playersNameTextDictionary.Add(player, playersNameText.FirstOrDefault(v => !playersNameTextDictionary.Values.Contains(v)));
             playersNameTextDictionary[player].text = player.name;
