@@ -61,14 +61,12 @@ namespace FurFight.GUI.Windows
                 disabledToggles = new Dictionary<string, Toggle>();
             }
 
-            var storeHelper = Container.Get<EquipmentHelper>();
-            currentCharacterName = storeHelper.Current().CharacterName;
+            currentCharacterName = Container.Get<EquipmentHelper>().Current().CharacterName;
             // The list holds catalog items that are listed in the character store, so items
             // outside the store are not shown.
             var availableCharactersIds = Container.Get<PlayFabManager>().Stores[GameConstants.CHARACTER_STORE_ID].Select(i => i.ItemId);
             var availableCharacters = Container.Get<PlayFabManager>().Catalog.Where(i => availableCharactersIds.Any(c=>c==i.ItemId));
-            var sortedAvailableCharacter = availableCharacters.ToList();
-            sortedAvailableCharacter = SortHelper.SortCharacterList(sortedAvailableCharacter);
+            var sortedAvailableCharacter = SortHelper.SortCharacterList(availableCharacters.ToList());
             sortedAvailableCharacter.ForEach(character =>
             {
                 var toggle = Instantiate(characterTogglePrefab);
