@@ -82,8 +82,7 @@ namespace FurFight.GUI.Windows
             {
                 SaverAndLoader.Save(GameConstants.PLAYER_NAME_KEY, loginNameField.text);
                 loginStatusText.text = string.Empty;
-                UpdateDisplayNameCommand updateDisplayNameCommand = new UpdateDisplayNameCommand();
-                updateDisplayNameCommand.Execute();
+                new UpdateDisplayNameCommand().Execute();
                 loginInputPanel.gameObject.SetActive(false);
             }
             else
