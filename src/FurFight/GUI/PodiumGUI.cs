@@ -158,9 +158,7 @@ namespace FurFight.GUI
 			/// </summary>
 			int IComparer<PlayerObject>.Compare (PlayerObject _objA, PlayerObject _objB)
 			{
-				int A = _objA.score;
-				int B = _objB.score;
-                return A.CompareTo(B);
+                return _objA.score.CompareTo(_objB.score);
 			}
 		}
 	}
