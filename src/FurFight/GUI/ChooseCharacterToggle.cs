@@ -25,8 +25,7 @@ namespace FurFight.GUI
 
             // The look follows the Toggle's interactable state, so set interactable before calling
             // Display.
-            var toggle = GetComponent<Toggle>();
-            if (toggle.interactable)
+            if (GetComponent<Toggle>().interactable)
                 Unlocked();
             else
                 Locked();
