@@ -45,7 +45,7 @@ namespace FurFight.OtherScripts.Timer
             this.TimeLeft = delay;
             // Interval emits 0 after the first second, counted as one second spent. With a delay
             // of 3, TimeLeft goes 3, 2, 1, 0, and the timer finishes three seconds after Start.
-            this.timerWorker = Observable.Interval(TimeSpan.FromSeconds(1.0)).Subscribe(new Action<long>(this.OnTimeChanged));
+            this.timerWorker = Observable.Interval(TimeSpan.FromSeconds(1.0)).Subscribe(this.OnTimeChanged);
             this.onFinished = onFinished;
             this.delay = delay;
         }
@@ -57,7 +57,7 @@ namespace FurFight.OtherScripts.Timer
 
         private void OnTimeChanged(long seconds)
         {
-            this.timeSpent = (float)(seconds + 1);
+            this.timeSpent = seconds + 1;
             this.TimeLeft = this.delay - this.timeSpent;
             System.Action<float> elapsed = this.Elapsed;
             if (elapsed != null)
