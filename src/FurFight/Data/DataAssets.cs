@@ -26,15 +26,13 @@ namespace FurFight.Data
 
             IFormatter formatter = new BinaryFormatter();
             Stream stream = new FileStream(Application.persistentDataPath + "/" + assetsDataFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-            List<AssetData> _list = new List<AssetData>();
+            List<AssetData> assets = new List<AssetData>();
 
             while (stream.Position != stream.Length)
             {
                 try
                 {
-                    AssetData assetData = (AssetData)formatter.Deserialize(stream);
-
-                    _list.Add(assetData);
+                    assets.Add((AssetData)formatter.Deserialize(stream));
                 }
                 catch (Exception e)
                 {
@@ -46,7 +44,7 @@ namespace FurFight.Data
 
             stream.Close();
 
-            return _list;
+            return assets;
         }
     }
 }
