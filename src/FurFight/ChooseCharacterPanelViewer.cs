@@ -58,8 +58,7 @@ namespace FurFight
                     disabledToggles = new Dictionary<string, Toggle>();
                 }
 
-                var equipmentHelper = Container.Get<EquipmentHelper>();
-                currentCharacterName = equipmentHelper.Current().CharacterName;
+                currentCharacterName = Container.Get<EquipmentHelper>().Current().CharacterName;
 
                 // Characters are found by intersecting the store's item ids with the catalog.
                 var availableCharactersIds = Container.Get<PlayFabManager>().Stores[GameConstants.CHARACTER_STORE_ID].Select(i => i.ItemId);
