@@ -167,8 +167,7 @@ namespace FurFight.GUI.Windows
         {
             _isOpeningChest = true;
             LockScreen(true);
-            PlayFabManager playFabManager = Container.Get<PlayFabManager>();
-            playFabManager.ContainerDropTable(GameConstants.CHESTS_DROP_TABLE, OnOpenChestResult, OnError);
+            Container.Get<PlayFabManager>().ContainerDropTable(GameConstants.CHESTS_DROP_TABLE, OnOpenChestResult, OnError);
             SoundHelper.PlaySound("event:/soundfx/chestloop", 1);
         }
 
