@@ -167,8 +167,7 @@ namespace FurFight.GUI.Windows
         {
             _isOpeningChest = true;
             LockScreen(true);
-            PlayFabManager playFabManager = Container.Get<PlayFabManager>();
-            playFabManager.ContainerDropTable(GameConstants.CHESTS_DROP_TABLE, OnOpenChestResult, OnError);
+            Container.Get<PlayFabManager>().ContainerDropTable(GameConstants.CHESTS_DROP_TABLE, OnOpenChestResult, OnError);
             SoundHelper.PlaySound("event:/soundfx/chestloop", 1);
         }
 
@@ -424,27 +423,27 @@ namespace FurFight.GUI.Windows
 
             if (itemRarity == ItemRarityEnum.Common)
             {
-                effectOpeningGo = (GameObject)Instantiate(_effectOpenChestCommon, Vector3.zero, Quaternion.identity);
-                effectExplosionGo = (GameObject)Instantiate(_effectCommonExplosion, Vector3.zero, Quaternion.identity);
-                effectOpenedGo = (GameObject)Instantiate(_effectOpenedCommon, Vector3.zero, Quaternion.identity);
+                effectOpeningGo = Instantiate(_effectOpenChestCommon, Vector3.zero, Quaternion.identity);
+                effectExplosionGo = Instantiate(_effectCommonExplosion, Vector3.zero, Quaternion.identity);
+                effectOpenedGo = Instantiate(_effectOpenedCommon, Vector3.zero, Quaternion.identity);
             }
             else if (itemRarity == ItemRarityEnum.Epic)
             {
-                effectOpeningGo = (GameObject)Instantiate(_effectOpenChestEpic, Vector3.zero, Quaternion.identity);
-                effectExplosionGo = (GameObject)Instantiate(_effectEpicExplosion, Vector3.zero, Quaternion.identity);
-                effectOpenedGo = (GameObject)Instantiate(_effectOpenedEpic, Vector3.zero, Quaternion.identity);
+                effectOpeningGo = Instantiate(_effectOpenChestEpic, Vector3.zero, Quaternion.identity);
+                effectExplosionGo = Instantiate(_effectEpicExplosion, Vector3.zero, Quaternion.identity);
+                effectOpenedGo = Instantiate(_effectOpenedEpic, Vector3.zero, Quaternion.identity);
             }
             else if (itemRarity == ItemRarityEnum.Legendary)
             {
-                effectOpeningGo = (GameObject)Instantiate(_effectOpenChestLegendary, Vector3.zero, Quaternion.identity);
-                effectExplosionGo = (GameObject)Instantiate(_effectLegendaryExplosion, Vector3.zero, Quaternion.identity);
-                effectOpenedGo = (GameObject)Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
+                effectOpeningGo = Instantiate(_effectOpenChestLegendary, Vector3.zero, Quaternion.identity);
+                effectExplosionGo = Instantiate(_effectLegendaryExplosion, Vector3.zero, Quaternion.identity);
+                effectOpenedGo = Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
             }
             else
             {
                 effectOpeningGo = new GameObject("NoEffect");
-                effectExplosionGo = (GameObject)Instantiate(_effectCharacterExplosion, Vector3.zero, Quaternion.identity);
-                effectOpenedGo = (GameObject)Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
+                effectExplosionGo = Instantiate(_effectCharacterExplosion, Vector3.zero, Quaternion.identity);
+                effectOpenedGo = Instantiate(_effectOpenedLegendary, Vector3.zero, Quaternion.identity);
             }
 
             // Copies the prefab's own local position onto the placeholder before the instance is
@@ -514,17 +513,17 @@ namespace FurFight.GUI.Windows
         /// The flash starts at 1.4 and falls linearly to about 1.1 over 0.3 s, stepping roughly
         /// every 33 ms, then it is forced to 0. Note that Image.material may be shared.
         /// </summary>
-        IEnumerator WhiteFlash(Image sr)
+        IEnumerator WhiteFlash(Image image)
         {
             float timer = 0;
             float duration = 0.3f;
             while (timer < duration)
             {
                 timer += Time.deltaTime;
-                sr.material.SetFloat("_FlashAmount", 1.4f - timer / duration);
+                image.material.SetFloat("_FlashAmount", 1.4f - timer / duration);
                 yield return new WaitForSeconds(0.033f);
             }
-            sr.material.SetFloat("_FlashAmount", 0f);
+            image.material.SetFloat("_FlashAmount", 0f);
         }
         #endregion
         

@@ -87,8 +87,7 @@ namespace FurFight.GUI.Windows
             playerViewersDictionary = new Dictionary<PhotonPlayer, MenuCharacterViewer>();
             playersNameTextDictionary = new Dictionary<PhotonPlayer, Text>();
 
-            CharacterEquipmentData character_equipment_data = Container.Get<EquipmentHelper>().Current();
-            playerViewer.First().Show(character_equipment_data);
+            playerViewer.First().Show(Container.Get<EquipmentHelper>().Current());
             playerViewersDictionary.Add(PhotonNetwork.player, playerViewer.First());
             playersNameText.First().text = PhotonNetwork.player.name;
             playersNameTextDictionary.Add(PhotonNetwork.player, playersNameText.First());
@@ -99,15 +98,13 @@ namespace FurFight.GUI.Windows
             {
                 isJoiningAFriendsGame = false;
 
-                LobbyManager lobby = Container.Get<LobbyManager>();
-                lobby.JoinRoom(DataHelper.GlobalData.PlayInvitationData.RoomName);
+                Container.Get<LobbyManager>().JoinRoom(DataHelper.GlobalData.PlayInvitationData.RoomName);
 
                 playButton.gameObject.SetActive(false);
             }
             else if (!isFriendsGame)
             {
-                LobbyManager lobby = Container.Get<LobbyManager>();
-                lobby.JoinRoom();
+                Container.Get<LobbyManager>().JoinRoom();
 
                 StartCoroutine("StartMatchmakingRoutine");
 
@@ -115,8 +112,7 @@ namespace FurFight.GUI.Windows
             }
             else
             {
-                LobbyManager lobby = Container.Get<LobbyManager>();
-                lobby.CreateFriendsRoom();
+                Container.Get<LobbyManager>().CreateFriendsRoom();
 
                 playButton.gameObject.SetActive(true);
             }
@@ -196,19 +192,19 @@ namespace FurFight.GUI.Windows
 
             // This is null when every viewer is taken. The bot is still registered and its data
             // stored, but nothing is shown.
-            MenuCharacterViewer aiPlayer = playerViewer.FirstOrDefault(v => !playerViewersDictionary.Values.Contains(v) && !aiViewersDictionary.Values.Contains(v));
-            aiViewersDictionary.Add("bot" + counter, aiPlayer);
+            MenuCharacterViewer aiViewer = playerViewer.FirstOrDefault(v => !playerViewersDictionary.Values.Contains(v) && !aiViewersDictionary.Values.Contains(v));
+            aiViewersDictionary.Add("bot" + counter, aiViewer);
             counter++;
 
-            CharacterEquipmentData d = new CharacterEquipmentData();
-            d.CharacterName = add_ai_object_data[1].ToString();
-            d.SelectedWeaponId = add_ai_object_data[2].ToString();
-            d.SelectedHelmetId = add_ai_object_data[4].ToString();
-            d.SelectedSkinId = add_ai_object_data[3].ToString();
+            CharacterEquipmentData botEquipment = new CharacterEquipmentData();
+            botEquipment.CharacterName = add_ai_object_data[1].ToString();
+            botEquipment.SelectedWeaponId = add_ai_object_data[2].ToString();
+            botEquipment.SelectedHelmetId = add_ai_object_data[4].ToString();
+            botEquipment.SelectedSkinId = add_ai_object_data[3].ToString();
 
-            if (aiPlayer != null)
+            if (aiViewer != null)
             {
-                aiPlayer.Show(d);
+                aiViewer.Show(botEquipment);
             }
         }
 
@@ -219,8 +215,7 @@ namespace FurFight.GUI.Windows
             StopCoroutine("StartMatchmakingRoutine");
             Hide();
 
-            LobbyManager lobby = Container.Get<LobbyManager>();
-            lobby.ResetJoinRoom();
+            Container.Get<LobbyManager>().ResetJoinRoom();
 
             PhotonNetwork.Disconnect();
 
@@ -275,7 +270,7 @@ namespace FurFight.GUI.Windows
             if (PhotonNetwork.isMasterClient)
             {
                 // Once 4 players are in, the master hides and closes the room.
-                if (PhotonNetwork.room != null && PhotonNetwork.room.playerCount == 4)
+                if (PhotonNetwork.room != null && PhotonNetwork.room.playerCount == GameConstants.MAX_PLAYER_IN_ROOM)
                 {
                     PhotonNetwork.room.visible = false;
                     PhotonNetwork.room.open = false;
@@ -288,8 +283,8 @@ namespace FurFight.GUI.Windows
 
             // Each client writes its gear as JSON in its custom properties during Show, and it is
             // read back here.
-            CharacterEquipmentData d = JsonSerializer.Deserialize(typeof(CharacterEquipmentData), player.customProperties[GameConstants.CHARACTER_KEYWORD] as string) as CharacterEquipmentData;
-            playerViewersDictionary[player].Show(d);
+            CharacterEquipmentData playerEquipment = JsonSerializer.Deserialize(typeof(CharacterEquipmentData), player.customProperties[GameConstants.CHARACTER_KEYWORD] as string) as CharacterEquipmentData;
+            playerViewersDictionary[player].Show(playerEquipment);
 
             playersNameTextDictionary.Add(player, playersNameText.FirstOrDefault(v => !playersNameTextDictionary.Values.Contains(v)));
             playersNameTextDictionary[player].text = player.name;
