@@ -169,11 +169,11 @@ namespace FurFight.Framework.CharactersFactory
 			// and the field access throws.
 			if (isAnimationOnlyCharacter)
 			{
-				character = (GameObject)Instantiate(characters.FirstOrDefault(c => c.characterName == characterName).animatorOnlyObject, position, orientation);
+				character = Instantiate(characters.FirstOrDefault(c => c.characterName == characterName).animatorOnlyObject, position, orientation);
 			}
 			else
 			{
-				character = (GameObject)Instantiate(characters.FirstOrDefault(c => c.characterName == characterName).characterObject, position, orientation);
+				character = Instantiate(characters.FirstOrDefault(c => c.characterName == characterName).characterObject, position, orientation);
 			}
 
 			return UpdateCharacter(character, characterName, skinId, helmetId, weaponId, powerupIds, position, orientation);
@@ -304,7 +304,7 @@ namespace FurFight.Framework.CharactersFactory
 		public GameObject CreateCharacterNonPlayablePodium(int characterNumber, string helmetName, string weaponName, Vector3 position, Vector3 rotation)
 		{
 			//Instantiate character object
-			GameObject temp = (GameObject)Instantiate(characters[characterNumber].characterObject, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
+			GameObject temp = Instantiate(characters[characterNumber].characterObject, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
 
 			// Helmets here are matched by helmetName rather than storeID. Only the first match is
 			// used, and it is attached to a fixed head bone path, then hidden.
@@ -312,7 +312,7 @@ namespace FurFight.Framework.CharactersFactory
 			{
 				if (helmets[i].helmetName == helmetName)
 				{
-					GameObject tempHelmet = (GameObject)Instantiate(helmets[i].helmeObject);
+					GameObject tempHelmet = Instantiate(helmets[i].helmeObject);
 					tempHelmet.transform.parent = temp.transform.Find("rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-neck/DEF-head");
 					tempHelmet.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 					//Disable helmet
@@ -327,7 +327,7 @@ namespace FurFight.Framework.CharactersFactory
 			{
 				if (weapons[i].weaponName == weaponName)
 				{
-					GameObject tempWeapon = (GameObject)Instantiate(weapons[i].weaponObject);
+					GameObject tempWeapon = Instantiate(weapons[i].weaponObject);
 					tempWeapon.transform.parent = temp.transform.Find("rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-shoulder.L/DEF-upper_arm.L/DEF-forearm.L/DEF-hand.L/DEF-weapon.L");
 					tempWeapon.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 					//Disable weapon
@@ -352,7 +352,7 @@ namespace FurFight.Framework.CharactersFactory
 			temp.name = characters[characterNumber].characterName;	//rename object to remove "(Clone)"
 
 			//Create animator object for the character
-			GameObject tempAnimator = (GameObject)Instantiate(animatorObjects[characterNumber], position, Quaternion.Euler(rotation));
+			GameObject tempAnimator = Instantiate(animatorObjects[characterNumber], position, Quaternion.Euler(rotation));
 			temp.transform.parent = tempAnimator.transform;
 
 			//Start the idle animation
