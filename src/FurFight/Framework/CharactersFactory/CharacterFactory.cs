@@ -304,7 +304,7 @@ namespace FurFight.Framework.CharactersFactory
 		public GameObject CreateCharacterNonPlayablePodium(int characterNumber, string helmetName, string weaponName, Vector3 position, Vector3 rotation)
 		{
 			//Instantiate character object
-			GameObject temp = Instantiate(characters[characterNumber].characterObject, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
+			GameObject character = Instantiate(characters[characterNumber].characterObject, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
 
 			// Helmets here are matched by helmetName rather than storeID. Only the first match is
 			// used, and it is attached to a fixed head bone path, then hidden.
@@ -312,11 +312,11 @@ namespace FurFight.Framework.CharactersFactory
 			{
 				if (helmets[i].helmetName == helmetName)
 				{
-					GameObject tempHelmet = Instantiate(helmets[i].helmeObject);
-					tempHelmet.transform.parent = temp.transform.Find("rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-neck/DEF-head");
-					tempHelmet.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+					GameObject helmet = Instantiate(helmets[i].helmeObject);
+					helmet.transform.parent = character.transform.Find("rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-neck/DEF-head");
+					helmet.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 					//Disable helmet
-					tempHelmet.gameObject.SetActive(false);
+					helmet.gameObject.SetActive(false);
 					break;
 				}
 			}
@@ -327,16 +327,16 @@ namespace FurFight.Framework.CharactersFactory
 			{
 				if (weapons[i].weaponName == weaponName)
 				{
-					GameObject tempWeapon = Instantiate(weapons[i].weaponObject);
-					tempWeapon.transform.parent = temp.transform.Find("rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-shoulder.L/DEF-upper_arm.L/DEF-forearm.L/DEF-hand.L/DEF-weapon.L");
-					tempWeapon.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+					GameObject weapon = Instantiate(weapons[i].weaponObject);
+					weapon.transform.parent = character.transform.Find("rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-shoulder.L/DEF-upper_arm.L/DEF-forearm.L/DEF-hand.L/DEF-weapon.L");
+					weapon.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 					//Disable weapon
-					tempWeapon.gameObject.SetActive(false);
+					weapon.gameObject.SetActive(false);
 					break;
 				}
 			}
 
-			return temp;
+			return character;
 		}
 
 		//Character spawn methods for main menu random character object
@@ -348,26 +348,26 @@ namespace FurFight.Framework.CharactersFactory
 		//Character spawn methods for factory scene and podiums
 		public GameObject CreateCharacterNonPlayable(int characterNumber, string helmetName, string weaponName, Vector3 position, Vector3 rotation)
 		{
-			GameObject temp = CreateCharacterNonPlayablePodium(characterNumber, helmetName, weaponName, Vector3.zero, Vector3.zero);
-			temp.name = characters[characterNumber].characterName;	//rename object to remove "(Clone)"
+			GameObject character = CreateCharacterNonPlayablePodium(characterNumber, helmetName, weaponName, Vector3.zero, Vector3.zero);
+			character.name = characters[characterNumber].characterName;	//rename object to remove "(Clone)"
 
 			//Create animator object for the character
-			GameObject tempAnimator = Instantiate(animatorObjects[characterNumber], position, Quaternion.Euler(rotation));
-			temp.transform.parent = tempAnimator.transform;
+			GameObject animatorWrapper = Instantiate(animatorObjects[characterNumber], position, Quaternion.Euler(rotation));
+			character.transform.parent = animatorWrapper.transform;
 
 			//Start the idle animation
-			var tempAnim = tempAnimator.GetComponent<Animator>();
+			var animator = animatorWrapper.GetComponent<Animator>();
           
 			// Toggling the wrapper re-enables its Animator after the character has been parented
 			// under it.
-			tempAnimator.SetActive(false);
-			tempAnimator.SetActive(true);
-			tempAnim.SetBool("isIdle", true);
-			tempAnim.Play("idle01", 0);
+			animatorWrapper.SetActive(false);
+			animatorWrapper.SetActive(true);
+			animator.SetBool("isIdle", true);
+			animator.Play("idle01", 0);
 
 			// This returns the animator wrapper, not the character. The character is its child,
 			// named after characterName.
-			return tempAnimator;
+			return animatorWrapper;
 		}
 
 		public GameObject CreateCharacterForPodium(int characterNumber, string helmetName, string weaponName)
