@@ -317,12 +317,12 @@ namespace FurFight.Framework.Chat
 			}
 			// The template is hidden in Init, so each clone is activated. SetParent with false
 			// keeps the template's local layout values.
-			Toggle obj = Instantiate(this.channelToggleToInstantiate);
-			obj.gameObject.SetActive(true);
-			ChannelSelector channelSelector = obj.GetComponentInChildren<ChannelSelector>();
+			Toggle channelToggle = Instantiate(this.channelToggleToInstantiate);
+			channelToggle.gameObject.SetActive(true);
+			ChannelSelector channelSelector = channelToggle.GetComponentInChildren<ChannelSelector>();
 			channelSelector.SetChannel(channelName);
-			obj.transform.SetParent(this.channelToggleToInstantiate.transform.parent, false);
-			this.channelToggles.Add(channelName, obj);
+			channelToggle.transform.SetParent(this.channelToggleToInstantiate.transform.parent, false);
+			this.channelToggles.Add(channelName, channelToggle);
 		}
 
 		private void SendChatMessage(string inputLine)
