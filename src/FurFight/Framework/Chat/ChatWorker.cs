@@ -66,8 +66,7 @@ namespace FurFight.Framework.Chat
 		{
 			// Connects over UDP with app version "1.1", using userName as the chat user id.
 			this.chatClient = new ChatClient(this, ConnectionProtocol.Udp);
-			string chatAppId = ChatSettings.Instance.AppId;
-			this.chatClient.Connect(chatAppId, "1.1", new AuthenticationValues(userName));
+			this.chatClient.Connect(ChatSettings.Instance.AppId, "1.1", new AuthenticationValues(userName));
 			this.channelToggleToInstantiate.gameObject.SetActive(false);
 			// Update does nothing until this flag is set, so Service is not called before Init.
 			this.initialized = true;
@@ -267,8 +266,7 @@ namespace FurFight.Framework.Chat
 		public void AddMessageToSelectedChannel(string msg)
 		{
 			ChatChannel channel = null;
-			bool found = this.chatClient.TryGetChannel(this.selectedChannelName, out channel);
-			if (!found)
+			if (!this.chatClient.TryGetChannel(this.selectedChannelName, out channel))
 			{
 				Debug.Log("AddMessageToSelectedChannel failed to find channel: " + this.selectedChannelName);
 				return;
@@ -287,8 +285,7 @@ namespace FurFight.Framework.Chat
 				return;
 			}
 			ChatChannel channel = null;
-			bool found = this.chatClient.TryGetChannel(channelName, out channel);
-			if (!found)
+			if (!this.chatClient.TryGetChannel(channelName, out channel))
 			{
 				Debug.Log("ShowChannel failed to find channel: " + channelName);
 				return;
