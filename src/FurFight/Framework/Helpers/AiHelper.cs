@@ -50,9 +50,7 @@ namespace FurFight.Framework.Helpers
             }
 
             //x = (px - a) / (b - a) * (d - c) + c
-            float difficutly = (((float)playerRating - (float)min.Key) / ((float)max.Key - (float)min.Key) * (max.Value - min.Value) + min.Value);
-
-            return difficutly;
+            return (((float)playerRating - (float)min.Key) / ((float)max.Key - (float)min.Key) * (max.Value - min.Value) + min.Value);
         }
 
         static public string GetRandomClass()

@@ -100,8 +100,7 @@ namespace FurFight.Framework.Helpers
 					var list = DataHelper.GlobalData.FriendsInvitaionData.FriendsInvitaions.ToList ();
 					list.Remove (invitation);
 					DataHelper.GlobalData.FriendsInvitaionData.FriendsInvitaions = list.ToArray ();
-					var command = new UpdateFriendsInvitationsCommand ();
-					command.Execute ();
+					new UpdateFriendsInvitationsCommand ().Execute ();
 				}
 			}
 		}	

@@ -21,8 +21,7 @@ namespace FurFight.Framework.Helpers
 		public static void Increase(){
 			DataHelper.GlobalData.MatchesCounter += 1;
 
-			var command = new UpdateMatchesCountCommand ();
-			command.Execute ();
+			new UpdateMatchesCountCommand ().Execute ();
 		}
 	}
 }

@@ -48,8 +48,7 @@ namespace FurFight.Framework.Helpers
 				return null;
 			}
 
-			var data = (T) JsonSerializer.Deserialize(typeof(T), jsonData);
-			return data;
+			return (T) JsonSerializer.Deserialize(typeof(T), jsonData);
 		}
 
 		public static string Load(string dataKey, string defaultValue)

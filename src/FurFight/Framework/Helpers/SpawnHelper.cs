@@ -21,18 +21,14 @@ namespace FurFight.Framework.Helpers
         /// </summary>
         public static GameObject SpawnAIPlayer(string characterName, Vector3 spawnPosition, Quaternion orientation, object[] instantiationData)
         {
-            GameObject localPlayer = null;
-
             // Group 0 is the default Photon interest group; instantiationData reaches every client
             // along with the object.
-            localPlayer = PhotonNetwork.InstantiateSceneObject(
+            return PhotonNetwork.InstantiateSceneObject(
                 string.Format("BotCharacters/_{0}Bot", characterName.Replace(" ", string.Empty)),
                 spawnPosition,
                 orientation,
                 0,
                 instantiationData);
-
-            return localPlayer;
         }
 
         /// <summary>
