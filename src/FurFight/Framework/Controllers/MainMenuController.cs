@@ -62,8 +62,7 @@ namespace FurFight.Framework.Controllers
         private void Init()
         {
             menuGui.ToConnectionWindow();
-            ConnectToPhotonCommand connectToPhotonCommand = new ConnectToPhotonCommand();
-            connectToPhotonCommand.Execute();
+            new ConnectToPhotonCommand().Execute();
             
             if (!DataHelper.GlobalData.Authenticated)
             {
