@@ -14,7 +14,7 @@ namespace FurFight.Framework.Helpers
 			if (objectsPool != null) {
 				instance = objectsPool.Instantiate (prefab, position, rotation);
 			} else {
-				instance = GameObject.Instantiate (prefab, position, rotation) as GameObject;
+				instance = GameObject.Instantiate (prefab, position, rotation);
 			}
 			return instance;
 		}
@@ -26,7 +26,7 @@ namespace FurFight.Framework.Helpers
 			} else {
 				// Loads the prefab from Resources by path each time; a wrong path gives a null
 				// prefab to Instantiate.
-				instance = GameObject.Instantiate ((GameObject)Resources.Load (prefabId, typeof(GameObject)), position, rotation) as GameObject;
+				instance = GameObject.Instantiate ((GameObject)Resources.Load (prefabId, typeof(GameObject)), position, rotation);
 			}
 			return instance;
 		}
