@@ -167,14 +167,14 @@ namespace FurFight.Framework.Helpers
 					.Any(p=>p.PowerupType.ToString() == targetPowerup))
 				return;
 
-			var currenUpgradedPowerup = GetEquippedPowerupData(characterName, currentPowerup);
+			var currentEquippedPowerup = GetEquippedPowerupData(characterName, currentPowerup);
 			var targetPowerupData = GetPowerupData(characterName, targetPowerup);
 			// The equipped entry is overwritten field by field, keeping its position in the
 			// equipped list.
-			currenUpgradedPowerup.PowerupType = targetPowerupData.PowerupType;
-			currenUpgradedPowerup.PowerupLevel = targetPowerupData.PowerupLevel;
-			currenUpgradedPowerup.Activity = targetPowerupData.Activity;
-			currenUpgradedPowerup.Unlocked = targetPowerupData.Unlocked;
+			currentEquippedPowerup.PowerupType = targetPowerupData.PowerupType;
+			currentEquippedPowerup.PowerupLevel = targetPowerupData.PowerupLevel;
+			currentEquippedPowerup.Activity = targetPowerupData.Activity;
+			currentEquippedPowerup.Unlocked = targetPowerupData.Unlocked;
 
 			SelectedPowerup = targetPowerup;
 			SelectedEquippedPowerup = targetPowerup;
