@@ -202,8 +202,7 @@ namespace FurFight.Framework.Helpers
 
 		public void Upgrade(string characterName, string powerupsType)
 		{
-			var data = GetPowerup(characterName, powerupsType);
-			data.PowerupLevel++;
+			GetPowerup(characterName, powerupsType).PowerupLevel++;
 		}
 
 		public void Unlock(string characterName, string powerupsType)
