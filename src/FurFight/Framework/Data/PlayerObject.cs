@@ -300,19 +300,19 @@ namespace FurFight.Framework.Data
 
         public static int FindEmptyTeamFFAAI()
         {
-            bool[] take = new bool[4];
+            bool[] takenTeams = new bool[4];
 
             for (int i = 0; i < players.Count; i++)
             {
                 if (players[i].team != -1)
                 {
-                    take[players[i].team] = true;
+                    takenTeams[players[i].team] = true;
                 }
             }
 
-            for (int i = 0; i < take.Length; i++)
+            for (int i = 0; i < takenTeams.Length; i++)
             {
-                if (!take[i])
+                if (!takenTeams[i])
                 {
                     return i;
                 }
@@ -323,19 +323,19 @@ namespace FurFight.Framework.Data
 
         public static int FindEmptyTeamFFA()
         {
-            bool[] take = new bool[4];
+            bool[] takenTeams = new bool[4];
             PlayerObject[] players = PlayerObjectStore.GetRealPlayers();
             for (int i = 0; i < players.Length; i++)
             {
                 if (players[i].team != -1)
                 {
-                    take[players[i].team] = true;
+                    takenTeams[players[i].team] = true;
                 }
             }
 
-            for (int i = 0; i < take.Length; i++)
+            for (int i = 0; i < takenTeams.Length; i++)
             {
-                if (!take[i])
+                if (!takenTeams[i])
                 {
                     return i;
                 }
