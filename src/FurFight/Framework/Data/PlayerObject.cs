@@ -300,7 +300,7 @@ namespace FurFight.Framework.Data
 
         public static int FindEmptyTeamFFAAI()
         {
-            bool[] takenTeams = new bool[4];
+            bool[] takenTeams = new bool[GameConstants.MAX_PLAYER_IN_ROOM];
 
             for (int i = 0; i < players.Count; i++)
             {
@@ -323,7 +323,7 @@ namespace FurFight.Framework.Data
 
         public static int FindEmptyTeamFFA()
         {
-            bool[] takenTeams = new bool[4];
+            bool[] takenTeams = new bool[GameConstants.MAX_PLAYER_IN_ROOM];
             PlayerObject[] players = PlayerObjectStore.GetRealPlayers();
             for (int i = 0; i < players.Length; i++)
             {
