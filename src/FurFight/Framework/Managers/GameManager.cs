@@ -331,15 +331,13 @@ namespace FurFight.Framework.Managers
 			var characterName = GameData.characterName;
 			CharacterEquipmentData currentEquipment = Container.Get<EquipmentHelper>().Current();
 			var charaterPowerups = Container.Get<PowerupsHelper>().GetCharacterEquippedPowerups(characterName).Select(p => p.PowerupType);
-			GameObject local = null;
-			object[] obj = new object[]
+			object[] instantiationData = new object[]
 			{
 				team, currentEquipment.CharacterName, currentEquipment.SelectedSkinId,
 				currentEquipment.SelectedHelmetId, currentEquipment.SelectedWeaponId,
 				charaterPowerups.ToArray()
 			};
-			local = PhotonNetwork.Instantiate("_" + characterName.ReplaceWhiteSpace(), spawnPositions[team].transform.localPosition, Quaternion.identity, 0, obj);
-			return local;
+			return PhotonNetwork.Instantiate("_" + characterName.ReplaceWhiteSpace(), spawnPositions[team].transform.localPosition, Quaternion.identity, 0, instantiationData);
 		}
 
 		private void SpawnMissingAIPlayers()
@@ -357,8 +355,7 @@ namespace FurFight.Framework.Managers
 			PlayerObject botPlayer = PlayerObjectStore.CreateAIPlayer(botName);
 			RoundEventHolder.Dispatcher.Broadcast(RoundEvents.UpdatePlayerLobbyPicture, botPlayer.team, botPlayer.characterName);
 			photonView.RPC("RpcAddBot", PhotonTargets.OthersBuffered, botName);
-			GameObject local = SpawnAIPlayer(botPlayer.team, botPlayer.characterName);
-			botPlayer.character = local;
+			botPlayer.character = SpawnAIPlayer(botPlayer.team, botPlayer.characterName);
 		}
 
 		private GameObject SpawnAIPlayer(int team, string characterClass)
@@ -366,7 +363,7 @@ namespace FurFight.Framework.Managers
 			GameData.aiDifficultyFactor = AiHelper.GetAIDifficutly(DataHelper.GlobalData.Rating);
 
 			var aiPowerups = Container.Get<PowerupsHelper>().GetAIPowerups();
-			object[] obj = new object[]
+			object[] instantiationData = new object[]
 			{
 				team, characterClass, characterClass + "-Skin00" + Random.Range(1, 4),
 				"Helmet00" + Random.Range(0, 9), characterClass + "-Weapon00" + Random.Range(1, 5),
@@ -377,9 +374,7 @@ namespace FurFight.Framework.Managers
 			{
 				position = spawnPositions[team].transform.localPosition;
 			}
-			GameObject local = SpawnHelper.SpawnAIPlayer(characterClass, position, Quaternion.identity, obj);
-
-			return local;
+			return SpawnHelper.SpawnAIPlayer(characterClass, position, Quaternion.identity, instantiationData);
 		}
 
 		public void AddPoint(PlayerStatus player1Status, PlayerStatus player2Status, short abilityId, int points)
