@@ -342,7 +342,7 @@ namespace FurFight.Framework.Managers
 
 		private void SpawnMissingAIPlayers()
 		{
-			int missingPlayerCount = 4 - PlayerObjectStore.playerCount;
+			int missingPlayerCount = GameConstants.MAX_PLAYER_IN_ROOM - PlayerObjectStore.playerCount;
 			for (int i = 0; i < missingPlayerCount; i++)
 			{
 				AddBot();
@@ -417,7 +417,7 @@ namespace FurFight.Framework.Managers
 		private void PhotonPlayerDisconnected(PhotonPlayer otherPlayer)
 		{
 			PlayerObjectStore.RemovePlayer(otherPlayer);
-			if (PhotonNetwork.isMasterClient && (4 - PlayerObjectStore.playerCount) > 0)
+			if (PhotonNetwork.isMasterClient && (GameConstants.MAX_PLAYER_IN_ROOM - PlayerObjectStore.playerCount) > 0)
 			{
 				AddBot();
 			}
