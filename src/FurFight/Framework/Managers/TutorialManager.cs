@@ -599,9 +599,7 @@ namespace FurFight.Framework.Managers
             // Instantiated over the network with AFKState.NONE as instantiation data.
             GameObject tutorialPlayerObject = PhotonNetwork.Instantiate("TutorialCharacters/" + "_RedPandaTutorial", new Vector3(4.62f, 0.0f, -5.31f), Quaternion.identity, 0, parameters);
 
-            var prefab = tutorialPlayerObject;
-
-            tutorialPlayer = prefab.GetComponent<PlayerStatus>().GetComponent<PlayerController>();
+            tutorialPlayer = tutorialPlayerObject.GetComponent<PlayerStatus>().GetComponent<PlayerController>();
 
             // Attaches the arrow GUI to the player so that it follows the player.
             tutorialArrowGUI.transform.parent = tutorialPlayer.transform.Find("PlayerEffects");
