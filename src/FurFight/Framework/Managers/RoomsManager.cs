@@ -20,11 +20,10 @@ namespace FurFight.Framework.Managers
             // table is empty.
             if (roomsTable != null && roomsTable.Records.Any())
             {
-                var targetRoom = roomsTable.Records.FirstOrDefault(
+                return roomsTable.Records.FirstOrDefault(
                                                                 room =>
                                                                 room.MinRating <= userRating &&
                                                                 room.MaxRating >= userRating);
-                return targetRoom;
             }
             return null;
         }
