@@ -27,7 +27,6 @@ namespace FurFight.Framework.Services
             Type serviceType = service.ServiceType;
             if (services.ContainsKey(serviceType))
             {
-                IService remove = services[serviceType];
                 services.Remove(serviceType);
                 Debug.Log(string.Format("Container: service {0} replaced by service type={0}.", serviceType));
             }
