@@ -57,7 +57,7 @@ namespace FurFight.Framework.Localization
 
 		public string GetTranslate(string textId)
 		{
-			string da = string.Empty;
+			string translation = string.Empty;
 			
 			// Returns an empty string if the table is empty or the id is not found, but null if
 			// the id is found and the current language is missing from that row.
@@ -67,13 +67,13 @@ namespace FurFight.Framework.Localization
 				
 				if (model != null)
 				{
-					model.translate.TryGetValue(CurrentLanguage, out da);
+					model.translate.TryGetValue(CurrentLanguage, out translation);
 					
-					return da;
+					return translation;
 				}
 			}
 			
-			return da;
+			return translation;
 		}
 		
 		private void OnLocalizationResultGot(IEnumerable<LocalizedTextModel> textModels)
