@@ -44,19 +44,19 @@ namespace FurFight.Framework.Localization
 			lines = lines.Where(l => !string.IsNullOrEmpty(l)).ToArray();
 			// An empty table throws here because First has no element to return.
 			List<string> languages = lines.Take(1).First().Split(DELIMITER).Skip(1).ToList();
-			lines.Skip(1).ToList().ForEach(p =>
+			lines.Skip(1).ToList().ForEach(line =>
 			{
-				string[] strings = p.Split(DELIMITER);
+				string[] cells = line.Split(DELIMITER);
 				LocalizedTextModel localizedModel = new LocalizedTextModel();
-				localizedModel.textId = strings.First();
+				localizedModel.textId = cells.First();
 				localizedModel.translate = new Dictionary<string, string>();
 				int i = 0;
-				foreach (string t in strings.Skip(1))
+				foreach (string cell in cells.Skip(1))
 				{
 					// Extra cells past the header are dropped and missing cells leave that
 					// language absent. For example, header "id\ten\tde" with row "a\tA" gives only
 					// {en: A}.
-					if (i >= strings.Skip(1).Count() || i >= languages.Count())
+					if (i >= cells.Skip(1).Count() || i >= languages.Count())
 						break;
 
 					// A repeated language column keeps the later cell's value.
@@ -65,7 +65,7 @@ namespace FurFight.Framework.Localization
 						localizedModel.translate.Remove(languages[i]);
 					}
 					
-					localizedModel.translate.Add(languages[i], t);
+					localizedModel.translate.Add(languages[i], cell);
 					i++;
 				}
 				
