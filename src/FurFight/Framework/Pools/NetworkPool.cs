@@ -67,12 +67,12 @@ namespace FurFight.Framework.Pools
                 return;
             }
 
-            var o = go.GetComponent<NetworkPoolObject>();
-            if (o != null)
+            var poolObject = go.GetComponent<NetworkPoolObject>();
+            if (poolObject != null)
             {
                 // Objects are returned to the pool instead of being destroyed; objects without the
                 // component are destroyed.
-                AddToPool(o);
+                AddToPool(poolObject);
             }
             else
             {
