@@ -23,7 +23,7 @@ namespace FurFight.Framework.PushNotifications
         {
             switch (notificationCode)
             {
-                case 101:
+                case (int)NotificationCode.Reward:
 
                     if (rewardNotificationView != null)
                     {
@@ -36,7 +36,7 @@ namespace FurFight.Framework.PushNotifications
 
                     break;
 
-                case 102:
+                case (int)NotificationCode.PlayInvitaion:
 
                     // Invitations are dropped while already in a Photon room; unlike the other
                     // types, no timer hides this one.
@@ -47,7 +47,7 @@ namespace FurFight.Framework.PushNotifications
 
                     break;
 
-                case 103:
+                case (int)NotificationCode.FrienfInvitaion:
 
                     if (friendsInvitationNotificationVieww != null)
                     {

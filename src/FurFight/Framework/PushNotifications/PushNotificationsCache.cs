@@ -31,7 +31,7 @@ namespace FurFight.Framework.PushNotifications
 
                 PushNotificationData notificationData = new PushNotificationData(title, body);
 
-                GameObject.FindObjectOfType<NotifcationReceiver>().OnNotificationReceived(notificationData, 102);
+                GameObject.FindObjectOfType<NotifcationReceiver>().OnNotificationReceived(notificationData, (int)NotificationCode.PlayInvitaion);
             }
         }
 
@@ -44,7 +44,7 @@ namespace FurFight.Framework.PushNotifications
 
                 PushNotificationData notificationData = new PushNotificationData(title, body);
 
-                GameObject.FindObjectOfType<NotifcationReceiver>().OnNotificationReceived(notificationData, 103);
+                GameObject.FindObjectOfType<NotifcationReceiver>().OnNotificationReceived(notificationData, (int)NotificationCode.FrienfInvitaion);
             }
         }
     }
