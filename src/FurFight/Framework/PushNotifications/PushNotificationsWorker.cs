@@ -119,7 +119,7 @@ namespace FurFight.Framework.PushNotifications
 		private void OnDestroy () {
 			// Removes the same handlers Subscribe added, so the plugin stops calling into a
 			// destroyed object.
-			this.Discribe();
+			this.Unsubscribe();
 		}
 
 		public static void OnGCMReady (bool status) {
@@ -159,7 +159,7 @@ namespace FurFight.Framework.PushNotifications
 			PlayFabGoogleCloudMessaging._MessageCallback += OnPushReceived;
 		}
 
-		private void Discribe () {
+		private void Unsubscribe () {
 			PlayFabGoogleCloudMessaging._RegistrationReadyCallback -= OnGCMReady;
 			PlayFabGoogleCloudMessaging._RegistrationCallback -= OnGCMRegistration;
 			PlayFabGoogleCloudMessaging._MessageCallback -= OnPushReceived;
