@@ -187,8 +187,7 @@ namespace FurFight.Framework.PushNotifications
         }
 
 		private void OnPlayFabError (PlayFabError error) {
-			string errorStr = string.Format("Error {0}: {1}", error.Error, error.ErrorMessage);
-            Debug.LogError (errorStr);
+            Debug.LogError (string.Format("Error {0}: {1}", error.Error, error.ErrorMessage));
 			Completed (false);
 		}
 
