@@ -10,10 +10,10 @@ namespace FurFight.Framework.PushNotifications
 	public sealed class NotificationsCallback
 	{
 		public static Action<bool> PlayNotificationCallback() {
-			Action<bool> callback = delegate (bool yesButtonClicked) {
-				UpdatePlayInvitationCommand updatePlayInvitationData = new UpdatePlayInvitationCommand();
+			return delegate (bool yesButtonClicked) {
+				UpdatePlayInvitationCommand updatePlayInvitationCommand = new UpdatePlayInvitationCommand();
 				// UpdatePlayInvitationCommand runs for both answers, before any window change.
-				updatePlayInvitationData.Execute();
+				updatePlayInvitationCommand.Execute();
 
 				if (yesButtonClicked) {
 					// FindObjectOfType skips inactive objects, so each window must already be open
@@ -28,8 +28,6 @@ namespace FurFight.Framework.PushNotifications
 					pregameLobbyWindow.isJoiningAFriendsGame = true;
 				}
 			};
-
-			return callback;
 		}
 	}
 }
