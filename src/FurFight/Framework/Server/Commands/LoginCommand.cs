@@ -37,17 +37,17 @@ namespace FurFight.Framework.Server.Commands
         private void OnLoginError(PlayFabError error) {
 			// Codes without a case broadcast nothing, leaving the earlier "Connecting..." status
 			// in place.
-			switch ((int)error.Error) {
-			case 1000:
+			switch (error.Error) {
+			case PlayFabErrorCode.InvalidParams:
 				EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Invalid parameters");
 				break;
-			case 1001:
+			case PlayFabErrorCode.AccountNotFound:
 				EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Account not found");
 				break;
-			case 1002:
+			case PlayFabErrorCode.AccountBanned:
 				EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Account banned");
 				break;
-			case 1004:
+			case PlayFabErrorCode.InvalidTitleId:
 				EventHolder.Dispatcher.Broadcast<string>(GlobalEvents.ConnectionStatusChanged, "Error");
 				break;
 			}

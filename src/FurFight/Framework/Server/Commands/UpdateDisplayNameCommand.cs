@@ -38,9 +38,9 @@ namespace FurFight.Framework.Server.Commands
         private void OnUpdateDisplayNameError(PlayFabError error)
         {
             SaverAndLoader.RemoveData(GameConstants.PLAYER_NAME_KEY);
-            switch ((int)error.Error)
+            switch (error.Error)
             {
-                case (1000):
+                case PlayFabErrorCode.InvalidParams:
                     EventHolder.Dispatcher.Broadcast(GlobalEvents.UpdateNameStatusChanged, "Invalid parameters");
                     break;
 
