@@ -29,15 +29,15 @@ namespace FurFight.Framework.Server.Commands
                     {
                         if (item.Key == GameConstants.MATCHES_COUNTER_KEY)
                         {
-                            int val;
-                            // A missing or non-numeric value leaves val at 0, so it is stored as 0
-                            // and reported as the Played0 funnel step.
-                            int.TryParse(item.Value.Value, out val);
+                            int matchesCount;
+                            // A missing or non-numeric value leaves matchesCount at 0, so it is stored
+                            // as 0 and reported as the Played0 funnel step.
+                            int.TryParse(item.Value.Value, out matchesCount);
 
-                            DataHelper.GlobalData.MatchesCounter = val;
+                            DataHelper.GlobalData.MatchesCounter = matchesCount;
                             // Only exact milestone counts send an event; counts between them, such
                             // as 2 or 15, are stored without one.
-                            switch (val)
+                            switch (matchesCount)
                             {
                                 case 0:
                                     AnalyticsSender.LogEvent("FunnelPlayed0", "Played0", 0);
