@@ -29,8 +29,7 @@ namespace FurFight.Framework.Server.Commands
 			// still handles the remaining keys.
 			foreach (var keyPair in result.Data) {
 				if (keyPair.Key == GameConstants.AIDIFFICULTY_KEY) {
-					AIDifficultyDataResponse response = JsonSerializer.Deserialize(typeof(AIDifficultyDataResponse), keyPair.Value.ToString()) as AIDifficultyDataResponse;
-					GameData.aiDifficultyData = response;
+					GameData.aiDifficultyData = JsonSerializer.Deserialize(typeof(AIDifficultyDataResponse), keyPair.Value.ToString()) as AIDifficultyDataResponse;
 				}
 
                 if (keyPair.Key == "VersionAndroid") {
