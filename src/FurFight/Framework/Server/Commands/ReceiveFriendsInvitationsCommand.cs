@@ -36,8 +36,8 @@ namespace FurFight.Framework.Server.Commands
 					foreach (var item in result.Data) {
 						// Stops at the invitations key; keys before it are only logged.
 						if (item.Key == GameConstants.FRIENDS_INVITATIONS_KEY) {
-							FriendsInvitaionsData dataCopy = (FriendsInvitaionsData)JsonSerializer.Deserialize(typeof(FriendsInvitaionsData), item.Value.Value);
-							DataHelper.GlobalData.FriendsInvitaionData = dataCopy;
+							FriendsInvitaionsData invitationsData = (FriendsInvitaionsData)JsonSerializer.Deserialize(typeof(FriendsInvitaionsData), item.Value.Value);
+							DataHelper.GlobalData.FriendsInvitaionData = invitationsData;
 							break;
 						} else {
 							Debug.Log(item.Key + " = " + item.Value.Value);
