@@ -173,8 +173,7 @@ namespace FurFight.Framework.Social.Facebook
                     var ids = rawResult as List<object>;
                     if (ids != null)
                     {
-                        List<double> idsResult = ids.Select(id => double.Parse(id.ToString())).ToList();
-                        result.Ids = idsResult;
+                        result.Ids = ids.Select(id => double.Parse(id.ToString())).ToList();
                     }
 
                     return result;
@@ -182,8 +181,7 @@ namespace FurFight.Framework.Social.Facebook
 
                 if (data.TryGetValue(CancelledKey, out rawResult))
                 {
-                    var result = new FacebookRequestData(true, false);
-                    return result;
+                    return new FacebookRequestData(true, false);
                 }
             }
 
