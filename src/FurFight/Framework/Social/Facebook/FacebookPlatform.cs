@@ -214,7 +214,7 @@ namespace FurFight.Framework.Social.Facebook
                 data = new FacebookInvitationData();
             }
 
-            FB.AppRequest(data.Message, (IEnumerable<string>)data.To, data.Filters, (IEnumerable<string>)data.ExcludeIds,
+            FB.AppRequest(data.Message, data.To, data.Filters, data.ExcludeIds,
                 data.MaxRecipients, data.Data, data.Title, (result) =>
                 {
                     // A null result calls neither callback, so the caller gets no answer.
