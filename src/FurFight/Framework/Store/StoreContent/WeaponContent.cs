@@ -26,9 +26,7 @@ namespace FurFight.Framework.Store.StoreContent {
         }
 
         string IStoreContent.CurrentIndex() {
-            EquipmentHelper equipmentHelper = Container.Get<EquipmentHelper>();
-            string itemId = equipmentHelper.StoreTemporary.SelectedWeaponId;
-            return itemId;
+            return Container.Get<EquipmentHelper>().StoreTemporary.SelectedWeaponId;
         }
 
         IEnumerable<IStoreItem> IStoreContent.Load() {
