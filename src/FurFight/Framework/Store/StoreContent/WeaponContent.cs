@@ -45,13 +45,13 @@ namespace FurFight.Framework.Store.StoreContent {
                         var originalCost = weapon.VirtualCurrencyPrices.FirstOrDefault();
                         var currency = EconomicsHelper.CreateCurrency(originalCost.Key, (int) originalCost.Value);
                         // The first catalog tag is used as the rarity.
-                        var item = new StoreItemInfo(targetItem.ItemId, targetItem.DisplayName, targetItem.Description, targetItem.Tags[0], 
-                                                    StoreContent.ContentType.Weapon);
+                        var itemInfo = new StoreItemInfo(targetItem.ItemId, targetItem.DisplayName, targetItem.Description, targetItem.Tags[0], 
+                                                        StoreContent.ContentType.Weapon);
                         
                         UnityEngine.Sprite sprite =  UDB.RuntimeInstance.GetTable<CatalogIconRecord>().Records
                                 .FirstOrDefault(r => r.ItemId == targetItem.ItemId).Icon;
 
-                        var storeItem =  new StoreItem(currency, item, sprite, playfabManager.Inventory.Any(i => i.ItemId == weapon.ItemId));
+                        var storeItem =  new StoreItem(currency, itemInfo, sprite, playfabManager.Inventory.Any(i => i.ItemId == weapon.ItemId));
                         contents.Add(storeItem);
                     });
             return contents;
