@@ -76,7 +76,7 @@ namespace FurFight.Framework.Utils {
         private  string StarCensoredMatch(Match m) {
             string word = m.Captures[0].Value;
             // Same length as the match, so the text layout is kept.
-            return new string('*', word.Length); ;
+            return new string('*', word.Length);
         }
     }
 }
