@@ -17,8 +17,8 @@ namespace FurFight.Framework.Social
         {
             AchievementRecord record = UDB.RuntimeInstance.GetTable<AchievementRecord>().Records.FirstOrDefault(a => a.AchievementId == achievement.id);
             Sprite sprite = record != null ? record.AchievementSprite : null;
-            AchivementsNames achivementsNames = record != null ? record.AchievementsName : AchivementsNames.None;
-            return new GameAchievement(achievement.id, achivementsNames, description.achievedDescription, achievement.percentCompleted, achievement.completed, rewardCollected, sprite, reward);
+            AchivementsNames achievementName = record != null ? record.AchievementsName : AchivementsNames.None;
+            return new GameAchievement(achievement.id, achievementName, description.achievedDescription, achievement.percentCompleted, achievement.completed, rewardCollected, sprite, reward);
         }
     }
 }
