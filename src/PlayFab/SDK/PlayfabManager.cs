@@ -119,11 +119,11 @@ namespace PlayFab.SDK
         /// <summary>
         /// The argument is sent as FriendPlayFabId.
         /// </summary>
-        void AddFriend(string name)
+        void AddFriend(string friendPlayFabId)
         {
             var request = new AddFriendRequest
             {
-                FriendPlayFabId = name
+                FriendPlayFabId = friendPlayFabId
             };
 
             PlayFabClientAPI.AddFriend(request, OnAddFriendReply, OnAddFriendError);
