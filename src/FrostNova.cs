@@ -78,12 +78,12 @@ public class FrostNova : PowerupBase<FrostNova.FrostNovaParameters>
 
         // The cleaned object name serves both as the bot check and as the key for the player's
         // stored level; the tutorial's character keys as the character it plays.
-        var clearedName = gameObject.name.RemoveAll("(Clone)", "_", "Tutorial");
+        var characterName = gameObject.name.RemoveAll("(Clone)", "_", "Tutorial");
 
         var powerupLevel = 1;
         var powerups = UDB.RuntimeInstance.GetTable<PowerupRecord>().Records;
 
-        if (clearedName.Contains("Bot"))
+        if (characterName.Contains("Bot"))
         {
             // Bots get a level from 1 up to the FrostNova record count minus one, because the int
             // Range excludes its upper bound; for example 5 records give levels 1 to 4.
@@ -91,7 +91,7 @@ public class FrostNova : PowerupBase<FrostNova.FrostNovaParameters>
         }
         else
         {
-            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(clearedName, AbilityTypes.FrostNova);
+            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(characterName, AbilityTypes.FrostNova);
         }
 
         // When no record matches the level and type, the Inspector values stay in effect.

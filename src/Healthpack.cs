@@ -62,12 +62,12 @@ public class Healthpack : PowerupBase<Healthpack.HealthpackParameters>
         AdditionalParameters._soundEffects = new string[1];
         AdditionalParameters._soundEffects[0] = "event:/powerups/medikit";
 
-        var clearedName = gameObject.name.RemoveAll("(Clone)", "_");
+        var characterName = gameObject.name.RemoveAll("(Clone)", "_");
 
         var powerupLevel = 1;
         var powerups = UDB.RuntimeInstance.GetTable<PowerupRecord>().Records;
 
-        if (clearedName.Contains("Bot"))
+        if (characterName.Contains("Bot"))
         {
             // Bot level is drawn from 1 to the HealthPack record count minus one, since the int
             // Range excludes its upper bound.
@@ -75,7 +75,7 @@ public class Healthpack : PowerupBase<Healthpack.HealthpackParameters>
         }
         else
         {
-            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(clearedName, AbilityTypes.HealthPack);
+            powerupLevel = Container.Get<PowerupsHelper>().PowerupLevel(characterName, AbilityTypes.HealthPack);
         }
 
         var powerupRecord = powerups.FirstOrDefault(p => p.PowerupLevel == powerupLevel && p.PowerupType == AbilityTypes.HealthPack);

@@ -83,8 +83,8 @@ public class QuadDamage : PowerupBase<QuadDamage.QuadDamageParameters>
             additionalParameters.duration = powerupRecord.StatAmounts[1];
         }
 
-        var powerupIconRecord = UDB.RuntimeInstance.GetTable<AbilitiesIconRecord>().Records;
-        MainParameters._abilityUISprite = powerupIconRecord.FirstOrDefault(p => p.AbilityType == AbilityTypes.QuadDamage).Icon;
+        var powerupIconRecords = UDB.RuntimeInstance.GetTable<AbilitiesIconRecord>().Records;
+        MainParameters._abilityUISprite = powerupIconRecords.FirstOrDefault(p => p.AbilityType == AbilityTypes.QuadDamage).Icon;
 
         triggerFrame = -1000;
 

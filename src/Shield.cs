@@ -81,8 +81,8 @@ public class Shield : PowerupBase<Shield.ShieldParameters>
             AdditionalParameters.duration = powerupRecord.StatAmounts[0];
         }
 
-        var powerupIconRecord = UDB.RuntimeInstance.GetTable<AbilitiesIconRecord>().Records;
-        MainParameters._abilityUISprite = powerupIconRecord.FirstOrDefault(p => p.AbilityType == AbilityTypes.Shield).Icon;
+        var powerupIconRecords = UDB.RuntimeInstance.GetTable<AbilitiesIconRecord>().Records;
+        MainParameters._abilityUISprite = powerupIconRecords.FirstOrDefault(p => p.AbilityType == AbilityTypes.Shield).Icon;
 
         triggerFrame = -1000;
 

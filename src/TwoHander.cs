@@ -38,14 +38,14 @@ public class TwoHander : Ability
         // Always reads the level 1 record; numberOfRaycasts comes only from the inspector.
         int abilityLevel = 1;
         var records = ValviLix.UnityDatabase.UDB.RuntimeInstance.GetTable<TwoHanderRecord>().Records;
-        var record = records.FirstOrDefault(p => p.Level == abilityLevel);
-        if (record != null)
+        var twoHanderRecord = records.FirstOrDefault(p => p.Level == abilityLevel);
+        if (twoHanderRecord != null)
         {
-            minDamage = record.DamageMin;
-            maxDamage = record.DamageMax;
-            cooldown = record.Cooldown;
-            abilityRange = record.AbilityRange;
-            angle = record.Angle;
+            minDamage = twoHanderRecord.DamageMin;
+            maxDamage = twoHanderRecord.DamageMax;
+            cooldown = twoHanderRecord.Cooldown;
+            abilityRange = twoHanderRecord.AbilityRange;
+            angle = twoHanderRecord.Angle;
         }
 
 
